@@ -1,0 +1,330 @@
+using DataHelper;
+using Excel = NPOI.SS.UserModel.ISheet;
+using HSSFWorkbook = NPOI.HSSF.UserModel.HSSFWorkbook;
+using IRow = NPOI.SS.UserModel.IRow;
+using ICell = NPOI.SS.UserModel.ICell;
+using log4net;
+using NPOI.HPSF;
+using NPOI.HSSF.UserModel;
+using NPOI.SS.UserModel;
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Threading;
+using StoreMan.Controls;
+using StoreMan.Pages;
+using System.Runtime.CompilerServices;
+using StoreModel;
+using StoreManBLL;
+using System.Threading;
+using System.Text;
+
+namespace StoreMan.Pages
+{
+    /// <summary>
+    /// CheckProExcelBHZYQueryPage.xaml 的交互逻辑
+    /// </summary>
+    public partial class CheckProExcelBHZYQueryPage : Page
+    {
+
+        #region 分页
+        private PageUserControl control;
+        public int pageIndex { get; set; }
+        public int pageSize = FirstLoadLst.pageSize;
+        public int MaxPage = 0;
+        private PageUserControl.ProcessDelegate d = null;//用来传递页数数据
+        #endregion
+        private ExcelHelper nh = new ExcelHelper();
+        public CheckProExcelBHZYQueryPage()
+        {
+            InitializeComponent();
+            //加载分页控件
+            try
+            {
+                d = new PageUserControl.ProcessDelegate(ChengPage);
+                control = new PageUserControl(pageIndex, MaxPage, d);
+                PageGrid.Children.Add(control);
+            }
+            catch (Exception)
+            {
+
+            }
+
+        }
+
+
+        private void DataGrid_LoadingRow(object sender, DataGridRowEventArgs e)
+        {
+            e.Row.Header = " " + (e.Row.GetIndex() + 1);
+        }
+        private List<ModBHZYImp> lstBhlyImp = new List<ModBHZYImp>();
+         
+        BhzyImpBLL bhlyImpBll = new BhzyImpBLL();
+        List<ModBHZYImpInfo> lstBhlyImpInfo = new List<ModBHZYImpInfo>();
+        bool isSus = false;
+        private void btn_searchDate_Click(object sender, RoutedEventArgs e)
+        {
+            isSus = true;
+            control.NowPage = 1;
+            getBhlyImp(1);
+        }
+        public void ChengPage(int i)
+        {
+            pageIndex = i;
+            getBhlyImp(i);
+
+        }
+        private void getBhlyImp(int pageIn)
+        {
+            try
+            {
+                if (!isSus) return;
+                string supplierCode = txt_supplierCode.Text.Trim();
+                string counterCode = txt_counterCode.Text.Trim();
+                StringBuilder where = new StringBuilder();
+                if (!supplierCode.Equals(""))
+                {
+                    where.AppendFormat(" and SUPPLIERCODE='{0}'", supplierCode.Replace("'", "''"));
+                }
+                if (!counterCode.Equals(""))
+                {
+                    where.AppendFormat("  and COUNTERCODE='{0}'", counterCode.Replace("'", "''"));
+                }
+
+                MainWindow.LoadingData((o, args) =>
+                {
+                    this.lstBhlyImp.Clear();
+                    this.lstBhlyImpInfo.Clear();
+
+                    this.lstBhlyImp = this.bhlyImpBll.ZhuGuanCheckGetBhzyImp(@where.ToString(), FirstLoadLst.roleUacCounters, FirstLoadLst.GetroleUacMagecategorysAll(), pageIn, pageSize, ref MaxPage);
+                    this.Dispatcher.BeginInvoke(DispatcherPriority.Normal,
+                        (ThreadStart)(() =>
+                        {
+                            control.MaxPage = MaxPage;
+                            dataGrid1.ItemsSource = lstBhlyImp;
+                            dataGrid1.Items.Refresh();
+                            if (lstBhlyImp.Count > 0)
+                            {
+                                getBhlyImpInfo(lstBhlyImp[0]);
+                            }
+                            dataGrid1.SelectedIndex = 0;
+                        }
+                        )
+                    );
+                }, "正在查询,请稍候...");
+            }
+            catch (Exception) { }
+        }
+        private void getBhlyImpInfo(ModBHZYImp bhlyInfo)
+        {
+            lstBhlyImpInfo = bhlyImpBll.CheckGetBhzyImpInfo(bhlyInfo.ID).OrderByDescending(o => o.isState).ToList();
+            foreach (var item in lstBhlyImpInfo)
+            {
+                switch (bhlyInfo.ModeOperation)
+                {
+                    case "经销":
+                        item.operateMode = "0";
+                        break;
+                    case "代销":
+                        item.operateMode = "1";
+                        break;
+                    case "联营":
+                        item.operateMode = "2";
+                        break;
+                    case "平台服务":
+                        item.operateMode = "3";
+                        break;
+                    case "租赁":
+                        item.operateMode = "4";
+                        break;
+
+                }
+                item.supplierCode = bhlyInfo.SupplierCode;
+                item.counterCode = bhlyInfo.CounterCode; 
+                item.CHECKCREATER = FirstLoadLst.LoginUserName;
+                item.procurementPersonnelNumber = bhlyInfo.ProcurementPersonnelNumber;
+                item.entryNumber = bhlyInfo.EntryNumber;
+                item.type = "0";
+                item.lineNumber = item.ID;
+                item.seasonCode = FirstLoadLst.listJj.Where(t => t.name == item.season).Select(t => t.code).FirstOrDefault();
+                item.manageCateGory = bhlyInfo.ManageCateGory;
+                item.offerNumber = bhlyInfo.OfferNumber;
+            }
+        }
+
+        private void dg_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            try
+            {
+                if (dataGrid1.SelectedIndex == -1) { return; }
+                ModBHZYImp modBHLYImp = e.AddedItems[0] as ModBHZYImp;
+
+                MainWindow.LoadingData((o, args) =>
+                {
+                    getBhlyImpInfo(modBHLYImp);
+                    this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, (ThreadStart)(() =>
+                    {
+                        dataGrid2.ItemsSource = lstBhlyImpInfo;
+                    }));
+                }, "正在查询,请稍候...");
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        #region 同步到数据中心
+        List<ModUnit> lstUnitl_JGLX = new List<ModUnit>();
+        WebServiceBLL wsBll = new WebServiceBLL();
+
+        private GetWSDate getWsDt = new GetWSDate();
+        private void PostDate()
+        {
+            try
+            {
+                lstUnitl_JGLX = getWsDt.getModDict("jglx").data[0].jglx; 
+            }
+            catch (Exception) { }
+            try
+            {
+                List<MainProData> mainProDate = lstBhlyImpInfo.Where(o => o.isState == "Y").Cast<MainProData>().ToList();
+                if (mainProDate.Count < 1)
+                {
+                    new MessageWindow("没有可提交的数据!", "提示").ShowDialog();
+                    return;
+                }
+
+                #region 提交新品数据
+                string ip = System.Configuration.ConfigurationManager.AppSettings["PostProducts"];//接口地址
+
+
+                MainWindow.LoadingData((obj, args) =>
+                {
+                    SHeader header = new SHeader();
+                    header.bizType = "13";
+                    string CallbackIP = System.Configuration.ConfigurationManager.AppSettings["MQCallBackService"];
+                    header.callbackUrl = "http://" + @CallbackIP + "/store/importproduct/product/productInfobhzy.htm";
+                    header.createTime = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff"); ;
+                    header.destCallType = 0;
+                    string PostProducts = System.Configuration.ConfigurationManager.AppSettings["PostProducts"];
+                    header.destUrl = "http://" + PostProducts + "/validProduct/pullProductFromCalsazoPIS.htm";
+                    header.priority = "2";
+                    header.routeKey = "PIS";
+                    header.serviceID = "P012_08";
+                    header.sourceSysID = "P112";
+                    header.token = "";
+                    header.version = FirstLoadLst.version;
+                    //发送MQ数据组织
+                    double xunhuan = Math.Ceiling(mainProDate.Count * 1.0 / FirstLoadLst.proCount);
+                    for (int i = 0; i < xunhuan; i++)
+                    {
+                        try
+                        {
+                            var itemList = mainProDate.Skip(FirstLoadLst.proCount * i).Take(FirstLoadLst.proCount).ToList();
+                            foreach (var item in itemList)
+                            {
+                                if (lstUnitl_JGLX != null && lstUnitl_JGLX.Where(o => o.name.Equals(item.processingType.Trim())).Count() > 0)
+                                {
+                                    item.processingType = lstUnitl_JGLX.Where(o => o.name.Equals(item.processingType.Trim())).First().code;
+                                }
+                            }
+                            header.count = itemList.Count.ToString();
+                            MainProDataToMQ mq = new MainProDataToMQ();
+                            mq.data = itemList;
+                            header.count = mq.data.Count.ToString();
+                            mq.header = header;
+                            if (wsBll.SubmitProduct(mq))
+                            {
+                                UpdateSupInfo(itemList);
+                            }
+                        }
+                        catch (Exception) { }
+
+                    }
+                }, "正在发送数据,请稍候...");
+                #endregion
+            }
+            catch (Exception ex)
+            {
+                LogHelper.WriteLog(typeof(ProExcelBHZYImportPage), "用户：" + FirstLoadLst.LoginUser + "  百货联营数据提交失败！原因：" + ex.Message.ToString());
+            }
+        }
+        private void UpdateSupInfo(List<MainProData> item)
+        {
+            this.Dispatcher.BeginInvoke(
+            DispatcherPriority.Normal, (ThreadStart)(() =>
+            {
+                //处理数据库信息
+                ModBHZYImp modBHLYImp = dataGrid1.SelectedItem as ModBHZYImp;
+
+                if (BhzyImpBLL.UpdateBhzyImpInfo(item, modBHLYImp.ID,Yijian.Text.Trim()) > 0)
+                {
+                    lstBhlyImp.RemoveAll(t => t.ID == modBHLYImp.ID);
+                    lstBhlyImpInfo.RemoveAll(t => t.BHZYIMPID == modBHLYImp.ID);
+                    dataGrid1.ItemsSource = lstBhlyImp;
+                    dataGrid1.Items.Refresh();
+                    dataGrid2.ItemsSource = lstBhlyImpInfo;
+                    dataGrid2.Items.Refresh();
+                }
+
+            }));
+        }
+        #endregion
+
+        private void btnCheckSuccess_Click(object sender, RoutedEventArgs e)
+        {
+            if (Yijian.Text.Trim() == string.Empty)
+            {
+                new MessageWindow("请填写审核意见!", "提示").ShowDialog();
+                return;
+            }
+
+            if (Yijian.Text.Trim().Length >100)
+            {
+                new MessageWindow("审核意见不得大于100字!", "提示").ShowDialog();
+                return;
+            }
+            PostDate();
+        }
+
+        BhzyImpBLL BhzyImpBLL = new BhzyImpBLL();
+        private void btnCheckFails_Click(object sender, RoutedEventArgs e)
+        {
+            if (Yijian.Text.Trim() == string.Empty)
+            {
+                new MessageWindow("请填写审核意见!", "提示").ShowDialog();
+                return;
+            }
+
+            if (Yijian.Text.Trim().Length > 100)
+            {
+                new MessageWindow("审核意见不得大于100字!", "提示").ShowDialog();
+                return;
+            }
+
+            if (!(dataGrid1.SelectedItems.Count > 0))
+            {
+                new MessageWindow("没有可提交的数据!", "提示").ShowDialog();
+                return;
+            }
+            ModBHZYImp modBHLYImp = dataGrid1.SelectedItem as ModBHZYImp;
+            int kk = BhzyImpBLL.CheckUpdateBhzyImpInfo(FirstLoadLst.LoginUserName, modBHLYImp.ID, Yijian.Text.Trim());
+            if (kk > 0)
+            {
+                lstBhlyImp.RemoveAll(t => t.ID == modBHLYImp.ID);
+                lstBhlyImpInfo.RemoveAll(t => t.BHZYIMPID == modBHLYImp.ID);
+                dataGrid1.ItemsSource = lstBhlyImp;
+                dataGrid1.Items.Refresh();
+                dataGrid2.ItemsSource = lstBhlyImpInfo;
+                dataGrid2.Items.Refresh();
+            }
+            else
+            {
+                new MessageWindow("操作失败!", "提示").ShowDialog();
+            }
+        }
+    }
+}
