@@ -1,4 +1,3 @@
-using StoreMan.StoreBLL;
 using System;
 using System.Collections.Generic;
 using System.Linq;

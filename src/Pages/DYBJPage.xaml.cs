@@ -1,4 +1,3 @@
-using DataHelper.CommonFuncDAL;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -8,7 +8,6 @@ using StoreModel;
 using System.Windows.Threading;
 using System.Threading;
 using StoreMan.Controls;
-using ProductExcelModel;
 using System.Windows.Documents;
 
 namespace StoreMan.Pages

@@ -9,7 +9,6 @@ using System.Threading;
 using System.Windows.Threading;
 using DataHelper;
 using StoreManBLL;
-using ProductExcelModel;
 
 namespace StoreMan.Pages
 {

@@ -24,7 +24,7 @@ namespace StoreMan.Pages
         /// Page size comes from the store settings loaded at startup, read once when the page is
         /// built.
         /// </summary>
-        public int pageSize = DataHelper.FirstLoadLst.pageSize;
+        public int pageSize = FirstLoadLst.pageSize;
         public int MaxPage = 0;
         private StoreMan.Controls.PageUserControl.ProcessDelegate d = null;//委托属性
         private GetWSDate getWs = new GetWSDate();//webbll
@@ -101,7 +101,7 @@ namespace StoreMan.Pages
                 // ref MaxPage.
                 MaxPage = 1;
 
-                string storeCode = DataHelper.FirstLoadLst.StoreCode;
+                string storeCode = FirstLoadLst.StoreCode;
                 string supplierCode = txt_supplierCode.Text.Trim();
                 string counterCode = txt_counterCode.Text.Trim();
 

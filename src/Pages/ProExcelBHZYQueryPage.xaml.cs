@@ -1,10 +1,8 @@
-using ExcelModel;
 using NPOI.SS.UserModel;
 using StoreMan.Controls;
 using StoreMan.Windows;
 using StoreModel;
 using StoreManBLL;
-using StoreManBLL.ProductStoreBLL;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -122,7 +122,7 @@ namespace StoreMan.Pages
 
                     // modInv comes back null when the file cannot be read; the message tells the
                     // user to close the workbook, since an open file is the expected cause.
-                    dt = nh.ReadExcelStock(files, 4, fileName, lstColumnDtType, out modInv);
+                    dt = nh.ReadExcelStock(files, 4, fileName, lstColumnDtType, ref modInv);
 
                     if (modInv == null)
                     {
@@ -322,7 +322,7 @@ namespace StoreMan.Pages
                     mod.itemIds.Add(item.ERPproductCode);
                 }
 
-                wsBll.GetlistProductCodes(mod, out res_mod, out errMessage);
+                wsBll.GetlistProductCodes(mod, ref res_mod, ref errMessage);
 
                 foreach (var item in lstModInvInfo)
                 {

@@ -6,8 +6,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
 using StoreMan.Common;
 using StoreMan.Common;
-using StoreMan.Pages.AdvanceWindow;
-using StoreMan.TcpClients;
 
 
 namespace StoreMan.Pages

@@ -24,7 +24,7 @@ namespace StoreMan.Pages
         /// <summary>
         /// 单页条数
         /// </summary>
-        public int pageSize = DataHelper.FirstLoadLst.pageSize;
+        public int pageSize = FirstLoadLst.pageSize;
         /// <summary>
         /// 最大页数
         /// </summary>
@@ -118,7 +118,7 @@ namespace StoreMan.Pages
             string userName = txt_userName.Text.Trim();
             MainWindow.LoadingData((obj, args) =>
             {
-                listUser = UB.SelectlistUser(userCode, userName, DataHelper.FirstLoadLst.StoreCode);
+                listUser = UB.SelectlistUser(userCode, userName, FirstLoadLst.StoreCode);
                 this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new System.Threading.ThreadStart(() =>
                 {
                     this.dataGrid1.ItemsSource = listUser;
@@ -138,7 +138,7 @@ namespace StoreMan.Pages
             string userName = txt_userName.Text.Trim();
             MainWindow.LoadingData((obj, args) =>
             {
-                listUser = UB.SelectlistUser(userCode, userName, DataHelper.FirstLoadLst.StoreCode, pageIndex, pageSize, ref MaxPage);
+                listUser = UB.SelectlistUser(userCode, userName, FirstLoadLst.StoreCode, pageIndex, pageSize, ref MaxPage);
                 this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new System.Threading.ThreadStart(() =>
                 {
                     control.MaxPage = this.MaxPage;

@@ -1,6 +1,5 @@
 using StoreModel;
 using StoreModel.PriceModel;
-using StoreManBLL.BasicSettingVarieties;
 using StoreManBLL.PriceBll;
 using StoreMan.Windows.PriceInfo;
 using System;

@@ -1,0 +1,1 @@
+-- StoreMan tables (MariaDB): test.sh loads this into database storeman before db/seed.sql.

@@ -1,0 +1,1 @@
+-- StoreMan rows the program needs to run: test.sh loads this into database storeman after db/schema.sql.
