@@ -4,6 +4,7 @@ namespace StoreModel
 {
     public class ModPadCashierConfig
     {
+        public string ID { get; set; }
         public string Cashier_Loss_Location { get; set; }
         public string Cashier_Loss_Type { get; set; }
         public string padEquipment { get; set; }

@@ -478,8 +478,8 @@ namespace StoreMan
                             }
                             //空行判断
                             if (dr["c1"].ToString().Equals("") && dr["c2"].ToString().Equals("")
-                                && dr["c7"].ToString().Equals("") && dr["c12"].ToString().Equals("")
-                                && dr["c19"].ToString().Equals(""))
+                                && dr["c7"].ToString().Equals("") && dr["c1"].ToString().Equals("")
+                                && dr["c1"].ToString().Equals(""))
                             {
                                 blankCount++;
                                 if (blankCount > 3)

@@ -85,7 +85,7 @@ namespace StoreMan
         public static Dictionary<string, List<ModManagementCategory>> storeManagementCategorysDic = new Dictionary<string, List<ModManagementCategory>>();
         public static Dictionary<string, List<ModCounter>> storeCounterDic = new Dictionary<string, List<ModCounter>>();
 
-        public static string LoginSystem = "导购版";
+        public static string LoginSystem = ConfigurationManager.AppSettings["LoginType"];
 
         //获取商品管理的数量
         public static void getProCount()

@@ -973,7 +973,7 @@ namespace StoreMan
                     }
                     break;
                 default:
-                    new MessageWindow("提示", "页面不存在！").ShowDialog();
+                    new MessageWindow("页面不存在！", "提示").ShowDialog();
                     break;
             }
         }

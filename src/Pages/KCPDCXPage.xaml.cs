@@ -160,9 +160,7 @@ namespace StoreMan.Pages
 
                 MainWindow.LoadingData((obj, args) =>
                 {
-                    // The page requested is the pageIndex property, not the pageIn argument the
-                    // pager passes in.
-                    lst_Inv_Dt = stockTUBll.GetStockTypeUpdate_KCPD(modInv_Input, "1", pageIndex, pageSize, ref MaxPage);
+                    lst_Inv_Dt = stockTUBll.GetStockTypeUpdate_KCPD(modInv_Input, "1", pageIn, pageSize, ref MaxPage);
                     this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, (ThreadStart)(() =>
                         {
                             control.MaxPage = MaxPage;

@@ -129,7 +129,7 @@ namespace StoreMan.Pages
                 modInv_Input.createDate = d.ToString("yyyy-MM-dd");
                 MainWindow.LoadingData((obj, args) =>
                 {
-                    lst_Inv_Dt = stockTUBll.GetStockTypeUpdate_KCPD(modInv_Input,"0", pageIndex, pageSize,ref MaxPage);
+                    lst_Inv_Dt = stockTUBll.GetStockTypeUpdate_KCPD(modInv_Input,"0", pageIn, pageSize,ref MaxPage);
 
                     this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new System.Threading.ThreadStart(() =>
                     {
