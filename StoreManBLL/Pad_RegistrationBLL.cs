@@ -113,11 +113,11 @@ namespace StoreManBLL
         }
 
         // 一个门店（登录名）只能对应一个 PAD 设备号：已登记的同一登录名 + 设备号的条数
-        public int VaildPadNum(string userCode, string padEquipment)
+        public int VaildPadNum(string userCode, string padEquipment, string ID)
         {
             try
             {
-                return Convert.ToInt32(DbHelper.Scalar("SELECT COUNT(*) FROM Pad_Registration WHERE userCode = @userCode AND padEquipment = @padEquipment", new { userCode, padEquipment }));
+                return Convert.ToInt32(DbHelper.Scalar("SELECT COUNT(*) FROM Pad_Registration WHERE userCode = @userCode AND padEquipment = @padEquipment AND ID <> IFNULL(@ID, '')", new { userCode, padEquipment, ID }));
             }
             catch (Exception ex)
             {

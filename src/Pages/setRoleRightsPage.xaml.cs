@@ -213,7 +213,7 @@ namespace StoreMan.Pages
             if (selectQX != null)
             {
                 // This role code is treated as a system role and is never offered for deletion.
-                if (selectQX.Id.Equals("0000000001") == false)
+                if (selectQX.Id.Equals("1000") == false)
                 {
                     if (System.Windows.Forms.MessageBox.Show("确定要删除此角色吗?", "提示", System.Windows.Forms.MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.Yes)
                     {

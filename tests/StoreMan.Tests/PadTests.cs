@@ -58,7 +58,7 @@ namespace StoreMan.Tests
         // AddPadWindow.checkDate (device check) + saveDate for a new record
         private ModPad_Registration Register(string userCode, string padNumber, string padEquipment)
         {
-            Assert.Equal(0, regBll.VaildPadNum(userCode, padEquipment));
+            Assert.Equal(0, regBll.VaildPadNum(userCode, padEquipment, null));
             ModPad_Registration reg = new ModPad_Registration
             {
                 brandName = "华美", brandCode = "华美", opt_time = Now(), opt_user = FirstLoadLst.LoginUser, padEquipment = padEquipment,
@@ -137,7 +137,7 @@ namespace StoreMan.Tests
             Assert.Contains(regBll.GetPad_Registration(), r => r.ID == row.ID);
 
             // edit: the window takes the selected row, changes the device fields and saves it back
-            Assert.Equal(0, regBll.VaildPadNum(user, "EQ02"));
+            Assert.Equal(0, regBll.VaildPadNum(user, row.padEquipment, row.ID));
             row.padEquipment = "EQ02";
             row.padIpAddress = "192.168.1.21";
             row.remark = "更换设备";
@@ -164,9 +164,10 @@ namespace StoreMan.Tests
             string user = Fresh("U");
             string equipment = Fresh("EQ");
             Register(user, "PAD01", equipment);
-            Assert.Equal(1, regBll.VaildPadNum(user, equipment));
-            Assert.Equal(0, regBll.VaildPadNum(user, Fresh("EQ")));
-            Assert.Equal(0, regBll.VaildPadNum(Fresh("U"), equipment));
+            Assert.Equal(1, regBll.VaildPadNum(user, equipment, null));
+            Assert.Equal(1, regBll.VaildPadNum(user, equipment, Guid.NewGuid().ToString()));
+            Assert.Equal(0, regBll.VaildPadNum(user, Fresh("EQ"), null));
+            Assert.Equal(0, regBll.VaildPadNum(Fresh("U"), equipment, null));
         }
 
         [Fact]
