@@ -79,11 +79,12 @@ INSERT INTO Menu (MenuCode, MenuName, IsParentItem, IsType) VALUES
     ('T06', '库存导入模板', '0', '3');
 
 -- Roles: 1000 = system administrator (forced for user admin at log-in), 1001 = sales staff (导购版 menus),
--- 1002 = a PAD role. New roles get the next code (AUTO_INCREMENT).
+-- 1002 = a PAD role, 1004 = 录入主管 (locked on 角色权限设置 as 1000 is). New roles get the next code (AUTO_INCREMENT).
 INSERT INTO Role (RoleCode, RoleName, IsType) VALUES
     (1000, '系统管理员', '0'),
     (1001, '导购员', '0'),
-    (1002, 'PAD导购员', '1');
+    (1002, 'PAD导购员', '1'),
+    (1004, '录入主管', '0');
 INSERT INTO RoleRights (RoleCode, MenuCode) SELECT 1000, MenuCode FROM Menu WHERE IsType = '0';
 -- The 导购版 menus (MainWindow.InitializeMenuDG): P01-P04 without the three audits P01_0x_03, and 修改密码.
 INSERT INTO RoleRights (RoleCode, MenuCode) SELECT 1001, MenuCode FROM Menu WHERE IsType = '0'

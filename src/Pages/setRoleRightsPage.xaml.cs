@@ -149,6 +149,9 @@ namespace StoreMan.Pages
                 treeItemChildren.text = item.MenuName;
                 treeItemChildren.itemIcon = "/StoreMan;component/Images/Ico/角色权限设置.png"; ;
                 treeItemChildren.parent = treeItem;
+                // The child is added before it is ticked, so VerifyCheckState weighs it with its
+                // siblings and the parent is ticked without ticking the siblings the role lacks.
+                treeItem.children.Add(treeItemChildren);
                 // An untouched new item keeps IsChecked at its default, so menus the role lacks
                 // appear unticked after a role switch.
                 if (listRoleRights.Count > 0)
@@ -158,14 +161,13 @@ namespace StoreMan.Pages
                         treeItemChildren.IsChecked = true;
                     }
                 }
-                treeItem.children.Add(treeItemChildren);
                 // Marks the parent when this child is ticked.
                 if (treeItemChildren.IsChecked == true)
                 {
                     treeItem.IsChecked = true;
                 }
-                // Recurses after adding, so a child only ticks this item, never a grandparent. A
-                // ticked grandchild whose parent is unticked stays unreachable to getChildren.
+                // Recurses after adding; a ticked grandchild ticks its ancestors through
+                // VerifyCheckState, so saving reaches it.
                 GetMenu(treeItemChildren, item.MenuCode);
             }
         }

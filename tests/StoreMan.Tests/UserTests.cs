@@ -158,7 +158,7 @@ namespace StoreMan.Tests
             string name = Fresh("角色");
             Assert.True(rb.InsertRoleData(name, "1"));
             Role role = rb.GetRoleTypeList("1").Single(r => r.RoleName == name);
-            Assert.True(role.RoleCode > 1002);
+            Assert.True(role.RoleCode > 1004);
             Assert.DoesNotContain(rb.GetRoleTypeList("0"), r => r.RoleName == name);
             Assert.Contains(rb.GetRoleList(), r => r.RoleCode == role.RoleCode);
             Assert.False(rb.InsertRoleData("", "1"));
