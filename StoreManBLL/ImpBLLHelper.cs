@@ -198,15 +198,14 @@ namespace StoreManBLL
         }
 
         /// <summary>
-        /// 单据的明细，带单据的 ISCHECKED；season 为空时取 seasonName（模型有 seasonName 时）。
+        /// 单据的明细，带单据的 ISCHECKED。
         /// checkState 为单据的审核状态，"-1" 为全部；categoryCodes 不为 null 时只要这些管理分类的行。
         /// </summary>
         internal List<T> Rows<T>(string ID, string checkState, List<string> categoryCodes) where T : new()
         {
             try
             {
-                string season = typeof(T).GetProperty("seasonName") != null ? ", IFNULL(r.season, r.seasonName) AS season" : "";
-                string sql = "SELECT r.*, b.ISCHECKED" + season + " FROM " + rows + " r JOIN " + bill + " b ON b.ID = r." + fk
+                string sql = "SELECT r.*, b.ISCHECKED FROM " + rows + " r JOIN " + bill + " b ON b.ID = r." + fk
                     + " WHERE r." + fk + " = @ID AND (@checkState = '-1' OR b.ISCHECKED = @checkState)"
                     + (categoryCodes != null ? " AND r.manageCateGory IN @categoryCodes" : "");
                 return DbHelper.Query<T>(sql, new { ID, checkState, categoryCodes });

@@ -79,9 +79,9 @@ namespace StoreModel
         public string rowLine { get; set; }
         public string season { get; set; }
         public string seasonCode { get; set; }
-        public string seasonName { get; set; }
+        public string seasonName { get { return season; } set { season = value; } }
         public string sizeCode { get; set; }
-        public string standardBarCode { get; set; }
+        public string standardBarCode { get { return SUPPLIERBARCODE; } set { SUPPLIERBARCODE = value; } }
         public string stateName { get; set; }
         public string supplierCode { get; set; }
         public string type { get; set; }
@@ -225,9 +225,9 @@ namespace StoreModel
         public string rowLine { get; set; }
         public string season { get; set; }
         public string seasonCode { get; set; }
-        public string seasonName { get; set; }
+        public string seasonName { get { return season; } set { season = value; } }
         public string sizeCode { get; set; }
-        public string standardBarCode { get; set; }
+        public string standardBarCode { get { return SUPPLIERBARCODE; } set { SUPPLIERBARCODE = value; } }
         public string stateName { get; set; }
         public string supplierCode { get; set; }
         public string type { get; set; }

@@ -280,8 +280,6 @@ namespace StoreMan
                     = new FileStream(FileName, FileMode.Open, FileAccess.Read))
                 {
                     IWorkbook workbook = WorkbookFactory.Create(fs);
-                    // The sheet name looked up here differs from the name the supermarket export
-                    // writes, so a file made by that export needs its sheet renamed before import.
                     ISheet sheet = workbook.GetSheet("超市单品联营自营");
 
                     if (ColumnDataType.Count <= 0)
@@ -1097,9 +1095,7 @@ namespace StoreMan
                     workbook = new NPOI.HSSF.UserModel.HSSFWorkbook();
                 }
 
-                // This export writes a different sheet name from the one the supermarket reader
-                // looks up.
-                ISheet sheet = workbook.CreateSheet("百货单品联营自营");
+                ISheet sheet = workbook.CreateSheet("超市单品联营自营");
                 IRow dataRow = sheet.CreateRow(0);
                 ICellStyle DateColumn = workbook.CreateCellStyle();
 
@@ -1148,35 +1144,33 @@ namespace StoreMan
                 dataRow.CreateCell(3).SetCellValue("自编商品条码/国标条码");
                 dataRow.CreateCell(4).SetCellValue("主属性");
                 dataRow.CreateCell(5).SetCellValue("商品注册商标名");
-                // Header column 6 is left empty and later headers are shifted by one against the
-                // data columns written below.
-                dataRow.CreateCell(7).SetCellValue("商品简称");
-                dataRow.CreateCell(8).SetCellValue("单位");
-                dataRow.CreateCell(9).SetCellValue("色系");
-                dataRow.CreateCell(10).SetCellValue("颜色");
-                dataRow.CreateCell(11).SetCellValue("特性");
-                dataRow.CreateCell(12).SetCellValue("尺码/规格");
-                dataRow.CreateCell(13).SetCellValue("进项税");
-                dataRow.CreateCell(14).SetCellValue("销项税");
-                dataRow.CreateCell(15).SetCellValue("消费税");
-                dataRow.CreateCell(16).SetCellValue("扣率/进价");
-                dataRow.CreateCell(17).SetCellValue("扣率/含税进价");
-                dataRow.CreateCell(18).SetCellValue("折扣底限（0-1，两位小数，1表示不打折）");
-                dataRow.CreateCell(19).SetCellValue("产地");
-                dataRow.CreateCell(20).SetCellValue("加工类型");
-                dataRow.CreateCell(21).SetCellValue("一级工业分类");
-                dataRow.CreateCell(22).SetCellValue("二级工业分类");
-                dataRow.CreateCell(23).SetCellValue("三级工业分类");
-                dataRow.CreateCell(24).SetCellValue("末级工业分类");
-                dataRow.CreateCell(25).SetCellValue("末级工业分类代码");
-                dataRow.CreateCell(26).SetCellValue("末级统计分类代码");
-                dataRow.CreateCell(27).SetCellValue("年份");
-                dataRow.CreateCell(28).SetCellValue("季节");
-                dataRow.CreateCell(29).SetCellValue("原产地");
-                dataRow.CreateCell(30).SetCellValue("适用人群");
-                dataRow.CreateCell(31).SetCellValue("吊牌价");
-                dataRow.CreateCell(32).SetCellValue("ＥＲＰ商品编码");
-                dataRow.CreateCell(33).SetCellValue("备注");
+                dataRow.CreateCell(6).SetCellValue("商品简称");
+                dataRow.CreateCell(7).SetCellValue("单位");
+                dataRow.CreateCell(8).SetCellValue("色系");
+                dataRow.CreateCell(9).SetCellValue("颜色");
+                dataRow.CreateCell(10).SetCellValue("特性");
+                dataRow.CreateCell(11).SetCellValue("尺码/规格");
+                dataRow.CreateCell(12).SetCellValue("进项税");
+                dataRow.CreateCell(13).SetCellValue("销项税");
+                dataRow.CreateCell(14).SetCellValue("消费税");
+                dataRow.CreateCell(15).SetCellValue("扣率/进价");
+                dataRow.CreateCell(16).SetCellValue("扣率/含税进价");
+                dataRow.CreateCell(17).SetCellValue("折扣底限（0-1，两位小数，1表示不打折）");
+                dataRow.CreateCell(18).SetCellValue("产地");
+                dataRow.CreateCell(19).SetCellValue("加工类型");
+                dataRow.CreateCell(20).SetCellValue("一级工业分类");
+                dataRow.CreateCell(21).SetCellValue("二级工业分类");
+                dataRow.CreateCell(22).SetCellValue("三级工业分类");
+                dataRow.CreateCell(23).SetCellValue("末级工业分类");
+                dataRow.CreateCell(24).SetCellValue("末级工业分类代码");
+                dataRow.CreateCell(25).SetCellValue("末级统计分类代码");
+                dataRow.CreateCell(26).SetCellValue("年份");
+                dataRow.CreateCell(27).SetCellValue("季节");
+                dataRow.CreateCell(28).SetCellValue("原产地");
+                dataRow.CreateCell(29).SetCellValue("适用人群");
+                dataRow.CreateCell(30).SetCellValue("吊牌价");
+                dataRow.CreateCell(31).SetCellValue("ＥＲＰ商品编码");
+                dataRow.CreateCell(32).SetCellValue("备注");
 
                 for (int j = 0; j < dataRow.Cells.Count; j++)
                 {

@@ -232,8 +232,8 @@ namespace StoreMan.Pages
                 item.entryNumber = bhlyInfo.EntryNumber;
                 item.type = "1";
                 item.lineNumber = item.ID;
-                // The season code is looked up by season name before season is overwritten with
-                // seasonName. The result is null when no name matches.
+                // The season code is looked up by season name. The result is null when no name
+                // matches.
                 item.seasonCode = FirstLoadLst.listJj.Where(t => t.name == item.season).Select(t => t.code).FirstOrDefault();
                 item.manageCateGory = bhlyInfo.ManageCateGory;
                 item.offerNumber = bhlyInfo.OfferNumber;

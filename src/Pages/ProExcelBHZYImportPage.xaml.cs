@@ -224,7 +224,7 @@ namespace StoreMan.Pages
                 ep.consumptionTax = dr["c14"].ToString().Trim();
                 ep.rate_price = dr["c15"].ToString().Trim();
                 ep.purchasePrice_taxRebate = dr["c16"].ToString().Trim();
-                ep.discountLimit = dr["c17"].ToString().Trim();
+                ep.discountLimit = "1";
                 ep.placeOfOrigin = dr["c18"].ToString().Trim();
                 ep.processingType = dr["c19"].ToString().Trim();
                 ep.OneClass = dr["c20"].ToString().Trim();
@@ -416,10 +416,6 @@ namespace StoreMan.Pages
                 return new[] { "4", "产地数据为空" };
             if (item.placeOfOrigin.Length > 20)
                 return new[] { "2", "产地数据长度不得大于20" };
-            if (item.discountLimit == "")
-                return new[] { "4", "折扣底线数据为空" };
-            if (!CheckHelper.IsIsValidByte(item.discountLimit))
-                return new[] { "9", "折扣底线数据格式错误" };
             if (item.inputTax == "")
                 return new[] { "4", "进项税数据为空" };
             if (item.outputTax == "")

@@ -309,9 +309,9 @@ namespace StoreMan.Pages
                                         }
                                 }));
 
-                                // The rows are saved right after the contract result is queued to
-                                // the UI. This runs without waiting for that queued action, and
-                                // regardless of the contract outcome.
+                                // The rows are saved only when the contract check passed.
+                                if (success.Equals("") || success.Equals("false"))
+                                    return;
                                 int successCount = csImpBLL.InsCsImpInfo(lstBhzyImpInfo, lstbhzyImp[0]);
                                 Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, (ThreadStart)(() =>
                                 {

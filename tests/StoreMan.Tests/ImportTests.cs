@@ -163,7 +163,7 @@ namespace StoreMan.Tests
         public void Bhly_Import_ReadsStagesChecksAndExports()
         {
             List<ModBHLYImpInfo> rows;
-            ModBHLYImp imp = StageBhly(out rows, BhlyData("E100001", "B001", "女衬衫", "1001"), BhlyData("E999999", "B001", "男衬衫", "1002"));
+            ModBHLYImp imp = StageBhly(out rows, BhlyData("E100001", "4001", "女衬衫", "1001"), BhlyData("E999999", "4001", "男衬衫", "1002"));
             Assert.Equal(new[] { supplier, "华美服饰", "C0101", "联营", user, user, user, "百货联营.xls" },
                 new[] { imp.SupplierCode, imp.SupplierName, imp.CounterCode, imp.ModeOperation, imp.EntryNumber, imp.ProcurementPersonnelNumber, imp.CreateUser, imp.ExcelName });
             Assert.Equal(2, rows.Count);
@@ -186,12 +186,12 @@ namespace StoreMan.Tests
             string path = Path.Combine(dir, "百货单品联营数据导出.xls");
             Assert.True(nh.ExportEasyTo_List(path, stored.OrderBy(r => r.rowLine).ToList(), imp));
             ISheet sheet = OpenSheet(path, "百货单品联营");
-            Assert.Equal(new[] { supplier, "C0101", "终端验证通过", "E100001", "B001", "女衬衫", "ERP商品编码不存在", "E999999" },
-                new[] { Cell(sheet, 0, 2), Cell(sheet, 0, 7), Cell(sheet, 2, 0), Cell(sheet, 2, 2), Cell(sheet, 2, 3), Cell(sheet, 2, 8), Cell(sheet, 3, 0), Cell(sheet, 3, 2) });
+            Assert.Equal(new[] { supplier, "C0101", "终端验证通过", "E100001", "4001", "6901234567890", "女衬衫", "ERP商品编码不存在", "E999999" },
+                new[] { Cell(sheet, 0, 2), Cell(sheet, 0, 7), Cell(sheet, 2, 0), Cell(sheet, 2, 2), Cell(sheet, 2, 3), Cell(sheet, 2, 5), Cell(sheet, 2, 8), Cell(sheet, 3, 0), Cell(sheet, 3, 2) });
 
             // A bill staged and then deleted leaves neither bill nor rows.
             List<ModBHLYImpInfo> other;
-            ModBHLYImp deleted = StageBhly(out other, BhlyData("E100002", "B001", "短裙", "1001"));
+            ModBHLYImp deleted = StageBhly(out other, BhlyData("E100002", "4001", "短裙", "1001"));
             Assert.Equal(2, bhly.DetBhlyImpInfo(deleted.ID));
             Assert.Empty(bhly.CheckGetBhlyImpInfo(deleted.ID, "-1"));
             Assert.Equal(new[] { imp.ID }, bhly.GetBhlyImp(Where, user).Select(b => b.ID));
@@ -201,8 +201,8 @@ namespace StoreMan.Tests
         public void Bhly_Audit_ListsPendingBillsInScope_PassesSentRowsAndRejects()
         {
             List<ModBHLYImpInfo> rowsA, rowsB;
-            ModBHLYImp a = StageBhly(out rowsA, BhlyData("E100001", "B001", "女衬衫", "1001"), BhlyData("E100002", "B001", "男衬衫", "1002"), BhlyData("E100003", "B001", "食品", "2001"));
-            ModBHLYImp b = StageBhly(out rowsB, BhlyData("E100004", "B001", "短裙", "1001"));
+            ModBHLYImp a = StageBhly(out rowsA, BhlyData("E100001", "4001", "女衬衫", "1001"), BhlyData("E100002", "4001", "男衬衫", "1002"), BhlyData("E100003", "4001", "食品", "2001"));
+            ModBHLYImp b = StageBhly(out rowsB, BhlyData("E100004", "4001", "短裙", "1001"));
             bhly.UpdateBhlyImpInfo(Checked(rowsA[0], "Y", "终端验证通过"));
             bhly.UpdateBhlyImpInfo(Checked(rowsA[1], "6", "供应商不一致"));
             bhly.UpdateBhlyImpInfo(Checked(rowsA[2], "Y", "终端验证通过"));
@@ -242,11 +242,11 @@ namespace StoreMan.Tests
         public void Bhly_Query_FindsBillsByCreatorAndSupervisorScope_AndRowsByReviewState()
         {
             List<ModBHLYImpInfo> rows;
-            ModBHLYImp passed = StageBhly(out rows, BhlyData("E100001", "B001", "女衬衫", "1001"));
+            ModBHLYImp passed = StageBhly(out rows, BhlyData("E100001", "4001", "女衬衫", "1001"));
             bhly.UpdateBhlyImpInfo(Checked(rows[0], "Y", "终端验证通过"));
             bhly.UpdateBhlyImpInfo(rows.Cast<MainProData>().ToList(), passed.ID, "同意");
             List<ModBHLYImpInfo> other;
-            ModBHLYImp pending = StageBhly(out other, BhlyData("E100002", "B001", "男衬衫", "1002"));
+            ModBHLYImp pending = StageBhly(out other, BhlyData("E100002", "4001", "男衬衫", "1002"));
 
             int maxPage;
             Assert.Equal(new[] { passed.ID }, bhly.GetBhlyImp(Where + "  and ISCHECKED='1'", user, 1, 20, out maxPage).Select(b => b.ID));
@@ -293,7 +293,7 @@ namespace StoreMan.Tests
                     modelNum = dr["c5"].ToString(), productName = dr["c6"].ToString(), productAbbr = dr["c7"].ToString(), unitCode = dr["c8"].ToString(),
                     proColor = dr["c9"].ToString(), colorCode = dr["c10"].ToString(), colorName = dr["c11"].ToString(), inputTax = dr["c12"].ToString(),
                     outputTax = dr["c13"].ToString(), consumptionTax = dr["c14"].ToString(), rate_price = dr["c15"].ToString(), purchasePrice_taxRebate = dr["c16"].ToString(),
-                    discountLimit = dr["c17"].ToString(), placeOfOrigin = dr["c18"].ToString(), processingType = dr["c19"].ToString(), OneClass = dr["c20"].ToString(),
+                    discountLimit = "1", placeOfOrigin = dr["c18"].ToString(), processingType = dr["c19"].ToString(), OneClass = dr["c20"].ToString(),
                     TwoClass = dr["c21"].ToString(), ThreeClass = dr["c22"].ToString(), prodCategoryName = dr["c23"].ToString(), prodCategoryCode = dr["c24"].ToString(),
                     finalClassiFicationCode = dr["c25"].ToString(), sizeCode = dr["c26"].ToString(), yearToMarket = dr["c27"].ToString(), season = dr["c28"].ToString(),
                     crowdUser = dr["c29"].ToString(), marketPrice = dr["c30"].ToString(), productCode = dr["c31"].ToString(), remarks = dr["c32"].ToString(),
@@ -309,7 +309,7 @@ namespace StoreMan.Tests
         public void Bhzy_Import_ReadsStagesChecksAndExportsAReadableFile()
         {
             List<ModBHZYImpInfo> rows;
-            ModBHZYImp imp = StageBhzy(out rows, "1001", BhzyData("B001", "女衬衫"), BhzyData("B404", "男衬衫"));
+            ModBHZYImp imp = StageBhzy(out rows, "1001", BhzyData("4001", "女衬衫"), BhzyData("4404", "男衬衫"));
             Assert.Equal(new[] { supplier, "华美服饰", "HT0001", "C0101", "经销", "1001", user, user, user },
                 new[] { imp.SupplierCode, imp.SupplierName, imp.OfferNumber, imp.CounterCode, imp.ModeOperation, imp.ManageCateGory, imp.ProcurementPersonnelNumber, imp.EntryNumber, imp.CreateUser });
 
@@ -339,9 +339,9 @@ namespace StoreMan.Tests
         public void Bhzy_Audit_ListsPendingBillsOfGrantedCategory_PassesAndRejects()
         {
             List<ModBHZYImpInfo> rowsA, rowsB, rowsC;
-            ModBHZYImp a = StageBhzy(out rowsA, "1001", BhzyData("B001", "女衬衫"), BhzyData("B001", "女裙"));
-            ModBHZYImp b = StageBhzy(out rowsB, "1002", BhzyData("B001", "男衬衫"));
-            StageBhzy(out rowsC, "2001", BhzyData("B004", "饼干"));
+            ModBHZYImp a = StageBhzy(out rowsA, "1001", BhzyData("4001", "女衬衫"), BhzyData("4001", "女裙"));
+            ModBHZYImp b = StageBhzy(out rowsB, "1002", BhzyData("4001", "男衬衫"));
+            StageBhzy(out rowsC, "2001", BhzyData("4004", "饼干"));
             bhzy.UpdateBhzyImpInfo(Checked(rowsA[0], "Y", "终端验证通过"));
 
             int maxPage = 0;
@@ -366,7 +366,7 @@ namespace StoreMan.Tests
         public void Bhzy_Query_FindsBillsByCreatorAndSupervisorScope_AndRowsByReviewState()
         {
             List<ModBHZYImpInfo> rows;
-            ModBHZYImp imp = StageBhzy(out rows, "1002", BhzyData("B001", "男衬衫"));
+            ModBHZYImp imp = StageBhzy(out rows, "1002", BhzyData("4001", "男衬衫"));
             Assert.Equal(1, bhzy.CheckUpdateBhzyImpInfo("主管乙", imp.ID, "资料不全"));
 
             int maxPage = 0;
@@ -428,7 +428,7 @@ namespace StoreMan.Tests
         public void Cs_Import_ReadsStagesChecksAndExports()
         {
             List<ModCSImpInfo> rows;
-            ModCSImp imp = StageCs(out rows, "2001", CsData("B004", "原味"), CsData("B004", ""));
+            ModCSImp imp = StageCs(out rows, "2001", CsData("4004", "原味"), CsData("4004", ""));
             Assert.Equal(new[] { supplier, "金禾食品", "HT0003", "C0101", "联营", "2001", user, user },
                 new[] { imp.SupplierCode, imp.SupplierName, imp.OfferNumber, imp.CounterCode, imp.ModeOperation, imp.ManageCateGory, imp.ProcurementPersonnelNumber, imp.EntryNumber });
 
@@ -440,12 +440,15 @@ namespace StoreMan.Tests
                 new[] { one.isState, one.mainAttribute, one.features, one.seasonName, one.season, one.seasonCode, one.countryOfOrigin, one.manageCateGory });
             Assert.Equal(new[] { "0", "华美女装专柜" }, new[] { cs.GetCsImp(Where, user).Single().IsState, cs.GetCsImp(Where, user).Single().CounterName });
 
-            // 导出: sheet 百货单品联营自营, data from row 3, 季节 in column 27.
+            // 导出 writes the reader's sheet, titles over their data, so the exported file reads back as it was read.
             string path = Path.Combine(dir, "超市单品数据导出.xls");
             Assert.True(nh.ExportEasyTo_List(path, stored.Where(r => r.isState == "Y").ToList(), imp));
-            ISheet sheet = OpenSheet(path, "百货单品联营自营");
-            Assert.Equal(new[] { supplier, "2001", "终端验证通过", "B004", "原味", "秋", "P000005" },
-                new[] { Cell(sheet, 0, 1), Cell(sheet, 0, 11), Cell(sheet, 3, 0), Cell(sheet, 3, 1), Cell(sheet, 3, 4), Cell(sheet, 3, 27), Cell(sheet, 3, 31) });
+            ISheet sheet = OpenSheet(path, "超市单品联营自营");
+            Assert.Equal(new[] { "终端验证通过", "商品简称", "饼干", "季节", "秋" }, new[] { Cell(sheet, 3, 0), Cell(sheet, 1, 6), Cell(sheet, 3, 6), Cell(sheet, 1, 27), Cell(sheet, 3, 27) });
+            ModCSImp again = new ModCSImp();
+            DataTable dt = nh.ReadCSExcel(path, 4, "超市单品数据导出.xls", Types(), ref again);
+            Assert.Equal(new[] { supplier, "C0101", "2001", user }, new[] { again.SupplierCode, again.CounterCode, again.ManageCateGory, again.EntryNumber });
+            Assert.Equal(CsData("4004", "原味").Skip(1), Enumerable.Range(1, 32).Select(c => dt.Rows[0]["c" + c].ToString()));
 
             Assert.Equal(3, cs.DetCsImpInfo(imp.ID));
             Assert.Empty(cs.GetCsImp(Where, user));
@@ -455,8 +458,8 @@ namespace StoreMan.Tests
         public void Cs_Audit_ListsPendingBillsInScope_PassesAndRejects()
         {
             List<ModCSImpInfo> rowsA, rowsB;
-            ModCSImp a = StageCs(out rowsA, "1001", CsData("B004", "原味"), CsData("B004", "咸味"));
-            ModCSImp b = StageCs(out rowsB, "1002", CsData("B004", "甜味"));
+            ModCSImp a = StageCs(out rowsA, "1001", CsData("4004", "原味"), CsData("4004", "咸味"));
+            ModCSImp b = StageCs(out rowsB, "1002", CsData("4004", "甜味"));
             cs.UpdateCsImpInfo(Checked(rowsA[0], "Y", "终端验证通过"));
             cs.UpdateCsImpInfo(Checked(rowsA[1], "Y", "终端验证通过"));
 
@@ -487,7 +490,7 @@ namespace StoreMan.Tests
         public void Cs_Query_FindsBillsByCreatorAndSupervisorScope_AndRowsByReviewState()
         {
             List<ModCSImpInfo> rows;
-            ModCSImp imp = StageCs(out rows, "1001", CsData("B004", "原味"));
+            ModCSImp imp = StageCs(out rows, "1001", CsData("4004", "原味"));
 
             int maxPage = 0;
             Assert.Equal(imp.ID, cs.GetCsImp(Where + "  and ISCHECKED='0'", user, 1, 20, ref maxPage).Single().ID);
@@ -505,7 +508,7 @@ namespace StoreMan.Tests
         public void Paging_GivesThePageCountAndTheRowsOfEachPage()
         {
             List<ModBHLYImpInfo> rows;
-            List<string> ids = Enumerable.Range(0, 5).Select(i => StageBhly(out rows, BhlyData("E100001", "B001", "女衬衫" + i, "1001")).ID).ToList();
+            List<string> ids = Enumerable.Range(0, 5).Select(i => StageBhly(out rows, BhlyData("E100001", "4001", "女衬衫" + i, "1001")).ID).ToList();
 
             int maxPage;
             List<string> seen = new List<string>();
@@ -530,12 +533,12 @@ namespace StoreMan.Tests
             // Header cells that are missing come back empty, which the import pages reject ("…不能为空").
             Dictionary<int, string> header = new Dictionary<int, string> { { 0, "供应商代码" }, { 2, supplier }, { 3, "供应商名称：" }, { 4, "华美服饰" } };
             ModBHLYImp bhlyImp = new ModBHLYImp();
-            nh.ReadBHLYExcel(WriteXls("百货单品联营", header, BhlyData("E100001", "B001", "女衬衫", "1001")), 4, "百货联营.xls", Types(), ref bhlyImp);
+            nh.ReadBHLYExcel(WriteXls("百货单品联营", header, BhlyData("E100001", "4001", "女衬衫", "1001")), 4, "百货联营.xls", Types(), ref bhlyImp);
             Assert.Equal(new[] { supplier, "", "", "", "" }, new[] { bhlyImp.SupplierCode, bhlyImp.CounterCode, bhlyImp.ModeOperation, bhlyImp.EntryNumber, bhlyImp.ProcurementPersonnelNumber });
 
             // A file without the reader's sheet fails: the header comes back null ("请检查是否关闭EXCEL模板").
             ModBHZYImp bhzyImp = new ModBHZYImp();
-            nh.ReadBHZYExcel(WriteXls("Sheet1", header, BhzyData("B001", "女衬衫")), 4, "百货自营.xls", Types(), ref bhzyImp);
+            nh.ReadBHZYExcel(WriteXls("Sheet1", header, BhzyData("4001", "女衬衫")), 4, "百货自营.xls", Types(), ref bhzyImp);
             Assert.Null(bhzyImp);
             ModCSImp csImp = new ModCSImp();
             nh.ReadCSExcel(Path.Combine(dir, "missing.xls"), 4, "missing.xls", Types(), ref csImp);

@@ -125,7 +125,7 @@ namespace StoreMan.Tests
 
         private static ModInventoryInfo Line(string code, string sku, string inventory)
         {
-            return new ModInventoryInfo { brandCode = "B001", brandName = "华美", ERPproductCode = code, supplierIntProdCode = sku, productNum = "HM1", colorCode = "RD", marketPrice = "199", sizeCode = "M", Inventory = inventory };
+            return new ModInventoryInfo { brandCode = "4001", brandName = "华美", ERPproductCode = code, supplierIntProdCode = sku, productNum = "HM1", colorCode = "RD", marketPrice = "199", sizeCode = "M", Inventory = inventory };
         }
 
         [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Configuration;
 using System.Linq;
+using StoreMan.Common;
 using StoreManBLL;
 using StoreModel;
 using StoreModel.WebServiveUacModel;
@@ -78,8 +79,10 @@ namespace StoreMan.Tests
         [Fact]
         public void BrandsAndSuppliers_AreFilteredByTheRequest()
         {
-            Assert.Equal("华美", ws.getBrand("1", "B001", "").Single().name);
-            Assert.Equal(new[] { "B001", "B003" }, ws.getBrand("1", "", "华美").Select(b => b.code).OrderBy(c => c));
+            Assert.Equal("华美", ws.getBrand("1", "4001", "").Single().name);
+            Assert.Equal(new[] { "4001", "4003" }, ws.getBrand("1", "", "华美").Select(b => b.code).OrderBy(c => c));
+            // The import pages refuse a brand code that is not a number under 12 characters.
+            Assert.True(CheckValue.checkIsNumAndLength(ws.getBrand("1", "", "华美").First().code, 12));
             Assert.Contains(ws.getErpSupplier("S001"), s => s.code == "G001" && s.operateMode == "2");
             Assert.DoesNotContain(ws.getErpSupplier("S002"), s => s.code == "G002");
             Assert.Contains(ws.getErpSupplierSID("S001"), s => s.supplyCode == "G001" && s.sid == "2001" && s.businessPattern == "2");
