@@ -389,7 +389,7 @@ namespace StoreMan.Pages
                     // First() throws if the node's Id has no matching category. The catch then
                     // leaves the grid unchanged, although NowITreeItemQXModel has already been
                     // updated.
-                    string CategoryCode = FirstLoadLst.ListModProCategory.Where(o => o.sid == NowITreeItemQXModel.Id).First().code;
+                    string CategoryCode = FirstLoadLst.ListModProCategory.Where(o => o.code == NowITreeItemQXModel.Id).First().code;
 
                     getAttri(CategoryCode);
                 }
@@ -1394,10 +1394,9 @@ namespace StoreMan.Pages
             parameters.Clear();
             for (int i = 0; i < Grid_AttributeCateGory.RowDefinitions.Count; i++)
             {
-                MainProData_LR_Attr attr = new MainProData_LR_Attr();
-
                 for (int j = 0; j < 3; j++)
                 {
+                    MainProData_LR_Attr attr = new MainProData_LR_Attr();
                     UIElement set = null;
                     UIElement set1 = null;
                     for (int z = 0; z < Grid_AttributeCateGory.Children.Count; z++)
@@ -1430,7 +1429,7 @@ namespace StoreMan.Pages
                             attr.propName = set2.Text.ToString();
                             attr.valueSid = "";
                             attr.valueName = set3.Text;//自定义属性保存值改变
-
+                            parameters.Add(attr);
                         }
                         else if (set2 != null && set4 != null)
                         {
@@ -1440,6 +1439,7 @@ namespace StoreMan.Pages
                             select = set4.SelectedItem as AttributeCateGory_att;
                             attr.valueSid = select.code;
                             attr.valueName = set4.Text;
+                            parameters.Add(attr);
                         }
                     }
                     catch (Exception ex)
@@ -1447,8 +1447,6 @@ namespace StoreMan.Pages
                         continue;
                     }
                 }
-                // One MainProData_LR_Attr object is added per grid row, not per attribute.
-                parameters.Add(attr);
             }
         }
 
