@@ -476,8 +476,7 @@ namespace StoreMan
                             }
                             //空行判断
                             if (dr["c1"].ToString().Equals("") && dr["c2"].ToString().Equals("")
-                                && dr["c7"].ToString().Equals("") && dr["c1"].ToString().Equals("")
-                                && dr["c1"].ToString().Equals(""))
+                                && dr["c7"].ToString().Equals(""))
                             {
                                 blankCount++;
                                 if (blankCount > 3)
