@@ -79,18 +79,17 @@ namespace StoreMan
                         spl.SupplierName = GetCellData(NpoiDataType.String, firstRow, 4).ToString();//供应商名称
                         spl.CounterCode = GetCellData(NpoiDataType.String, firstRow, 7).ToString().Trim();//专柜编号
                         spl.ModeOperation = GetCellData(NpoiDataType.String, firstRow, 9).ToString().Trim();//经营方式
-                        spl.EntryNumber = GetCellData(NpoiDataType.String, firstRow, 11).ToString().Trim();//录入人员编号
-                        spl.ProcurementPersonnelNumber = GetCellData(NpoiDataType.String, firstRow, 14).ToString().Trim();//采购人员编号
+                        spl.EntryNumber = GetCellData(NpoiDataType.String, firstRow, 14).ToString().Trim();//录入人员编号
+                        spl.ProcurementPersonnelNumber = GetCellData(NpoiDataType.String, firstRow, 11).ToString().Trim();//采购人员编号
                         spl.ExcelName = ExcelName;
                         spl.CreateUser = StoreMan.FirstLoadLst.LoginUser;
                     } 
                     #endregion
 
                     int blankCount = 0;
-                    // The loop runs while i <= PhysicalNumberOfRows; that count ignores missing
-                    // rows, so with gaps in the sheet the last rows can be skipped, and the extra
-                    // index past the end only yields a null row, which is skipped.
-                    for (int i = startRow - 1; i <= sheet.PhysicalNumberOfRows; i++)
+                    // The loop runs to LastRowNum, the index of the last row, so missing rows in
+                    // between yield null and are skipped without losing the rows after them.
+                    for (int i = startRow - 1; i <= sheet.LastRowNum; i++)
                     {
 
                         IRow row = sheet.GetRow(i);
@@ -138,6 +137,9 @@ namespace StoreMan
                         }
 
                     }
+                    // A row that could not be stored fails the whole import: the catch below logs
+                    // the rows and clears the header object, which the caller reports.
+                    if (ErrorCount > 0) throw new Exception(sberrRow.ToString());
                 }
             }
             catch (Exception ex)
@@ -214,7 +216,7 @@ namespace StoreMan
                     #endregion
 
                     int blankCount = 0;
-                    for (int i = startRow - 1; i <= sheet.PhysicalNumberOfRows; i++)
+                    for (int i = startRow - 1; i <= sheet.LastRowNum; i++)
                     {
 
                         IRow row = sheet.GetRow(i);
@@ -257,6 +259,9 @@ namespace StoreMan
                         }
 
                     }
+                    // A row that could not be stored fails the whole import: the catch below logs
+                    // the rows and clears the header object, which the caller reports.
+                    if (ErrorCount > 0) throw new Exception(sberrRow.ToString());
                 }
             }
             catch (Exception ex)
@@ -325,7 +330,7 @@ namespace StoreMan
                     #endregion
 
                     int blankCount = 0;
-                    for (int i = startRow - 1; i <= sheet.PhysicalNumberOfRows; i++)
+                    for (int i = startRow - 1; i <= sheet.LastRowNum; i++)
                     {
 
                         IRow row = sheet.GetRow(i);
@@ -366,6 +371,9 @@ namespace StoreMan
                         }
 
                     }
+                    // A row that could not be stored fails the whole import: the catch below logs
+                    // the rows and clears the header object, which the caller reports.
+                    if (ErrorCount > 0) throw new Exception(sberrRow.ToString());
                 }
             }
             catch (Exception ex)
@@ -458,7 +466,7 @@ namespace StoreMan
                     #endregion
 
                     int blankCount = 0;
-                    for (int i = startRow - 1; i <= sheet.PhysicalNumberOfRows; i++)
+                    for (int i = startRow - 1; i <= sheet.LastRowNum; i++)
                     {
 
                         IRow row = sheet.GetRow(i);
@@ -498,6 +506,9 @@ namespace StoreMan
                         }
 
                     }
+                    // A row that could not be stored fails the whole import: the catch below logs
+                    // the rows and clears the header object, which the caller reports.
+                    if (ErrorCount > 0) throw new Exception(sberrRow.ToString());
                 }
             }
             catch (Exception ex)
@@ -592,7 +603,7 @@ namespace StoreMan
                     #endregion
 
                     int blankCount = 0;
-                    for (int i = startRow - 1; i <= sheet.PhysicalNumberOfRows; i++)
+                    for (int i = startRow - 1; i <= sheet.LastRowNum; i++)
                     {
 
                         IRow row = sheet.GetRow(i);
@@ -632,6 +643,9 @@ namespace StoreMan
                         }
 
                     }
+                    // A row that could not be stored fails the whole import: the catch below logs
+                    // the rows and clears the header object, which the caller reports.
+                    if (ErrorCount > 0) throw new Exception(sberrRow.ToString());
                 }
             }
             catch (Exception ex)
@@ -684,7 +698,7 @@ namespace StoreMan
                     }
 
                     int blankCount = 0;
-                    for (int i = startRow - 1; i <= sheet.PhysicalNumberOfRows; i++)
+                    for (int i = startRow - 1; i <= sheet.LastRowNum; i++)
                     {
 
                         IRow row = sheet.GetRow(i);
@@ -724,6 +738,9 @@ namespace StoreMan
                         }
 
                     }
+                    // A row that could not be stored fails the whole import: the catch below logs
+                    // the rows and clears the header object, which the caller reports.
+                    if (ErrorCount > 0) throw new Exception(sberrRow.ToString());
                 }
             }
             catch (Exception ex)
@@ -1310,7 +1327,7 @@ namespace StoreMan
 
                 }
 
-                for (int i = startRow - 1; i <= sheet.PhysicalNumberOfRows; i++)
+                for (int i = startRow - 1; i <= sheet.LastRowNum; i++)
                 {
 
                     IRow row = sheet.GetRow(i);
@@ -1417,7 +1434,7 @@ namespace StoreMan
                 }
                 #endregion
 
-                for (int i = startRow - 1; i <= sheet.PhysicalNumberOfRows; i++)
+                for (int i = startRow - 1; i <= sheet.LastRowNum; i++)
                 {
 
                     IRow row = sheet.GetRow(i);
@@ -1513,7 +1530,7 @@ namespace StoreMan
                 // With startRow 0 the loop begins at -1; GetRow(-1) gives null and is skipped, so
                 // reading in effect starts at row 0, the first sheet row.
                 int startRow = 0;
-                for (int i = startRow - 1; i <= sheet.PhysicalNumberOfRows; i++)
+                for (int i = startRow - 1; i <= sheet.LastRowNum; i++)
                 {
 
                     IRow row = sheet.GetRow(i);
@@ -1568,9 +1585,7 @@ namespace StoreMan
                 {
                     dataRow = sheet.CreateRow(i + 1);
 
-                    // Data columns start at index 1, so the first DataTable column is written only
-                    // as a header and never as data.
-                    for (int j = 1; j < dtSource.Columns.Count; j++)
+                    for (int j = 0; j < dtSource.Columns.Count; j++)
                     {
                         dataRow.CreateCell(j).CellStyle = DateColumn;
 
@@ -2520,7 +2535,7 @@ namespace StoreMan
                 #endregion
                 // Columns 1 to 8 are read by fixed position; ColumnDataType is worked out but not
                 // used for the data rows.
-                for (int i = startRow - 1; i <= sheet.PhysicalNumberOfRows; i++)
+                for (int i = startRow - 1; i <= sheet.LastRowNum; i++)
                 {
 
                     IRow row = sheet.GetRow(i);

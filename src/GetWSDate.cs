@@ -173,7 +173,7 @@ namespace StoreMan
                 //调用商品类别账款
                 ModManagementCategory_Input json_input = new ModManagementCategory_Input();
                 json_input.StoreCode = FirstLoadLst.StoreCode;
-                FirstLoadLst.ListManagementCategory = wsbll.GetModManagementCategory(url, json_input);
+                FirstLoadLst.ListManagementCategory = wsbll.GetModManagementCategory(url, json_input) ?? new List<ModManagementCategory>();
 
                 FirstLoadLst.ListManagementCategory = FirstLoadLst.ListManagementCategory.Where(o => o.StoreCode == FirstLoadLst.StoreCode).ToList();
                 if (FirstLoadLst.ListManagementCategory == null)

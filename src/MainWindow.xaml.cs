@@ -87,14 +87,21 @@ namespace StoreMan
         /// <summary>
         /// Runs method on a thread-pool thread through delegate BeginInvoke, with null sender and
         /// args, and blocks the main area behind the loading page until it ends. Because method
-        /// runs off the UI thread, it must not touch controls directly. EndInvoke is never called,
-        /// so an exception thrown by method does not reach this window.
+        /// runs off the UI thread, it must not touch controls directly. EndInvoke runs in the
+        /// completion callback, and an exception thrown by method is shown in a MessageWindow.
         /// </summary>
         public static void LoadingData(EventHandler<EventArgs> method, String waitMessage)
         {
             LoadingPage.ChengeInfo(waitMessage);
             // Started before the timer so the first tick already has a result to check.
-            _asyncResult = method.BeginInvoke(null, null, null, null);
+            _asyncResult = method.BeginInvoke(null, null, ar =>
+            {
+                try { method.EndInvoke(ar); }
+                catch (Exception ex)
+                {
+                    ThisWindows.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => new MessageWindow("操作失败：" + ex.Message, "提示").ShowDialog()));
+                }
+            }, null);
             TimerLoading.Start();
             // Disabling the border, not the window, keeps the title bar and the loading frame
             // usable while work runs.

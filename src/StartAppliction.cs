@@ -1,6 +1,7 @@
 using System;
 using System.Xml;
 using System.Diagnostics;
+using System.Text.RegularExpressions;
 
 namespace StoreMan
 {
@@ -20,8 +21,8 @@ namespace StoreMan
 
                 string ver = doc.SelectSingleNode("root/ver").InnerText;
 
-                // Arguments are joined with spaces and not quoted, so a path that contains spaces
-                // reaches the updater as several arguments.
+                // Each argument is quoted (quotes escaped, backslashes before them doubled), so a
+                // path that contains spaces reaches the updater as one argument.
                 string[] args = new string[]{path, ver};
 
                 string cmd = "";
@@ -29,7 +30,7 @@ namespace StoreMan
                 FirstLoadLst.version = ver;
                 foreach (string arg in args)
                 {
-                    cmd += arg + " ";
+                    cmd += "\"" + Regex.Replace(Regex.Replace(arg, "(\\\\*)\"", "$1$1\\\""), "(\\\\+)$", "$1$1") + "\" ";
                 }
 
                 cmd = cmd.Trim();

@@ -19,8 +19,7 @@ namespace StoreMan.Common
     public class TreeItemTJFLModel
     {
          /// <summary>
-         /// Builds the product-category tree keyed by code, like isType 0, but without the
-         /// empty-list handling that constructor has.
+         /// Builds the product-category tree keyed by code, like isType 0.
          /// </summary>
          public TreeItemTJFLModel()
         {
@@ -28,10 +27,9 @@ namespace StoreMan.Common
             GetProCataGory(rootItem, "0");
             //获得项目
             List<ITreeItemQXModel> list = new List<ITreeItemQXModel>();
-             // Needs at least one category whose parentCode is "0". Otherwise Children is still
-             // null and this line throws. Only the first top-level node is kept; its siblings are
-             // dropped.
-             list.Add(rootItem.Children[0]);
+             // Without a category whose parentCode is "0", Children is still null and Items stays
+             // empty. Only the first top-level node is kept; its siblings are dropped.
+             if (rootItem.Children != null) list.Add(rootItem.Children[0]);
             foreach (var it in list)
             {
                 // Clearing Parent makes the kept node a root, so walking up through Parent stops
@@ -188,7 +186,7 @@ namespace StoreMan.Common
                  }
                  treeItem.Children.Add(item);
 
-                 GetProManageCateGory(item, childModel.sid);
+                 GetProManageCateGory(item, childModel.CODE);
 
              }
          }

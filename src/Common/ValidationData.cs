@@ -33,16 +33,16 @@ namespace StoreMan.Common
             // TreeDic is rebuilt from scratch on every call. The IsChecked flags set below
             // therefore reflect only the current role list.
             TreeDic.Clear();       
-            List<ModManagementCategory> managementCategorys = FirstLoadLst.GetstoreManagementCategorysDic(FirstLoadLst.StoreCode);           
+            List<ModManagementCategory> managementCategorys = FirstLoadLst.GetstoreManagementCategorysDic(FirstLoadLst.StoreCode) ?? new List<ModManagementCategory>();           
             TreeItemUacManageCategory itemUacMagecategory = new TreeItemUacManageCategory();
-            // First() throws when no category has SJCODE "0", so the null check below never takes
-            // the false branch.
-            ModManagementCategory managementCategory = managementCategorys.Where(o => o.SJCODE == "0").ToList().First();
+            // FirstOrDefault gives null when no category has SJCODE "0"; TreeDic then stays empty
+            // and every code is reported as "没有管理分类信息".
+            ModManagementCategory managementCategory = managementCategorys.Where(o => o.SJCODE == "0").ToList().FirstOrDefault();
             if (managementCategory != null)
             {
                 // Only the children of the root are indexed. The root itself is never added to
                 // TreeDic, so its own code is reported as "没有管理分类信息".
-                GetManageCategory(itemUacMagecategory, managementCategory.sid, managementCategorys);
+                GetManageCategory(itemUacMagecategory, managementCategory.CODE, managementCategorys);
             }
 
             TreeItemUacManageCategory tmp;
@@ -109,12 +109,12 @@ namespace StoreMan.Common
             // Rebuilds the same tree as roleUacMagecategorys, then flattens the granted nodes into
             // a list of category CODEs.
             TreeDic.Clear();       
-            List<ModManagementCategory> managementCategorys = FirstLoadLst.GetstoreManagementCategorysDic(FirstLoadLst.StoreCode);           
+            List<ModManagementCategory> managementCategorys = FirstLoadLst.GetstoreManagementCategorysDic(FirstLoadLst.StoreCode) ?? new List<ModManagementCategory>();           
             TreeItemUacManageCategory itemUacMagecategory = new TreeItemUacManageCategory();
-            ModManagementCategory managementCategory = managementCategorys.Where(o => o.SJCODE == "0").ToList().First();
+            ModManagementCategory managementCategory = managementCategorys.Where(o => o.SJCODE == "0").ToList().FirstOrDefault();
             if (managementCategory != null)
             {
-                GetManageCategory(itemUacMagecategory, managementCategory.sid, managementCategorys);
+                GetManageCategory(itemUacMagecategory, managementCategory.CODE, managementCategorys);
             }
 
             TreeItemUacManageCategory tmp;
@@ -218,9 +218,9 @@ namespace StoreMan.Common
                     {
                         treeItem.IsChecked = true;
                     }
-                    // Recurses depth-first by parent sid. A cycle in SJCODE would recurse without
-                    // end.
-                    GetManageCategory(item, mc.sid, managementCategory);
+                    // Recurses depth-first by parent CODE, which SJCODE holds. A cycle in SJCODE
+                    // would recurse without end.
+                    GetManageCategory(item, mc.CODE, managementCategory);
                 }
             }
             catch (Exception)
@@ -241,8 +241,8 @@ namespace StoreMan.Common
             if (RowIndex >= 4)
             {
                 // The letters passed below are the error-column keys, not always the letter of
-                // ColumnIndex. For example, case 6 reports under "E", and cases 23 and 26 both
-                // report under "Z".
+                // ColumnIndex. For example, case 6 reports under "E"; cases 23 and 26 report
+                // under "W" and "Z".
                 switch (ColumnIndex)
                 {
                     case 3://商品分类code
@@ -261,7 +261,7 @@ namespace StoreMan.Common
                             // exceedLength20 returns false when too long. The Chinese check
                             // therefore runs only for values under 20 characters, which keeps the
                             // length error from being overwritten.
-                            if (exceedLength20(Cells.ToString(), RowIndex, "E", "款号"))//不能超过20字符
+                            if (!exceedLength20(Cells.ToString(), RowIndex, "E", "款号"))//不能超过20字符
                             {
                             }
                             else
@@ -322,6 +322,9 @@ namespace StoreMan.Common
                        }
                        break;
                     case 23://吊牌价
+                       if (NonEmpty(Cells, RowIndex, "W", "吊牌价"))
+                           IsDecAndDecDigits(Cells.ToString(), RowIndex, "W", "吊牌价");
+                        break;
                     case 26:
 
                        if (NonEmpty(Cells, RowIndex, "Z", "吊牌价"))
@@ -329,7 +332,7 @@ namespace StoreMan.Common
                         break;
                     case 27://库存
                        if (NonEmpty(Cells, RowIndex, "AA", "库存"))
-                           IsDecAndDecDigits(Cells.ToString(), RowIndex, "AA", "库存");
+                           VerificationStock(Cells.ToString(), RowIndex, "AA", "库存");
                        break;
                     default:
                         break;

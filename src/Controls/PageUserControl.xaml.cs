@@ -59,6 +59,8 @@ namespace StoreMan.Controls
 
                 this.MaxPage = 1;
             }
+            // Starts on the given page when it lies within the total; otherwise on page 1.
+            if (NowPage > 1 && NowPage <= this.MaxPage) this.NowPage = NowPage;
             // Triggers the first page load through the delegate.
             Btn_Click(null, null);
         }

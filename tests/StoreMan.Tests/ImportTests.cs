@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
+using StoreMan.Common;
 using StoreManBLL;
 using StoreModel;
 using Xunit;
@@ -71,6 +72,7 @@ namespace StoreMan.Tests
             sheet.CreateRow(2).CreateCell(0).SetCellValue("说明：");
             for (int i = 0; i < rows.Length; i++)
             {
+                if (rows[i] == null) continue;   // a missing sheet row
                 row = sheet.CreateRow(3 + i);
                 for (int j = 0; j < rows[i].Length; j++)
                     row.CreateCell(j).SetCellValue(rows[i][j]);
@@ -123,7 +125,7 @@ namespace StoreMan.Tests
             Dictionary<int, string> header = new Dictionary<int, string>
             {
                 { 0, "供应商代码" }, { 2, supplier }, { 3, "供应商名称：" }, { 4, "华美服饰" }, { 6, "专柜号：" }, { 7, "C0101" },
-                { 8, "经营方式：" }, { 9, "联营" }, { 10, "录入人员编号：" }, { 11, user }, { 12, "采购人员编号：" }, { 14, user }
+                { 8, "经营方式：" }, { 9, "联营" }, { 10, "采购人员编号：" }, { 11, user }, { 12, "录入人员编号：" }, { 14, user }
             };
             return WriteXls("百货单品联营", header, rows);
         }
@@ -543,6 +545,94 @@ namespace StoreMan.Tests
             ModCSImp csImp = new ModCSImp();
             nh.ReadCSExcel(Path.Combine(dir, "missing.xls"), 4, "missing.xls", Types(), ref csImp);
             Assert.Null(csImp);
+        }
+
+        [Fact]
+        public void Bhly_ExportedHeader_ReadsBackEntryAndPurchaserNumbers()
+        {
+            ModBHLYImp imp = new ModBHLYImp { SupplierCode = supplier, SupplierName = "华美服饰", CounterCode = "C0101", ModeOperation = "联营", EntryNumber = "L001", ProcurementPersonnelNumber = "C002" };
+            string path = Path.Combine(dir, "百货单品联营数据导出.xls");
+            Assert.True(nh.ExportEasyTo_List(path, new List<ModBHLYImpInfo>(), imp));
+            ModBHLYImp again = new ModBHLYImp();
+            nh.ReadBHLYExcel(path, 4, "百货单品联营数据导出.xls", Types(), ref again);
+            Assert.Equal(new[] { supplier, "C0101", "L001", "C002" }, new[] { again.SupplierCode, again.CounterCode, again.EntryNumber, again.ProcurementPersonnelNumber });
+        }
+
+        [Fact]
+        public void Bhly_Read_KeepsRowsAfterMissingSheetRows()
+        {
+            // Data in sheet rows 3, 5 and 7; rows 4 and 6 do not exist.
+            ModBHLYImp imp = new ModBHLYImp();
+            DataTable dt = nh.ReadBHLYExcel(BhlyFile(BhlyData("E100001", "4001", "女衬衫", "1001"), null, BhlyData("E100002", "4001", "男衬衫", "1002"), null,
+                BhlyData("E100003", "4001", "短裙", "1001")), 4, "百货联营.xls", Types(), ref imp);
+            Assert.NotNull(imp);
+            Assert.Equal(new[] { "女衬衫", "男衬衫", "短裙" }, dt.Rows.Cast<DataRow>().Select(r => r["c7"].ToString()));
+        }
+
+        [Fact]
+        public void Bhly_Read_RowThatCannotBeStored_FailsTheImport()
+        {
+            // Column types taken from the first data row: 吊牌价 (c25) is a number there and text in the second row.
+            HSSFWorkbook workbook = new HSSFWorkbook();
+            ISheet sheet = workbook.CreateSheet("百货单品联营");
+            sheet.CreateRow(0).CreateCell(2).SetCellValue(supplier);
+            string[][] rows = { BhlyData("E100001", "4001", "女衬衫", "1001"), BhlyData("E100002", "4001", "男衬衫", "1002") };
+            for (int i = 0; i < rows.Length; i++)
+            {
+                IRow row = sheet.CreateRow(3 + i);
+                for (int j = 0; j < rows[i].Length; j++)
+                    row.CreateCell(j).SetCellValue(rows[i][j]);
+            }
+            sheet.GetRow(3).GetCell(25).SetCellValue(199d);
+            sheet.GetRow(4).GetCell(25).SetCellValue("待定");
+            string path = Path.Combine(dir, "typed.xls");
+            using (FileStream fs = new FileStream(path, FileMode.Create, FileAccess.Write))
+                workbook.Write(fs);
+
+            ModBHLYImp imp = new ModBHLYImp();
+            nh.ReadBHLYExcel(path, 4, "typed.xls", new List<NpoiDataType>(), ref imp);
+            Assert.Null(imp);
+        }
+
+        [Fact]
+        public void ExportEasy_WritesEveryColumnOfTheTable()
+        {
+            DataTable table = new DataTable();
+            table.Columns.Add("code");
+            table.Columns.Add("name");
+            table.Rows.Add("P000001", "女衬衫");
+            string path = Path.Combine(dir, "table.xls");
+            Assert.True(ExcelHelper.ExportEasy(table, path));
+            ISheet sheet = OpenSheet(path, "Sheet0");
+            Assert.Equal(new[] { "code", "name", "P000001", "女衬衫" }, new[] { Cell(sheet, 0, 0), Cell(sheet, 0, 1), Cell(sheet, 1, 0), Cell(sheet, 1, 1) });
+        }
+
+        [Fact]
+        public void RowValidation_KeepsEachColumnsError()
+        {
+            Type validation = typeof(ExcelHelper).Assembly.GetType("StoreMan.Common.ValidationData");
+            ExcelErrorMessage errors = (ExcelErrorMessage)validation.GetField("ErrorMessage").GetValue(null);
+            Action<string, int, int> check = (value, row, column) => validation.GetMethod("ValidationDataCell").Invoke(null, new object[] { value, row, column });
+            errors.ErrorInfo.Clear();
+            try
+            {
+                check("ABCDEFGHIJKLMNOPQRSTUVWXYZ", 4, 6);   // 款号 over 20 characters
+                check("K01款", 5, 6);                        // 款号 with Chinese
+                check("K01", 6, 6);
+                check("abc", 7, 23);                         // 吊牌价 in column 23 wrong, column 26 right
+                check("199", 7, 26);
+                check("-5", 8, 27);                          // 库存 negative, fractional, whole
+                check("2.5", 9, 27);
+                check("10", 10, 27);
+                Assert.Equal(new[] { "4", "5", "7", "8", "9" }, errors.ErrorInfo.Where(e => e.Value.TaskStatic == TaskErrorStatic.验证失败).Select(e => e.Key).OrderBy(k => k));
+                Assert.Equal(new[] { "6", "10" }, errors.ErrorInfo.Where(e => e.Value.TaskStatic == TaskErrorStatic.验证成功).Select(e => e.Key).OrderBy(k => int.Parse(k)));
+                Assert.Contains("超度不能超过20", errors.ErrorInfo["4"].ItemsError["E"]);
+                Assert.Contains("不能有中文", errors.ErrorInfo["5"].ItemsError["E"]);
+            }
+            finally
+            {
+                errors.ErrorInfo.Clear();
+            }
         }
     }
 }

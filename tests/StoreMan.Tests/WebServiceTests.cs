@@ -169,6 +169,101 @@ namespace StoreMan.Tests
             Assert.False(FirstLoadLst.storeManagementCategorysDic.ContainsKey("S404"));
         }
 
+        // A management tree whose sids differ from its codes; SJCODE holds the parent's CODE.
+        private static List<ModManagementCategory> SidTree(string store)
+        {
+            return new List<ModManagementCategory>
+            {
+                new ModManagementCategory { sid = "s1", CODE = "1", NAME = "管理分类", SJCODE = "0", StoreCode = store },
+                new ModManagementCategory { sid = "s10", CODE = "10", NAME = "百货", SJCODE = "1", StoreCode = store },
+                new ModManagementCategory { sid = "s1001", CODE = "1001", NAME = "女装", SJCODE = "10", StoreCode = store }
+            };
+        }
+
+        [Fact]
+        public void ManagementCategoryTrees_ReachEveryLevel()
+        {
+            List<ModManagementCategory> management = FirstLoadLst.ListManagementCategory;
+            try
+            {
+                FirstLoadLst.ListManagementCategory = SidTree("S001");
+                ITreeItemQXModel byCode = new TreeItemTJFLModel(2).Items.Single();
+                Assert.Equal(new[] { "1", "10", "1001" }, new[] { byCode.Id, byCode.Children.Single().Id, byCode.Children.Single().Children.Single().Id });
+                ITreeItemQXModel bySid = new TreeItemTJFLModel(5).Items.Single();
+                Assert.Equal(new[] { "s1", "s10", "s1001" }, new[] { bySid.Id, bySid.Children.Single().Id, bySid.Children.Single().Children.Single().Id });
+            }
+            finally
+            {
+                FirstLoadLst.ListManagementCategory = management;
+            }
+        }
+
+        [Fact]
+        public void ProductCategoryTree_WithoutATopCategory_IsEmpty()
+        {
+            List<ModProductCategory> product = FirstLoadLst.ListModProCategory;
+            try
+            {
+                FirstLoadLst.ListModProCategory = new List<ModProductCategory> { new ModProductCategory { sid = "10", code = "10", name = "服装", parentCode = "1" } };
+                Assert.Empty(new TreeItemTJFLModel().Items);
+            }
+            finally
+            {
+                FirstLoadLst.ListModProCategory = product;
+            }
+        }
+
+        [Fact]
+        public void GrantedManagementCategories_ComeFromTheWholeTree()
+        {
+            string store = FirstLoadLst.StoreCode;
+            List<RoleUacMagecategorys> roles = FirstLoadLst.roleUacMagecategorys;
+            List<string> granted = FirstLoadLst.roleUacMagecategorysAll;
+            try
+            {
+                // Roles name categories by sid; granting 百货 grants its subtree, and the granted list holds codes.
+                FirstLoadLst.storeManagementCategorysDic["SSIDTREE"] = SidTree("SSIDTREE");
+                FirstLoadLst.roleUacMagecategorys = new List<RoleUacMagecategorys> { new RoleUacMagecategorys { MAGECATEGORYCODE = "s10" } };
+                FirstLoadLst.StoreCode = "SSIDTREE";
+                FirstLoadLst.roleUacMagecategorysAll = null;
+                Assert.Equal(new[] { "10", "1001" }, FirstLoadLst.GetroleUacMagecategorysAll().OrderBy(c => c));
+            }
+            finally
+            {
+                FirstLoadLst.storeManagementCategorysDic.Remove("SSIDTREE");
+                FirstLoadLst.StoreCode = store;
+                FirstLoadLst.roleUacMagecategorys = roles;
+                FirstLoadLst.roleUacMagecategorysAll = granted;
+            }
+        }
+
+        [Fact]
+        public void GrantedManagementCategories_NoneWithoutARootOrWithoutCategories()
+        {
+            string store = FirstLoadLst.StoreCode;
+            List<RoleUacMagecategorys> roles = FirstLoadLst.roleUacMagecategorys;
+            List<string> granted = FirstLoadLst.roleUacMagecategorysAll;
+            try
+            {
+                // A store whose categories have no root, and one with no categories at all.
+                FirstLoadLst.roleUacMagecategorys = new List<RoleUacMagecategorys> { new RoleUacMagecategorys { MAGECATEGORYCODE = "s10" } };
+                FirstLoadLst.storeManagementCategorysDic["SNOROOT"] = SidTree("SNOROOT").Skip(1).ToList();
+                foreach (string code in new[] { "SNOROOT", "S404" })
+                {
+                    FirstLoadLst.StoreCode = code;
+                    FirstLoadLst.roleUacMagecategorysAll = null;
+                    Assert.Null(FirstLoadLst.GetroleUacMagecategorysAll());
+                }
+            }
+            finally
+            {
+                FirstLoadLst.storeManagementCategorysDic.Remove("SNOROOT");
+                FirstLoadLst.StoreCode = store;
+                FirstLoadLst.roleUacMagecategorys = roles;
+                FirstLoadLst.roleUacMagecategorysAll = granted;
+            }
+        }
+
         [Fact]
         public void ContractState_IsTrueFalseOrEmptyWhenUnreachable()
         {
