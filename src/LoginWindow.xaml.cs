@@ -115,8 +115,8 @@ namespace StoreMan
                 //计算机的主机名
                 IPHostEntry iphe = Dns.GetHostEntry(Dns.GetHostName());
                 //本地IP
-                IPAddress localIPAd = iphe.AddressList[1];
-                FirstLoadLst.IpAddress = localIPAd.ToString();
+                IPAddress localIPAd = iphe.AddressList.FirstOrDefault(a => a.AddressFamily == AddressFamily.InterNetwork);
+                FirstLoadLst.IpAddress = localIPAd?.ToString();
                 User user = new User();
                 string MD5Pwd = HelperMD5.md5Encry(UserPwd.Trim());
                 user.UserPWD = MD5Pwd;
@@ -212,8 +212,8 @@ namespace StoreMan
                 //计算机的主机名
                 IPHostEntry iphe = Dns.GetHostEntry(Dns.GetHostName());
                 //本地IP
-                IPAddress localIPAd = iphe.AddressList[1];
-                FirstLoadLst.IpAddress = localIPAd.ToString();
+                IPAddress localIPAd = iphe.AddressList.FirstOrDefault(a => a.AddressFamily == AddressFamily.InterNetwork);
+                FirstLoadLst.IpAddress = localIPAd?.ToString();
                 User user = new User();
                 user.UserPWD = UserPwd.Trim();
                 user.UserName = UserName.Trim();

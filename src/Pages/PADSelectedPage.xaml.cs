@@ -241,7 +241,8 @@ namespace StoreMan.Pages
                          if (isSuccess)
                          {
                              // Jumps back to page 1 after a successful change, because the row may
-                             // leave the filtered set.
+                             // leave the filtered set; the pager is reset too so its shown page agrees.
+                             control.NowPage = 1;
                              getDate(this.txt_padState.SelectedValue.ToString(), 1);
                              dataGrid1.Items.Refresh();
                          }

@@ -72,7 +72,7 @@ namespace StoreMan.Pages
                         MainWindow.LoadingData((obj, args) =>
                         {  
                             // Counters are written only after the categories are written
-                            // successfully. If the counter insert fails, no message is shown.
+                            // successfully. If the counter insert fails, the failure is shown.
                             bool res = new RoleUacMagecategorysBLL().InsRoleUacMagecategorys(item.Id, seaveItems);
 
                             if (res)
@@ -82,6 +82,13 @@ namespace StoreMan.Pages
                                     Dispatcher.Invoke(DispatcherPriority.Normal, new ThreadStart(() =>
                                     {
                                         new MessageWindow("保存成功", "提示", true).ShowDialog();
+                                    }));
+                                }
+                                else
+                                {
+                                    Dispatcher.Invoke(DispatcherPriority.Normal, new ThreadStart(() =>
+                                    {
+                                        new MessageWindow("保存失败", "提示").ShowDialog();
                                     }));
                                 }
                             }

@@ -143,9 +143,8 @@ namespace StoreMan.Pages
                             continue;
                         
                         TreeItemQX storeItemTree = new TreeItemQX();
-                        // The node caption is the store name, so roles of one store all display
-                        // the same text and differ only by Id.
-                        storeItemTree.text = itemRole.role_storeName;
+                        // The node caption is the role code, so roles of one store can be told apart.
+                        storeItemTree.text = itemRole.role_code;
                         storeItemTree.parent = rootRole;
                         storeItemTree.Id = itemRole.role_code.ToString();
                         storeItemTree.storecode = itemRole.role_storeId.ToString();

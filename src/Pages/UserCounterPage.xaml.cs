@@ -303,9 +303,8 @@ namespace StoreMan.Pages
         {
             try
             {
-                // Relies on the row click having selected the counter first; if nothing is
-                // selected the null throws and the click is ignored.
-                ModCounter modCounter = this.dataGrid2.SelectedItem as ModCounter;
+                // The counter is the clicked check box's own row, whichever row is selected.
+                ModCounter modCounter = (sender as FrameworkElement).DataContext as ModCounter;
                 // The cell binding is OneWay, so the model is flipped here by hand to follow the
                 // check box.
                 modCounter.isChecked = !modCounter.isChecked;

@@ -157,9 +157,9 @@ namespace StoreMan.Pages
         /// <param name="e"></param>
         private void btn_Enable_Click(object sender, RoutedEventArgs e)
         {
-            // Each row's button is inside the grid, so the selected row is taken to be the one
-            // whose button was clicked; with no selection nothing opens.
-            User user = dataGrid1.SelectedItem as User;
+            // Each row's button is inside the grid, so the user is the clicked button's own row,
+            // whichever row is selected.
+            User user = (sender as FrameworkElement).DataContext as User;
             if (user != null)
             {
                 StoreMan.Windows.SetUserCounterWindow myWindow = new StoreMan.Windows.SetUserCounterWindow(user);

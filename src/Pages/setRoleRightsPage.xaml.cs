@@ -224,8 +224,10 @@ namespace StoreMan.Pages
                             MessageWindow msg = new MessageWindow("删除成功!", "提示", true);
                             msg.ShowDialog();
                             // The page is reloaded only after a successful delete, so a failed
-                            // delete keeps the current list.
+                            // delete keeps the current list; the menu tree then shows the newly
+                            // selected role's rights.
                             GetRole(isTypes);
+                            GetMenu(root, "0");
                         }
                         else
                         {
@@ -250,6 +252,7 @@ namespace StoreMan.Pages
         private void btn_reloadRole_Click(object sender, RoutedEventArgs e)
         {
             GetRole(isTypes);
+            GetMenu(root, "0");
         }
 
         /// <summary>

@@ -68,8 +68,8 @@ namespace StoreMan.Windows
 
         private void btn_save_Click(object sender, RoutedEventArgs e)
         {
-            // Any exception from validation or saving is swallowed. The dialog stays open and
-            // shows no message.
+            // Any exception from validation or saving is reported as a failed save. The dialog
+            // stays open.
             try
             {
                 if (this.checkDate())
@@ -79,6 +79,7 @@ namespace StoreMan.Windows
             }
             catch (Exception)
             {
+                new MessageWindow("保存失败！", "提示").ShowDialog();
             }
         }
 
@@ -158,6 +159,7 @@ namespace StoreMan.Windows
             this.modPad_Reg_Save.remark = this.txt_remark.Text.Trim();
             this.modPad_Reg_Save.supplierName = this.txt_supplierName.Text.Trim();
             this.modPad_Reg_Save.supplierCode = this.txt_supplierName.Text.Trim();
+            this.modPad_Reg_Save.userName = this.txt_userName.Text.Trim();
             // createDate is reset to the current time on every save, including updates.
             this.modPad_Reg_Save.createDate = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
             // A null or empty ID marks a new record, which gets a fresh GUID and active state "1".
@@ -186,6 +188,8 @@ namespace StoreMan.Windows
                     base.Close();
                     return true;
                 }
+                // A failed insert drops its new ID, so saving again inserts rather than updates.
+                this.modPad_Reg_Save.ID = null;
             }
             else if (this.pad_reg.UpdatePad_Registration(this.modPad_Reg_Save))
             {
@@ -193,9 +197,9 @@ namespace StoreMan.Windows
                 base.Close();
                 return true;
             }
-            // This returns true even when the insert or update reports failure. The window then
-            // stays open.
-            return true;
+            // The insert or update reported failure: the user is told and the window stays open.
+            new MessageWindow("保存失败！", "提示").ShowDialog();
+            return false;
         }
     }
 }

@@ -115,7 +115,7 @@ namespace StoreMan.Windows
         {
             try
             {
-                ModCounter counter = dataGrid2.SelectedItem as ModCounter;
+                ModCounter counter = (sender as FrameworkElement).DataContext as ModCounter;
                 
                 
                 
