@@ -138,7 +138,7 @@ namespace StoreMan.Pages {
                     //状态转换成XXX审核
                     if (item.ISCHECKED.Equals("0")) {
                         item.updateName = "待审核";
-                    } else if (item.isState.Equals("1")) {
+                    } else if (item.ISCHECKED.Equals("1")) {
                         item.updateName = "审核通过";
                     } else {
                         item.updateName = "审核失败";
@@ -240,7 +240,7 @@ namespace StoreMan.Pages {
             this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new ThreadStart(() => {
                 if (bhlyImpbll.UpdateBhlyImpInfo(listInfo, modBHLYImp.ID, Yijian.Text.Trim()) > 0) {
                     lstBhlyImp.RemoveAll(t => t.ID == modBHLYImp.ID);
-                    lstBhlyImpInfo.RemoveAll(t => t.BHLYIMPID == modBHLYImp.ID);
+                    lstBhlyImpInfo.RemoveAll(t => listInfo.Contains(t));
                     dataGrid1.ItemsSource = this.lstBhlyImp;
                     dataGrid1.Items.Refresh();
                     dataGrid2.ItemsSource = this.lstBhlyImpInfo;
@@ -253,7 +253,7 @@ namespace StoreMan.Pages {
         private void PostDate() {
             try {
                 List<MainProData> mainProDate = lstBhlyImpInfo.Where(o => o.isState == "Y").Cast<MainProData>().ToList();
-                if (mainProDate.Count < 1) {
+                if (mainProDate.Count < 1 || dataGrid1.SelectedItem == null) {
                     new MessageWindow("没有可提交的数据!", "提示").ShowDialog();
                     return;
                 }
@@ -305,6 +305,11 @@ namespace StoreMan.Pages {
                     }
                     catch (Exception) {
                     }
+                    this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new ThreadStart(() => {
+                        if (lstBhlyImpInfo.Where(o => o.isState == "Y").Count() > 0) {
+                            new MessageWindow("数据发送失败!", "提示").ShowDialog();
+                        }
+                    }));
                 }, "正在发送数据,请稍候...");
             }
             catch (Exception) {

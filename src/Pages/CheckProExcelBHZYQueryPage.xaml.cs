@@ -191,7 +191,8 @@ namespace StoreMan.Pages
             try
             {
                 List<MainProData> mainProDate = lstBhlyImpInfo.Where(o => o.isState == "Y").Cast<MainProData>().ToList();
-                if (mainProDate.Count < 1)
+                ModBHZYImp selectedImp = dataGrid1.SelectedItem as ModBHZYImp;
+                if (mainProDate.Count < 1 || selectedImp == null)
                 {
                     new MessageWindow("没有可提交的数据!", "提示").ShowDialog();
                     return;
@@ -238,12 +239,19 @@ namespace StoreMan.Pages
                             mq.header = header;
                             if (wsBll.SubmitProduct(mq))
                             {
-                                UpdateSupInfo(itemList);
+                                UpdateSupInfo(itemList, selectedImp);
                             }
                         }
                         catch (Exception) { }
 
                     }
+                    this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, (ThreadStart)(() =>
+                    {
+                        if (lstBhlyImpInfo.Where(o => o.isState == "Y").Count() > 0)
+                        {
+                            new MessageWindow("数据发送失败!", "提示").ShowDialog();
+                        }
+                    }));
                 }, "正在发送数据,请稍候...");
                 #endregion
             }
@@ -252,18 +260,16 @@ namespace StoreMan.Pages
                 LogHelper.WriteLog(typeof(ProExcelBHZYImportPage), "用户：" + FirstLoadLst.LoginUser + "  百货联营数据提交失败！原因：" + ex.Message.ToString());
             }
         }
-        private void UpdateSupInfo(List<MainProData> item)
+        private void UpdateSupInfo(List<MainProData> item, ModBHZYImp modBHLYImp)
         {
             this.Dispatcher.BeginInvoke(
             DispatcherPriority.Normal, (ThreadStart)(() =>
             {
                 //处理数据库信息
-                ModBHZYImp modBHLYImp = dataGrid1.SelectedItem as ModBHZYImp;
-
                 if (BhzyImpBLL.UpdateBhzyImpInfo(item, modBHLYImp.ID,Yijian.Text.Trim()) > 0)
                 {
                     lstBhlyImp.RemoveAll(t => t.ID == modBHLYImp.ID);
-                    lstBhlyImpInfo.RemoveAll(t => t.BHZYIMPID == modBHLYImp.ID);
+                    lstBhlyImpInfo.RemoveAll(t => item.Contains(t));
                     dataGrid1.ItemsSource = lstBhlyImp;
                     dataGrid1.Items.Refresh();
                     dataGrid2.ItemsSource = lstBhlyImpInfo;

@@ -280,7 +280,8 @@ namespace StoreMan.Pages
                 // Only items whose isState is "Y" are submitted. An empty list stops here with a
                 // prompt, before any service call or background work starts.
                 List<MainProData> mainProDate = lstBhlyImpInfo.Where(o => o.isState == "Y").Cast<MainProData>().ToList();
-                if (mainProDate.Count < 1)
+                var selectedImp = dataGrid1.SelectedItem as ModCSImp;
+                if (mainProDate.Count < 1 || selectedImp == null)
                 {
                     new MessageWindow("没有可提交的数据!", "提示").ShowDialog();
                     return;
@@ -354,7 +355,7 @@ namespace StoreMan.Pages
                                 // Rejected batches leave their items in the list.
                                 if (wsBll.SubmitProduct(postItem))
                                 {
-                                    UpdateSupInfo(lstBhlyImpInfoSed);
+                                    UpdateSupInfo(lstBhlyImpInfoSed, selectedImp);
                                 }
                             }
                             catch (Exception)
@@ -370,8 +371,8 @@ namespace StoreMan.Pages
                     this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new ThreadStart(() =>
                     {
                         // Success is judged afterwards from the page's own list. An item drops out
-                        // of lstBhlyImpInfo only when UpdateSupInfo has removed the rows of the
-                        // selected record, so any "Y" item still present means at least one batch
+                        // of lstBhlyImpInfo only when UpdateSupInfo has removed it as part of an
+                        // accepted batch, so any "Y" item still present means at least one batch
                         // failed.
                         if (lstBhlyImpInfo.Where(o => o.isState == "Y").ToList().Count < 1)
                         {
@@ -394,22 +395,21 @@ namespace StoreMan.Pages
         /// 更新表信息
         /// </summary>
         /// <param name="item"></param>
-        private void UpdateSupInfo(List<MainProData> item)
+        private void UpdateSupInfo(List<MainProData> item, ModCSImp modBHLYImp)
         {
-            // This runs on the background thread of PostDate, so reading the grid selection and
-            // the comment box must be marshalled to the UI thread.
+            // This runs on the background thread of PostDate, so reading the comment box and
+            // touching the grids must be marshalled to the UI thread.
             this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new ThreadStart(() =>
             {
-                // The update targets whatever record is selected when this delegate runs, not the
+                // The update targets the record PostDate captured before the first batch, the
                 // record the items came from.
-                var modBHLYImp = dataGrid1.SelectedItem as ModCSImp;
                 if (csImpBLL.UpdateCsImpInfo(item, modBHLYImp.ID,Yijian.Text.Trim()) > 0)
                 {
-                    // After a successful update, the record and its items are removed from the
-                    // page lists instead of re-querying. Removing the items here is what the
-                    // success check in PostDate depends on.
+                    // After a successful update, the record and the items of this batch are
+                    // removed from the page lists instead of re-querying. Removing the items here
+                    // is what the success check in PostDate depends on.
                     this.lstBhlyImp.RemoveAll(t => t.ID == modBHLYImp.ID);
-                    this.lstBhlyImpInfo.RemoveAll(t => t.CsImpID == modBHLYImp.ID);
+                    this.lstBhlyImpInfo.RemoveAll(t => item.Contains(t));
 
                     this.dataGrid1.ItemsSource = this.lstBhlyImp;
                     this.dataGrid1.Items.Refresh();

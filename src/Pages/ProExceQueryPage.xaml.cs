@@ -286,10 +286,10 @@ namespace StoreMan.Pages
                     lstImpInfo = lstBhlyImpInfo.Where(o => o.isState == "0").ToList();
                     break;
                 case "N":
-                    lstImpInfo = lstBhlyImpInfo.Where(o => o.isState != "0" && o.isState != "MQ").ToList();
+                    lstImpInfo = lstBhlyImpInfo.Where(o => o.isState != "0" && o.isState != "MQ" && o.isState != "Y").ToList();
                     break;
                 case "MQ":
-                    lstImpInfo = lstBhlyImpInfo.Where(o => o.isState == "MQ").ToList();
+                    lstImpInfo = lstBhlyImpInfo.Where(o => o.isState == "MQ" || o.isState == "Y").ToList();
                     break;
                 case "-1":
                     lstImpInfo = lstBhlyImpInfo;
@@ -347,10 +347,10 @@ namespace StoreMan.Pages
                     lstB = lstBhlyImpInfo.Where(o => o.isState == "0").ToList();
                     break;
                 case "N":
-                    lstB = lstBhlyImpInfo.Where(o => o.isState != "0" && o.isState != "MQ").ToList();
+                    lstB = lstBhlyImpInfo.Where(o => o.isState != "0" && o.isState != "MQ" && o.isState != "Y").ToList();
                     break;
                 case "MQ":
-                    lstB = lstBhlyImpInfo.Where(o => o.isState == "MQ").ToList();
+                    lstB = lstBhlyImpInfo.Where(o => o.isState == "MQ" || o.isState == "Y").ToList();
                     break;
                 default:
                     break;

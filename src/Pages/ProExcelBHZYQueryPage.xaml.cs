@@ -268,13 +268,12 @@ namespace StoreMan.Pages
                     lstnew = lstBhlyImpInfo.Where(o => o.isState == "0").ToList();
                     break;
                 case "N":
-                    // "N" takes every isState other than "0" and "MQ", so a "Y" item counts as
-                    // failed here even though its label reads waiting; any new isState value also
-                    // falls into this bucket.
-                    lstnew = lstBhlyImpInfo.Where(o => o.isState != "0" && o.isState != "MQ").ToList();
+                    // "N" takes every isState other than "0", "MQ" and "Y", which the labels call
+                    // waiting; any new isState value also falls into this bucket.
+                    lstnew = lstBhlyImpInfo.Where(o => o.isState != "0" && o.isState != "MQ" && o.isState != "Y").ToList();
                     break;
                 case "MQ":
-                    lstnew = lstBhlyImpInfo.Where(o => o.isState == "MQ").ToList();
+                    lstnew = lstBhlyImpInfo.Where(o => o.isState == "MQ" || o.isState == "Y").ToList();
                     break;
             }
             dataGrid2.ItemsSource = lstnew;
@@ -293,10 +292,10 @@ namespace StoreMan.Pages
                     lstnew = lstBhlyImpInfo.Where(o => o.isState == "0").ToList();
                     break;
                 case "N":
-                    lstnew = lstBhlyImpInfo.Where(o => o.isState != "0" && o.isState != "MQ").ToList();
+                    lstnew = lstBhlyImpInfo.Where(o => o.isState != "0" && o.isState != "MQ" && o.isState != "Y").ToList();
                     break;
                 case "MQ":
-                    lstnew = lstBhlyImpInfo.Where(o => o.isState == "MQ").ToList();
+                    lstnew = lstBhlyImpInfo.Where(o => o.isState == "MQ" || o.isState == "Y").ToList();
                     break;
             }
             // The export uses the same state mapping as the filter button, so the file matches

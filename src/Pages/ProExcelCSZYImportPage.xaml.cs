@@ -476,6 +476,13 @@ namespace StoreMan.Pages
             {
                 try
                 {
+                    try
+                    {
+                        lstUnitl_JGLX = getWsDt.getModDict("jglx").data[0].jglx;
+                    }
+                    catch (Exception)
+                    {
+                    }
                     string code = lstbhzyImp[0].CounterCode.Trim();
                     // k tracks the item's index in lstBhzyImpInfo for UpdateSupInfo. It is
                     // incremented before any check so that it stays aligned even when a row exits
@@ -579,10 +586,8 @@ namespace StoreMan.Pages
                                 storeType = FirstLoadLst.StoreType,
                                 storeCode = FirstLoadLst.StoreCode
                             });
-                            // An empty service result marks the code as bad. When the result is
-                            // null, no bad mark is recorded and the row continues to the name
-                            // check.
-                            if (fooList != null && fooList.Count <= 0)
+                            // An empty or null service result marks the code as bad.
+                            if (fooList == null || fooList.Count <= 0)
                             {
                                 FirstLoadLst.listFailseBrand.Add(new ModBrand_Relust { code = item.brandCode });
                                 item.isState = "11";
@@ -833,13 +838,13 @@ namespace StoreMan.Pages
                                                                                                                 item.stateName = "进价和含税进价请选择其一";
                                                                                                                 UpdateSupInfo(item, k);
                                                                                                             }
-                                                                                                            else if (!CheckValue.IsNumberic(item.purchasePrice_taxRebate))
+                                                                                                            else if (!string.IsNullOrEmpty(item.purchasePrice_taxRebate) && !CheckValue.IsNumberic(item.purchasePrice_taxRebate))
                                                                                                             {
                                                                                                                 item.isState = "9";
                                                                                                                 item.stateName = "含税进价必须为正整数或两位小数的数据";
                                                                                                                 UpdateSupInfo(item, k);
                                                                                                             }
-                                                                                                            else if (!CheckValue.IsNumberic(item.rate_price))
+                                                                                                            else if (!string.IsNullOrEmpty(item.rate_price) && !CheckValue.IsNumberic(item.rate_price))
                                                                                                             {
                                                                                                                 item.isState = "9";
                                                                                                                 item.stateName = "进价必须为正整数或两位小数的数据";
@@ -852,7 +857,7 @@ namespace StoreMan.Pages
                                                                                                                     item.stateName = "加工类型数据为空";
                                                                                                                     UpdateSupInfo(item, k);
                                                                                                                 }
-                                                                                                                else if (lstUnitl_JGLX == null && lstUnitl_JGLX.Where(o => o.name.Equals(item.processingType.Trim())).Count() < 1)
+                                                                                                                else if (lstUnitl_JGLX == null || lstUnitl_JGLX.Where(o => o.name.Equals(item.processingType.Trim())).Count() < 1)
                                                                                                                 {
                                                                                                                     item.isState = "10";
                                                                                                                     item.stateName = "加工类型字典缺失";
@@ -903,7 +908,7 @@ namespace StoreMan.Pages
                             ErrorLogEnum.StoreMan_HQ_Pro_Import_ProExcelCSZYImportPage_CheckResult.ToString(),
                             FirstLoadLst.IpAddress + "  -------" + ex.ToString(), ex.Message.ToString(), "2", "0");
                     // Resets the button state so that the check can be started again.
-                    btn_checkOrImp.Content = "校验";
+                    Dispatcher.BeginInvoke((ThreadStart)(() => { btn_checkOrImp.Content = "校验"; }), System.Windows.Threading.DispatcherPriority.Normal);
                     checkIndex = 2;
                 }
                 finally

@@ -271,7 +271,7 @@ namespace StoreMan.Pages
 
         /// <summary>
         /// Filters the already loaded detail list in memory and does not query again. "Y" keeps
-        /// isState "0". "N" keeps everything except "0" and "MQ". "MQ" keeps only "MQ".
+        /// isState "0". "N" keeps everything except "0", "MQ" and "Y". "MQ" keeps "MQ" and "Y".
         /// </summary>
         private void btn_searchDate_state_Click(object sender, RoutedEventArgs e)
         {
@@ -283,10 +283,10 @@ namespace StoreMan.Pages
                     li = this.lstBhlyImpInfo.Where(o => o.isState == "0").ToList();
                     break;
                 case "N":
-                    li = this.lstBhlyImpInfo.Where(o => (o.isState != "0" && o.isState != "MQ")).ToList();
+                    li = this.lstBhlyImpInfo.Where(o => (o.isState != "0" && o.isState != "MQ" && o.isState != "Y")).ToList();
                     break;
                 case "MQ":
-                    li = this.lstBhlyImpInfo.Where(o => o.isState == "MQ").ToList();
+                    li = this.lstBhlyImpInfo.Where(o => o.isState == "MQ" || o.isState == "Y").ToList();
                     break;
                 case "-1":
                     // "All" shows the loaded list itself, not a copy.
@@ -313,10 +313,10 @@ namespace StoreMan.Pages
                     li = this.lstBhlyImpInfo.Where(o => o.isState == "0").ToList();
                     break;
                 case "N":
-                    li = this.lstBhlyImpInfo.Where(o => (o.isState != "0" && o.isState !="MQ")).ToList();
+                    li = this.lstBhlyImpInfo.Where(o => (o.isState != "0" && o.isState !="MQ" && o.isState != "Y")).ToList();
                     break;
                 case "MQ":
-                    li = this.lstBhlyImpInfo.Where(o => o.isState == "MQ").ToList();
+                    li = this.lstBhlyImpInfo.Where(o => o.isState == "MQ" || o.isState == "Y").ToList();
                     break;
             }
             if (li.Count < 1)

@@ -516,9 +516,8 @@ namespace StoreMan.Pages
                                         continue;
                                     }
                                     List<ModBrand_Relust> lstBrand1 = wsBll.GetBrand(GetBrandURL, new ModBrand_Input { code = item.brandCode, storeType = FirstLoadLst.StoreType });
-                                    // When lstBrand1 is null, the row is not failed here and
-                                    // AddRange receives null.
-                                    if (lstBrand1 != null && lstBrand1.Count <= 0)
+                                    // A null reply fails the row like an empty one.
+                                    if (lstBrand1 == null || lstBrand1.Count <= 0)
                                     {
                                         FirstLoadLst.listFailseBrand.Add(new ModBrand_Relust { code = item.brandCode });
                                         item.isState = "11";
