@@ -535,8 +535,8 @@ namespace StoreMan.Pages
             lstState.Clear();
             operaModeName = "";
             counterCode = "";
-            modCotOfNub.contractList.Clear();
-            modCotOfNub.erpList.Clear();
+            modCotOfNub?.contractList?.Clear();
+            modCotOfNub?.erpList?.Clear();
             getContractOfNumber();//根据供应商加载要约号
         }
         #endregion
@@ -821,7 +821,9 @@ namespace StoreMan.Pages
             skuProps.Clear();
             skuProps_FZ.Clear();
             lstProList.Clear();
+            lstBarcode_FZ.Clear();
             dataGrid2.Items.Refresh();
+            dataGrid1.Items.Refresh();
             cbo_proList.Items.Refresh();
         }
 
@@ -850,6 +852,10 @@ namespace StoreMan.Pages
             else if (txt_inventory.Text.Trim() == "")
             {
                 new MessageWindow("库存数信息不能为空!", "提示").ShowDialog();
+            }
+            else if (cbo_productColor.SelectedValue == null)
+            {
+                new MessageWindow("色系不能为空!", "提示").ShowDialog();
             }
             else
             {
@@ -1012,8 +1018,11 @@ namespace StoreMan.Pages
             foreach (Mod_Product_Counter_date_FZ p in proList)
             {
                 skuProps_FZ.Remove(p);
+                lstBarcode_FZ.RemoveAll(o => o.guid == p.guid);
             }
             dataGrid2.Items.Refresh();
+            dataGrid1.Items.Refresh();
+            setProList();
 
         }
         #endregion
@@ -1049,8 +1058,8 @@ namespace StoreMan.Pages
         {
             try
             {
-                Mod_Product_Counter_date_FZ select = dataGrid2.SelectedItem as Mod_Product_Counter_date_FZ;
-                select.isChecked = !select.isChecked;
+                Mod_Product_Counter_date_FZ select = (sender as CheckBox).DataContext as Mod_Product_Counter_date_FZ;
+                select.isChecked = (sender as CheckBox).IsChecked == true;
             }
             catch (Exception ex)
             {
@@ -1093,8 +1102,8 @@ namespace StoreMan.Pages
         {
             try
             {
-                Mod_Product_Counter_FZ1_List_FZ select = dataGrid1.SelectedItem as Mod_Product_Counter_FZ1_List_FZ;
-                select.isChecked = !select.isChecked;
+                Mod_Product_Counter_FZ1_List_FZ select = (sender as CheckBox).DataContext as Mod_Product_Counter_FZ1_List_FZ;
+                select.isChecked = (sender as CheckBox).IsChecked == true;
             }
             catch (Exception ex)
             {
@@ -1267,6 +1276,16 @@ namespace StoreMan.Pages
                 new MessageWindow("统计分类不能为空!", "提示").ShowDialog();
                 return false;
             }
+            else if (cbo_supplier.SelectedValue == null)
+            {
+                new MessageWindow("供应商不能为空!", "提示").ShowDialog();
+                return false;
+            }
+            else if (cbo_counter.SelectedValue == null)
+            {
+                new MessageWindow("专柜不能为空!", "提示").ShowDialog();
+                return false;
+            }
             else if (txt_productNum.Text.Trim() == "" && cbo_isType.Tag.Equals("0"))//用途为经验品且款号为空
             {
                 new MessageWindow("款号不能为空!", "提示").ShowDialog();
@@ -1295,6 +1314,21 @@ namespace StoreMan.Pages
             else if (cbo_offerNumber.Text.Trim().Equals(""))
             {
                 new MessageWindow("要约号不能为空!", "提示").ShowDialog();
+                return false;
+            }
+            else if (cbo_storeBrand.SelectedValue == null)
+            {
+                new MessageWindow("专卖店品牌不能为空!", "提示").ShowDialog();
+                return false;
+            }
+            else if (cbo_productType.SelectedValue == null)
+            {
+                new MessageWindow("商品类型不能为空!", "提示").ShowDialog();
+                return false;
+            }
+            else if (cbo_processingType.SelectedValue == null)
+            {
+                new MessageWindow("加工类型不能为空!", "提示").ShowDialog();
                 return false;
             }
             else

@@ -448,6 +448,12 @@ namespace StoreMan.Pages
                 msg.ShowDialog();
                 return;
             }
+            if (cbo_productColor.SelectedValue == null)
+            {
+                MessageWindow msg = new MessageWindow("颜色不能为空!", "提示");
+                msg.ShowDialog();
+                return;
+            }
             if (cbo_isType.SelectedIndex == 1)          //超市
             {
                 // For the supermarket type, a row counts as a duplicate when colour, feature and
@@ -552,6 +558,18 @@ namespace StoreMan.Pages
                 msg.ShowDialog();
                 return false;
             }
+            if (cbo_storeBrand.SelectedValue == null)
+            {
+                MessageWindow msg = new MessageWindow("品牌不能为空!", "提示");
+                msg.ShowDialog();
+                return false;
+            }
+            if (cbo_productType.SelectedValue == null)
+            {
+                MessageWindow msg = new MessageWindow("商品类型不能为空!", "提示");
+                msg.ShowDialog();
+                return false;
+            }
 
             return true;
         }
@@ -604,13 +622,13 @@ namespace StoreMan.Pages
         /// </summary>
         private void getAttr()
         {
-                // Attribute values are read back from the generated grid by position. Each grid
-                // row gives one entry in parameters.
+                // Attribute values are read back from the generated grid by position. Each
+                // attribute cell gives one entry in parameters.
                 for (int i = 0; i < Grid_AttributeCateGory.RowDefinitions.Count; i++)
                 {
-                    MainProData_LR_Attr item = new MainProData_LR_Attr();
                     for (int j = 0; j < 3; j++)
                     {
+                        MainProData_LR_Attr item = new MainProData_LR_Attr();
                         UIElement tb = null;
                         UIElement tc = null;
                         for (int l = 0; l < Grid_AttributeCateGory.Children.Count; l++)
@@ -644,6 +662,7 @@ namespace StoreMan.Pages
                                 item.propName = tb1.Text.ToString();
                                 item.valueSid = "";
                                 item.valueName = tc1.Text;
+                                parameters.Add(item);
                             }
                             else if (tb1 != null && cb1 != null)
                             {
@@ -653,6 +672,7 @@ namespace StoreMan.Pages
                                 att = cb1.SelectedItem as AttributeCateGory_att;
                                 item.valueSid = att.code;
                                 item.valueName = cb1.Text;
+                                parameters.Add(item);
                             }
                             else
                             {
@@ -662,7 +682,6 @@ namespace StoreMan.Pages
                         {
                         }
                     }
-                    parameters.Add(item);
                 }
         }
 
@@ -738,10 +757,10 @@ namespace StoreMan.Pages
         {
             try
             {
-                MainProData_LR_Sku_FZ mod= dataGrid2.SelectedItem as MainProData_LR_Sku_FZ;
+                MainProData_LR_Sku_FZ mod= (sender as CheckBox).DataContext as MainProData_LR_Sku_FZ;
                 // The cell binding is OneWay, so clicking a row checkbox doesn't write back. The
-                // flag is toggled here by hand on the selected row.
-                mod.isChecked = !mod.isChecked;
+                // flag is set here by hand on the clicked checkbox's row.
+                mod.isChecked = (sender as CheckBox).IsChecked == true;
             }
             catch (Exception ex)
             {

@@ -385,6 +385,16 @@ namespace StoreMan.Windows
                 new MessageWindow("商品简称不能为空!", "提示").ShowDialog();
                 return false;
             }
+            if (cbo_supplier.SelectedValue == null)
+            {
+                new MessageWindow("供应商不能为空!", "提示").ShowDialog();
+                return false;
+            }
+            if (cbo_counter.SelectedValue == null)
+            {
+                new MessageWindow("专柜不能为空!", "提示").ShowDialog();
+                return false;
+            }
             return true;
         }
 
@@ -563,10 +573,9 @@ namespace StoreMan.Windows
         {
             try
             {
-                MainProDate_ERP_List_FZ mod = this.dataGrid1.SelectedItem as MainProDate_ERP_List_FZ;
-                // This flips the flag of the grid's selected row. When no row is selected, mod is
-                // null and the exception is swallowed.
-                mod.isChecked = !mod.isChecked;
+                MainProDate_ERP_List_FZ mod = (sender as CheckBox).DataContext as MainProDate_ERP_List_FZ;
+                // This sets the flag of the clicked checkbox's row to the box's state.
+                mod.isChecked = (sender as CheckBox).IsChecked == true;
             }
             catch (Exception)
             {
