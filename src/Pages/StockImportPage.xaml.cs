@@ -102,6 +102,8 @@ namespace StoreMan.Pages
         /// </summary>
         private void ReadStockExcel()
         {
+            // A new read hides the send button again, so it shows only once this file is saved.
+            this.btn_checkOrImp.Visibility = System.Windows.Visibility.Hidden;
             this.lstModInv.Clear();
             this.lstModInvInfo.Clear();
             ModInventory modInv = new ModInventory();
@@ -234,8 +236,16 @@ namespace StoreMan.Pages
 
                         }));
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new ThreadStart(delegate
+                    {
+                        lstModInv.Clear();
+                        lstModInvInfo.Clear();
+                        dataGrid1.Items.Refresh();
+                        dataGrid2.Items.Refresh();
+                        new MessageWindow("数据导入失败!\r\n" + ex.Message, "提示").ShowDialog();
+                    }));
                 }
             }, "正在导入,请稍候...");
         }
@@ -329,11 +339,11 @@ namespace StoreMan.Pages
                     // A code missing from the response, or an empty or null response, marks the
                     // row 3; this also happens when the lookup itself failed and left res_mod
                     // null.
-                    if (res_mod != null && res_mod.products != null && res_mod.products.Count > 0 && res_mod.products.Where(o => o.productCode.Equals(item.ERPproductCode)).Count() > 0)
+                    if (res_mod != null && res_mod.products != null && res_mod.products.Count > 0 && res_mod.products.Where(o => item.ERPproductCode.Equals(o.productCode)).Count() > 0)
                     {
                         // A product that exists must have industrySid "0" and operateMode "Z003",
-                        // otherwise it gets state 4.
-                        if (res_mod.products.Where(o => o.productCode.Equals(item.ERPproductCode) && o.industrySid.Equals("0") && o.operateMode.Equals("Z003")).Count() < 1)
+                        // otherwise (a missing field included) it gets state 4.
+                        if (res_mod.products.Where(o => item.ERPproductCode.Equals(o.productCode) && "0".Equals(o.industrySid) && "Z003".Equals(o.operateMode)).Count() < 1)
                         {
                             item.isState = "4";
                             item.StateName = "经营方式不是百货联营";
@@ -348,6 +358,8 @@ namespace StoreMan.Pages
             }
             catch (Exception)
             {
+                // Rows not checked must not stay passed; the import stops in ReadStockExcel's catch.
+                throw;
             }
             return;
         }
@@ -377,11 +389,15 @@ namespace StoreMan.Pages
                     MainWindow.LoadingData((obj, args) =>
                     {
                         // This runs inside the LoadingData callback; the header and all rows are
-                        // exported, whatever their state.
-                        if (nh.ExportEasyToSTOCK(fName, lstModInv[0], lstModInvInfo))
+                        // exported, whatever their state. The message is shown on the UI thread.
+                        bool resExport = nh.ExportEasyToSTOCK(fName, lstModInv[0], lstModInvInfo);
+                        this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new ThreadStart(delegate
+                        {
+                        if (resExport)
                        new MessageWindow("文件保存成功!", "提示", true).ShowDialog();
                         else
                         new MessageWindow("文件保存失败!", "提示").ShowDialog();
+                        }));
                     }, "正在导出,请稍候...");
                 }
             }
@@ -408,16 +424,20 @@ namespace StoreMan.Pages
                 {
                     
                     fName = sfd.FileName;
-                    List<ModInventoryInfo> lstExPort = new List<ModInventoryInfo>();
+                    List<ModInventoryInfo> lstExPort = lstModInvInfo.ToList();
                     MainWindow.LoadingData((obj, args) =>
                     {
                         DataTable dtExPort = ToDataHelper.StockToDataTable(lstExPort);
                         ModInventory exMod = lstModInv[0];
                         
-                        if (nh.ExportEasySTOCK(dtExPort, fName, exMod))
+                        bool resExport = nh.ExportEasySTOCK(dtExPort, fName, exMod);
+                        this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new ThreadStart(delegate
+                        {
+                        if (resExport)
                            new MessageWindow("文件保存成功!", "提示", true).ShowDialog();
                         else
                         new MessageWindow("文件保存失败!", "提示").ShowDialog();
+                        }));
                     }, "正在导出,请稍候...");
                 }
             }

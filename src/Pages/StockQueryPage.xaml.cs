@@ -70,6 +70,8 @@ namespace StoreMan.Pages
         {
             // Set before loading so that later page changes from the pager are allowed to query.
             isSus = true;
+            // A new search asks for page 1, so the pager is moved back to page 1 with it.
+            control.NowPage = 1;
             GetInventory(1);
         }
 
@@ -89,10 +91,15 @@ namespace StoreMan.Pages
                     (object obj, EventArgs args) =>
                     {
                         LstInv = InvenBll.GetInventory(ModInv, FirstLoadLst.LoginUser);
-                        // On an empty result the grids are left as they were, so rows from the
-                        // previous search stay visible.
+                        // On an empty result both grids are emptied, so rows from the previous
+                        // search do not stay visible.
                         if (LstInv.Count <= 0)
                         {
+                            Dispatcher.BeginInvoke(DispatcherPriority.Normal, new ThreadStart(() =>
+                            {
+                                this.dataGrid1.ItemsSource = LstInv;
+                                this.dataGrid2.ItemsSource = null;
+                            }));
                             return;
                         }
 
@@ -137,6 +144,13 @@ namespace StoreMan.Pages
                         LstInv = InvenBll.GetInventory(ModInv, FirstLoadLst.LoginUser, pageIndex, this.pageSize,ref this.MaxPage);
                         if (LstInv.Count <= 0)
                         {
+                            // An empty result still empties both grids and updates the pager.
+                            Dispatcher.BeginInvoke(DispatcherPriority.Normal, new ThreadStart(() =>
+                            {
+                                this.control.MaxPage = this.MaxPage;
+                                this.dataGrid1.ItemsSource = LstInv;
+                                this.dataGrid2.ItemsSource = null;
+                            }));
                             return;
                         }
 
@@ -172,9 +186,10 @@ namespace StoreMan.Pages
         /// <param name="InventoryCode"></param>
         private void GetInventoryInfo(string InventoryCode)
         {
-            // The old list is cleared first so a failed lookup leaves an empty list rather than
-            // stale rows.
-            LstInvInfo.Clear();
+            // A new empty list replaces the old one first so a failed lookup leaves an empty list
+            // rather than stale rows; the old list may be bound to the grid, so it is not cleared
+            // here off the UI thread.
+            LstInvInfo = new List<ModInventoryInfo>();
             try
             {
                 LstInvInfo = InvenInfoBll.GetInventoryInfo(InventoryCode);
