@@ -99,9 +99,11 @@ namespace StoreMan.Pages
 
         private void ExcelImp_Price()
         {
-            // The list is cleared in place rather than replaced, because the grid is bound to this
-            // same instance.
+            // The list is cleared in place rather than replaced; the grid is bound back to it
+            // here, since a state filter may have left it on a snapshot copy.
             LstpusPriceImp.Clear();
+            dataGrid1.ItemsSource = LstpusPriceImp;
+            dataGrid1.Items.Refresh();
             List<NpoiDataType> lstColumnDtType = new List<NpoiDataType>();
             for (int i = 0; i <= 8; i++)
             {
@@ -410,6 +412,7 @@ namespace StoreMan.Pages
                             }
                             catch (Exception ex)
                             {
+                                throw;
                             }
                             #endregion
 
@@ -430,6 +433,17 @@ namespace StoreMan.Pages
                 }
                 catch (Exception ex)
                 {
+                    // A check that throws (limit service reply, price range, product lookup) has
+                    // not verified the rows still in "1", so they go back to pending.
+                    foreach (var item in LstpusPriceImp.Where(o => o.isState == "1"))
+                    {
+                        item.isState = "0";
+                        item.stateName = "待发送";
+                    }
+                    Dispatcher.BeginInvoke(DispatcherPriority.Normal, (ThreadStart)(() =>
+                     {
+                         new MessageWindow("数据校验失败，请稍后重新校验!", "提示").ShowDialog();
+                     }));
                 }
                 finally
                 {
@@ -498,6 +512,7 @@ namespace StoreMan.Pages
             }
             catch (Exception ex)
             {
+                throw;
             }
 
 

@@ -83,8 +83,11 @@ namespace StoreMan.Pages
             pushBatchPriceImp priceImp = null;
             List<NpoiDataType> lstColumnDtType = null;
             // The list is cleared before each import because the grid is bound to this same list
-            // object, so rows from an earlier file never stay on screen.
+            // object; the refresh and the hidden send button keep rows from an earlier file off
+            // the screen and out of a send when this file fails its checks.
             LstpusPriceImp.Clear();
+            dataGrid1.Items.Refresh();
+            btn_checkOrImp.Visibility = Visibility.Hidden;
             priceImp = new pushBatchPriceImp();
             //锁定Excel列类型与指定栏位顺序一致(对应表英文名)
             lstColumnDtType = new List<NpoiDataType>();
@@ -177,6 +180,13 @@ namespace StoreMan.Pages
                                     }));
 
                                 }
+                                else if (!priceImp.salepricetype.Trim().Equals("金额减") && !priceImp.salepricetype.Trim().Equals("百分比减"))
+                                {
+                                    Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new ThreadStart(delegate
+                                    {
+                                        new MessageWindow("数据导入失败!\r\n调价商品降价方式不正确!\r\n填入金额减或百分比减", "提示").ShowDialog();
+                                    }));
+                                }
                                 else if (priceImp.salepricevalue == null || priceImp.salepricevalue.Trim().Equals(""))
                                 {
                                     Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new ThreadStart(delegate
@@ -248,20 +258,19 @@ namespace StoreMan.Pages
                 // find the row.
                 temp.guid = Guid.NewGuid().ToString();
                 temp.ACTION_DATE = DateTime.Now.ToString("yyyy-MM-dd HH:mm");
-                // Header fields are trimmed without a null check, so a null changecode,
-                // applicationNumber or procurementPersonnelNumber throws here even after the
-                // header checks passed.
-                temp.changecode = priceImp.changecode.Trim();
-                temp.applicationNumber = priceImp.applicationNumber.Trim();
-                temp.procurementPersonnelNumber = priceImp.procurementPersonnelNumber.Trim();
+                // changecode, applicationNumber and procurementPersonnelNumber are not checked
+                // above; a header row missing from the sheet leaves them null, kept here as blank
+                // like empty cells.
+                temp.changecode = (priceImp.changecode ?? "").Trim();
+                temp.applicationNumber = (priceImp.applicationNumber ?? "").Trim();
+                temp.procurementPersonnelNumber = (priceImp.procurementPersonnelNumber ?? "").Trim();
                 temp.storecode = priceImp.storecode.Trim();
                 temp.bdate = priceImp.bdate.Trim();
                 temp.edate = priceImp.edate.Trim();
                 temp.salepricereason = priceImp.salepricereason;
                 temp.salepricetypeName = priceImp.salepricetype;
-                // The sheet gives the discount type as text; only these two labels map to codes 1
-                // and 2, and any other label leaves salepricetype unset while salepricetypeName
-                // keeps the text.
+                // The sheet gives the discount type as text; the import checks above accept only
+                // these two labels, which map to codes 1 and 2.
                 if (priceImp.salepricetype.Trim().Equals("金额减"))
                 {
                     temp.salepricetype = "1";
@@ -302,6 +311,8 @@ namespace StoreMan.Pages
                 string websUrl = System.Configuration.ConfigurationManager.AppSettings["PostBatchPrice"];
                 foreach (pushBatchPriceImp item in LstpusPriceImp)
                 {
+                    // Rows an earlier send already delivered are not sent again.
+                    if (item.isState == "MQ") continue;
                     pushBatchPriceList pitem = new pushBatchPriceList();
                     pitem.ACTION_CODE = item.ACTION_CODE;
                     pitem.ACTION_DATE = item.ACTION_DATE;
@@ -337,7 +348,8 @@ namespace StoreMan.Pages
 
                 // Chunk count rounds up so a partial last chunk is still sent: 250 rows with
                 // proCount 100 gives 2.5, which becomes 3 chunks of 100, 100 and 50.
-                double count = Math.Ceiling((LstpusPriceImp.Count * 1.0 / FirstLoadLst.proCount));
+                double count = Math.Ceiling((LstpushBatchPriceInfo.Count * 1.0 / FirstLoadLst.proCount));
+                bool allSent = true;
                 for (int i = 0; i < count; i++)
                 {
                     try
@@ -354,19 +366,23 @@ namespace StoreMan.Pages
                         pt.header = header;
 
                         // Only rows whose chunk SubmitPrice accepted are marked as submitted; a
-                        // failed or throwing chunk leaves its rows unmarked, and the loop goes on
-                        // with the next chunk.
+                        // failed or throwing chunk leaves its rows unmarked for a later send, and
+                        // the loop goes on with the next chunk.
                         if (websBll.SubmitPrice(pt))
                         {
                             UpdateSupInfo(priList);
                         }
+                        else
+                        {
+                            allSent = false;
+                        }
                     }
                     catch (Exception)
-                    { }
+                    { allSent = false; }
                 }
-                // True means the loop finished, not that every chunk was accepted; rejected chunks
-                // do not change the result.
-                return true;
+                // True only when every chunk was accepted; otherwise the send button stays for a
+                // resend of the rows not yet submitted.
+                return allSent;
             }
             catch (Exception)
             {

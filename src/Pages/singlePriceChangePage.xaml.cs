@@ -66,14 +66,13 @@ namespace StoreMan.Pages
         {
             try
             {
-                // Uses SelectedValuePath, the property name, not SelectedValue; an empty path
-                // sends an empty filter.
-                modPro_inp.brandCode = cbo_Brand.SelectedValuePath;
+                // The selected values are sent; nothing selected sends an empty filter.
+                modPro_inp.brandCode = Convert.ToString(cbo_Brand.SelectedValue);
                 modPro_inp.colorCode = txt_colorCode.Text.Trim();
-                modPro_inp.counterCode = cbo_Counter.SelectedValuePath;
+                modPro_inp.counterCode = Convert.ToString(cbo_Counter.SelectedValue);
                 modPro_inp.currentPage = page.ToString();
                 modPro_inp.erpProductCode = txt_ERPCode.Text.Trim();
-                modPro_inp.isPublished = cbo_State.SelectedValuePath;
+                modPro_inp.isPublished = Convert.ToString(cbo_State.SelectedValue);
                 modPro_inp.sizeCode = txt_sizeCode.Text.Trim();
                 modPro_inp.modelCode = txt_modelCode.Text.Trim();
                 modPro_inp.pageSize = pageSize;
@@ -127,10 +126,10 @@ namespace StoreMan.Pages
                         lstStocker = websBll.GetlistSumInventory(url, lstStockInp);
                         foreach (var item in lstStocker)
                         {
-                            // First() throws when the service returns a product that is not in the
-                            // list; the catch then reports a stock failure. When two SKUs share a
-                            // productCode, only the first receives each figure.
-                            listProduct.Where(o => o.productCode == item.supplyProductId).First().Inventory = item.inventory;
+                            // The reply gives one figure per productCode (it has no sku), so every
+                            // listed row of that productCode receives it.
+                            foreach (var pro in listProduct.Where(o => o.productCode == item.supplyProductId))
+                                pro.Inventory = item.inventory;
                         }
                     }
                 }
@@ -168,9 +167,12 @@ namespace StoreMan.Pages
                 string fName = saveFileDialog1.FileName;
                 EventHandler<EventArgs> funaction = (obj, args) =>
                 {
-                    // Runs inside LoadingData and shows the result dialog from there; it exports
-                    // whatever listProduct holds when it runs.
-                    if (excelHelper.ExportEasyZenmeDexDateExport(fName, listProduct))
+                    // Runs inside LoadingData and shows the result dialog through the Dispatcher; it
+                    // exports whatever listProduct holds when it runs.
+                    bool saved = excelHelper.ExportEasyZenmeDexDateExport(fName, listProduct);
+                    this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new ThreadStart(delegate
+                    {
+                    if (saved)
                     {
                         MessageWindow msg = new MessageWindow("文件保存成功!", "提示", true);
                         msg.ShowDialog();
@@ -180,6 +182,7 @@ namespace StoreMan.Pages
                         MessageWindow msg = new MessageWindow("文件保存失败!", "提示");
                         msg.ShowDialog();
                     }
+                    }));
                 };
                 MainWindow.LoadingData(funaction, "正在导出,请稍候...");
             }

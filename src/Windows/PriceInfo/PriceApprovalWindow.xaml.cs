@@ -101,7 +101,7 @@ namespace StoreMan.Windows.PriceInfo
                 LstpusPriceImp.Approval_Person = FirstLoadLst.LoginUser;
                 LstpusPriceImp.Approval_Comment = txt_Remarks.Text.ToString().Trim();
                 // Only an approved change is pushed out first; the approval is saved only when
-                // postDate returns true.
+                // postDate returns true, i.e. every batch was accepted.
                 if (LstpusPriceImp.Approval_State == "通过")
                 {
                     if (postDate())
@@ -194,6 +194,7 @@ namespace StoreMan.Windows.PriceInfo
                 // 10 and 5.
                 double pageCount = (lstpushpriceList.Count * 1.0) / FirstLoadLst.proCount;
                 int pageSize = (int)Math.Ceiling(pageCount);
+                postFlag = true;
                 for (int j = 0; j < pageSize; j++)
                 {
                     try
@@ -207,22 +208,27 @@ namespace StoreMan.Windows.PriceInfo
                         header.count = ppDto.data.Count.ToString();
                         ppDto.header = header;
                         WebServiceBLL pds = new WebServiceBLL();
-                        // Lines are marked sent only for batches the service accepted.
+                        // Lines are marked sent only for batches the service accepted; a rejected
+                        // or throwing batch makes the whole push fail, so the approval is not saved.
                         if (pds.SubmitPrice(ppDto))
                         {
                             PushPriceImpBLL _PushPriceImpBLL = new PushPriceImpBLL();
                             _PushPriceImpBLL.UpdatePriceImp(subPushPRiceList);
                         }
+                        else
+                        {
+                            postFlag = false;
+                        }
                     }
                     catch (Exception)
-                    { }
+                    { postFlag = false; }
                 }
             }
             catch (Exception ex)
             {
                 return postFlag;
             }
-            return true;
+            return postFlag;
         }
     }
 }
