@@ -126,6 +126,11 @@ namespace StoreManBLL
             return Call(url, input, r => r["data"]?.ToObject<List<ModSkuProduct>>(), new List<ModSkuProduct>());
         }
 
+        public List<ModProduct> GetlistProduct(string url, ModProduct_Input input)
+        {
+            return Call(url, input, r => r["data"]?.ToObject<List<ModProduct>>(), new List<ModProduct>());
+        }
+
         public List<ModChannelInventory> GetlistSumInventory(string url, List<ModChannelInventory_Input> input)
         {
             return Call(url, input, r => r["data"]?.ToObject<List<ModChannelInventory>>(), new List<ModChannelInventory>());

@@ -134,6 +134,7 @@ namespace StoreModel
     public class ModSkuProduct_Input
     {
         public string colorCode { get; set; }
+        public string sid { get; set; }
         public string skuName { get; set; }
         public string stanCode { get; set; }
     }

@@ -69,6 +69,7 @@ namespace StoreMan.Pages
 
                 // Inputs are copied from the text boxes on the UI thread, before the background
                 // delegate runs, because controls cannot be read from the worker thread.
+                mod_input.sid = txt_skuProductCode.Text.Trim();//商品编码
                 mod_input.colorCode = txt_colorCode.Text.Trim();//颜色
                 mod_input.stanCode = txt_sizeCode.Text.Trim();//规格
                 mod_input.skuName = txt_skuProductName.Text.Trim();

@@ -81,11 +81,11 @@ namespace StoreMan.Pages
                 EventHandler<EventArgs> funaction = (object obj, EventArgs args) =>
                 {
                     string url = ConfigurationManager.AppSettings["GetSpecialCounterProducts"];
+                    listProduct = websBll.GetlistProduct(url, modPro_inp);
                     this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new ThreadStart(delegate
                     {
                         GetProStockList();
-                        // Assigns the same list instance again; the grid can only show new rows
-                        // when the ItemsSource reference changes or gets reset.
+                        // Each search gives a new list, so the grid shows its rows.
                         dataGrid1.ItemsSource = listProduct;
                     }));
                 };

@@ -73,14 +73,15 @@ Post("/contract/numbers", q => Ok(new JsonObject
         .Select(e => (JsonNode)S(e, "erpProductCode")).ToArray())
 }));
 Post("/price/limit", q => Find("priceLimits", S(q, "shopCode"), "shopCode") is JsonNode l ? Ok(l.DeepClone()) : Fail("门店" + S(q, "shopCode") + "未设置改价区间"));
-Post("/sku/list", q => Ok(Rows(T("skus").Where(s => Eq(s, "colorCode", S(q, "colorCode")) && Eq(s, "stanCode", S(q, "stanCode")) && Like(s, "skuName", S(q, "skuName"))))));
+Post("/sku/list", q => Ok(Rows(T("skus").Where(s => Eq(s, "sid", S(q, "sid")) && Eq(s, "colorCode", S(q, "colorCode")) && Eq(s, "stanCode", S(q, "stanCode")) && Like(s, "skuName", S(q, "skuName"))))));
 Post("/product/codes", q =>
 {
     var ids = (q?["itemIds"] as JsonArray ?? new JsonArray()).Select(i => i?.ToString()).ToList();
     return new JsonObject { ["success"] = "true", ["products"] = new JsonArray(T("products").Where(p => ids.Contains(S(p, "productCode")))
         .Select(p => (JsonNode)new JsonObject { ["productCode"] = S(p, "productCode"), ["industrySid"] = S(p, "industrySid"), ["operateMode"] = S(p, "operateMode") }).ToArray()) };
 });
-Post("/product/counter", q => Ok(Rows(T("products").Where(p => Eq(p, "storeCode", S(q, "storeCode")) && Eq(p, "counterCode", S(q, "counterCode"))))));
+Post("/product/counter", q => Ok(Rows(T("products").Where(p => Eq(p, "storeCode", S(q, "storeCode")) && Eq(p, "counterCode", S(q, "counterCode"))
+    && Eq(p, "modelCode", S(q, "modelCode")) && Eq(p, "colorCode", S(q, "colorCode")) && Eq(p, "stanCode", S(q, "sizeCode"))))));
 
 // ---- stock ----
 Post("/stock/list", q =>
