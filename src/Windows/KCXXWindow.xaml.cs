@@ -702,7 +702,7 @@ namespace StoreMan.Windows
                         // Nothing is recorded or submitted when the active tab's list is empty.
                         if (lst_upDate.Count < 1)
                         {
-                            new MessageWindow("没有可提交的数据!", "提示").ShowDialog(); return;
+                            this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new ThreadStart(() => new MessageWindow("没有可提交的数据!", "提示").ShowDialog())); return;
                         }
 
 
