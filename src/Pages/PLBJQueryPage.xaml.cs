@@ -153,8 +153,8 @@ namespace StoreMan.Pages
                     foreach (pushPriceList_Return info in lst_batchPrice_res)
                     {
                         // Only the exact code "Y" counts as success; any other value, including
-                        // empty, is shown as failed.
-                        if (info.resultcode.Equals("Y"))
+                        // empty or missing, is shown as failed.
+                        if ("Y".Equals(info.resultcode))
                         {
                             info.updateName = "变价成功";
                         }
