@@ -227,26 +227,7 @@ namespace StoreMan.Tests
                 FirstLoadLst.StoreCode = "SSIDTREE";
                 FirstLoadLst.roleUacMagecategorysAll = null;
                 Assert.Equal(new[] { "10", "1001" }, FirstLoadLst.GetroleUacMagecategorysAll().OrderBy(c => c));
-            }
-            finally
-            {
-                FirstLoadLst.storeManagementCategorysDic.Remove("SSIDTREE");
-                FirstLoadLst.StoreCode = store;
-                FirstLoadLst.roleUacMagecategorys = roles;
-                FirstLoadLst.roleUacMagecategorysAll = granted;
-            }
-        }
-
-        [Fact]
-        public void GrantedManagementCategories_NoneWithoutARootOrWithoutCategories()
-        {
-            string store = FirstLoadLst.StoreCode;
-            List<RoleUacMagecategorys> roles = FirstLoadLst.roleUacMagecategorys;
-            List<string> granted = FirstLoadLst.roleUacMagecategorysAll;
-            try
-            {
-                // A store whose categories have no root, and one with no categories at all.
-                FirstLoadLst.roleUacMagecategorys = new List<RoleUacMagecategorys> { new RoleUacMagecategorys { MAGECATEGORYCODE = "s10" } };
+                // A store whose categories have no root, and one with no categories at all, grant nothing.
                 FirstLoadLst.storeManagementCategorysDic["SNOROOT"] = SidTree("SNOROOT").Skip(1).ToList();
                 foreach (string code in new[] { "SNOROOT", "S404" })
                 {
@@ -257,6 +238,7 @@ namespace StoreMan.Tests
             }
             finally
             {
+                FirstLoadLst.storeManagementCategorysDic.Remove("SSIDTREE");
                 FirstLoadLst.storeManagementCategorysDic.Remove("SNOROOT");
                 FirstLoadLst.StoreCode = store;
                 FirstLoadLst.roleUacMagecategorys = roles;
