@@ -41,8 +41,7 @@ namespace StoreManBLL
 
         public List<ModBHLYImp> GetBhlyImp(string where, string loginUser)
         {
-            int MaxPage;
-            return imp.ByCreator<ModBHLYImp>(where, loginUser, 1, 0, out MaxPage);
+            return imp.ByCreator<ModBHLYImp>(where, loginUser, 1, 0, out _);
         }
 
         public List<ModBHLYImp> GetBhlyImp(string where, string loginUser, int pageIndex, int pageSize, out int MaxPage)

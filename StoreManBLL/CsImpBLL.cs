@@ -51,8 +51,7 @@ namespace StoreManBLL
 
         public List<ModCSImp> GetCsImp(string where, string loginUser)
         {
-            int MaxPage;
-            return imp.ByCreator<ModCSImp>(where, loginUser, 1, 0, out MaxPage);
+            return imp.ByCreator<ModCSImp>(where, loginUser, 1, 0, out _);
         }
 
         public List<ModCSImp> GetCsImp(string where, string loginUser, int pageIndex, int pageSize, ref int MaxPage)

@@ -162,10 +162,9 @@ namespace StoreManBLL
         /// <summary>全部单据（不分页），只按页面给的 where。</summary>
         internal List<T> All<T>(string where) where T : new()
         {
-            int MaxPage;
             try
             {
-                return Bills<T>("1 = 1", where, null, 0, out MaxPage);
+                return Bills<T>("1 = 1", where, null, 0, out _);
             }
             catch (Exception ex)
             {

@@ -41,7 +41,7 @@ namespace StoreManBLL
             WebServiveUac roles = null;
             try
             {
-                JObject reply = Post(ConfigurationManager.AppSettings["UacRolesURL"], new { userName = userName });
+                JObject reply = Post(ConfigurationManager.AppSettings["UacRolesURL"], new { userName });
                 roles = reply?.ToObject<WebServiveUac>();
             }
             catch (Exception ex)
