@@ -16,15 +16,15 @@ namespace StoreMan
         //登录用户角色编码
         public static string RoleCodeZG = "";
         //版本
-        private static string tn;
+        private static string _version;
         /// <summary>
-        /// Stored in the private field tn; only getProCount assigns it here, so it stays null until
+        /// Stored in the private field _version; only getProCount assigns it here, so it stays null until
         /// that method runs.
         /// </summary>
         public static string version
         {
-            get { return tn; }
-            set { tn = value; }
+            get { return _version; }
+            set { _version = value; }
         }
         //登录用户权限菜单
         public static List<RoleRights> ListUserRights = new List<RoleRights>();
@@ -109,11 +109,11 @@ namespace StoreMan
 
 
         //当前IP地址
-        private static string to;
+        private static string _ipAddress;
         public static string IpAddress
         {
-            get { return to; }
-            set { to = value; }
+            get { return _ipAddress; }
+            set { _ipAddress = value; }
         }
 
         /// <summary>
