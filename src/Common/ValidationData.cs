@@ -45,10 +45,10 @@ namespace StoreMan.Common
                 GetManageCategory(itemUacMagecategory, managementCategory.CODE, managementCategorys);
             }
 
-            TreeItemUacManageCategory tmp;
+            TreeItemUacManageCategory node;
             if (FirstLoadLst.roleUacMagecategorys != null)
             {
-                foreach (RoleUacMagecategorys MagecategorysCodes in FirstLoadLst.roleUacMagecategorys)
+                foreach (RoleUacMagecategorys roleCategory in FirstLoadLst.roleUacMagecategorys)
                 {
 
                     if (TreeDic != null && TreeDic.Count > 0)
@@ -57,9 +57,9 @@ namespace StoreMan.Common
                         // TreeDic is keyed by sid, so a role's MAGECATEGORYCODE is marked only
                         // when it equals a category sid. Role codes with no matching sid are
                         // silently ignored.
-                        if (TreeDic.TryGetValue(MagecategorysCodes.MAGECATEGORYCODE, out tmp))
+                        if (TreeDic.TryGetValue(roleCategory.MAGECATEGORYCODE, out node))
                         {
-                            tmp.IsChecked = true;
+                            node.IsChecked = true;
                         }
                     }
                 }
@@ -117,28 +117,28 @@ namespace StoreMan.Common
                 GetManageCategory(itemUacMagecategory, managementCategory.CODE, managementCategorys);
             }
 
-            TreeItemUacManageCategory tmp;
+            TreeItemUacManageCategory node;
             if (FirstLoadLst.roleUacMagecategorys != null)
             {
-                foreach (RoleUacMagecategorys MagecategorysCodes in FirstLoadLst.roleUacMagecategorys)
+                foreach (RoleUacMagecategorys roleCategory in FirstLoadLst.roleUacMagecategorys)
                 {
 
                     if (TreeDic != null && TreeDic.Count > 0)
                     {
 
-                        if (TreeDic.TryGetValue(MagecategorysCodes.MAGECATEGORYCODE, out tmp))
+                        if (TreeDic.TryGetValue(roleCategory.MAGECATEGORYCODE, out node))
                         {
-                            tmp.IsChecked = true;
+                            node.IsChecked = true;
                         }
                     }
                 }
             }
-           var tt=TreeDic.Where<KeyValuePair<string, TreeItemUacManageCategory>>(score => { return score.Value.IsChecked == true; }).Select(score => score.Value);
+           var checkedNodes=TreeDic.Where<KeyValuePair<string, TreeItemUacManageCategory>>(entry => { return entry.Value.IsChecked == true; }).Select(entry => entry.Value);
           
             // The list stays null, not empty, when no category is granted. Readers must check for
             // null.
             FirstLoadLst.roleUacMagecategorysAll = null;
-            foreach (var c in tt)
+            foreach (var c in checkedNodes)
             {
                  if (FirstLoadLst.roleUacMagecategorysAll == null)
                             FirstLoadLst.roleUacMagecategorysAll = new List<string>();
@@ -161,19 +161,19 @@ namespace StoreMan.Common
             List<ModCounter> Counters = FirstLoadLst.GetstoreCounterDic(FirstLoadLst.StoreCode);
             foreach (string str in countersCodes)
             {
-                var tmp = false;
+                var granted = false;
                 // A counter code is accepted when any role counter matches it exactly,
                 // case-sensitive. The Counters list loaded above is not used in this check.
                 foreach (RoleUacCounter Counter in FirstLoadLst.roleUacCounters)
                 {
                     if (Counter.CounterCode == str.ToString())
                     {
-                        tmp = true;;
+                        granted = true;
                         break;
                     }
                    
                 }
-                 if (!tmp)
+                 if (!granted)
                     {
                         mes.IsSuccess = false;
                         mes.ErrorDic.Add(new UACRoleValidationError()
