@@ -389,7 +389,7 @@ namespace StoreMan
                 if (element is Button)
                 {
                     Button btn = (Button)element;
-                    btn.Click += (param0, param1) =>
+                    btn.Click += (clickSender, clickArgs) =>
                     {
                         // The home tab ("首页") can never be closed.
                         if (((TabItem)item).Header.ToString()!="首页")

@@ -1,13 +1,12 @@
 using System.Windows.Controls;
 using System.Windows;
 using System.Windows.Input;
-using System.Windows.Markup;
 using System.Windows.Media.Animation;
 using DataHelper;
 
 namespace StoreMan
 {
-    public partial class MessageWindow : Window, IComponentConnector
+    public partial class MessageWindow : Window
     {
 
 

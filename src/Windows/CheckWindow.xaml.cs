@@ -11,10 +11,10 @@ namespace StoreMan.Windows
         /// <summary>
         /// Shows the given remark text read-only.
         /// </summary>
-        public CheckWindow(string sh)
+        public CheckWindow(string remark)
         {
             InitializeComponent();
-            this.txt_remark.Text = sh;
+            this.txt_remark.Text = remark;
         }
         #region   // 最小化 最大化 关闭按钮绑定事件
         //关闭按钮
