@@ -331,10 +331,9 @@ namespace StoreMan
         {
             try
             {
-                List<ModProductType> lstModProductType = new List<ModProductType>();
                 //获取商品类型的URL地址
                 string url = ConfigurationManager.AppSettings["GetProductTypeURL"];
-                return lstModProductType = wsbll.GetModProductType(url);
+                return wsbll.GetModProductType(url);
             }
             catch (Exception)
             {
@@ -357,12 +356,11 @@ namespace StoreMan
                 string url = ConfigurationManager.AppSettings["GetBrandURL"];
                 //调用品牌信息数据
                 ModBrand_Input json_Input = new ModBrand_Input();
-                List<ModBrand_Relust> lstmodbrand = new List<ModBrand_Relust>();
                      json_Input.code = brandCode ;
                      json_Input.storeType = storeType;
                      json_Input.name = brandName;
                      json_Input.storeCode = FirstLoadLst.StoreCode;
-                return lstmodbrand = wsbll.GetBrand(url, json_Input);
+                return wsbll.GetBrand(url, json_Input);
             }
             catch (Exception)
             {
@@ -382,10 +380,8 @@ namespace StoreMan
             try
             {
                 //获取属性类别的URL地址
-                List<AttributeCateGory> lstModProductType = new List<AttributeCateGory>();  
                 string url = ConfigurationManager.AppSettings["GetAttributeCategory"];
                 List<AttributeCateGory>AttributeCateGoryList= wsbll.GetAttributeCateGory(url, new AttributeCateGory_Input() { categorySid = cateGoryID});
-               lstModProductType= AttributeCateGoryList;
                 return AttributeCateGoryList;
             }
             catch (Exception)
