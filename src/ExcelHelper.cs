@@ -755,10 +755,10 @@ namespace StoreMan
         /// 百货联营数据模板导出
         /// </summary>
         /// <param name="strFileName"></param>
-        /// <param name="lstPadSet"></param>
+        /// <param name="lstImpInfo"></param>
         /// <param name="modBhlyImp"></param>
         /// <returns></returns>
-        public bool ExportEasyTo_List(string strFileName, List<StoreModel.ModBHLYImpInfo> lstPadSet, StoreModel.ModBHLYImp modBhlyImp)
+        public bool ExportEasyTo_List(string strFileName, List<StoreModel.ModBHLYImpInfo> lstImpInfo, StoreModel.ModBHLYImp modBhlyImp)
         {
             try
             {
@@ -861,12 +861,12 @@ namespace StoreMan
 
                 }
                 // Data rows start at sheet row 2, directly under the two header rows.
-                for (int i = 1; i <= lstPadSet.Count; i++)
+                for (int i = 1; i <= lstImpInfo.Count; i++)
                 {
                     dataRow = sheet.CreateRow(i + 1);
 
 
-                    StoreModel.ModBHLYImpInfo ModBHLYImpInfo = lstPadSet[i - 1];
+                    StoreModel.ModBHLYImpInfo ModBHLYImpInfo = lstImpInfo[i - 1];
 
                    
                     dataRow.CreateCell(0).SetCellValue(ModBHLYImpInfo.stateName);
@@ -927,7 +927,7 @@ namespace StoreMan
             }
         }
 
-        public bool ExportEasyTo_List(string strFileName, List<StoreModel.ModBHZYImpInfo> lstPadSet, StoreModel.ModBHZYImp modBhlyImp)
+        public bool ExportEasyTo_List(string strFileName, List<StoreModel.ModBHZYImpInfo> lstImpInfo, StoreModel.ModBHZYImp modBhzyImp)
         {
             try
             {
@@ -961,25 +961,25 @@ namespace StoreMan
 
 
                 dataRow.CreateCell(0).SetCellValue("供应商代码");
-                dataRow.CreateCell(1).SetCellValue(modBhlyImp.SupplierCode);
+                dataRow.CreateCell(1).SetCellValue(modBhzyImp.SupplierCode);
                 dataRow.CreateCell(2).SetCellValue("供应商名称：");
                 SetCellRangeAddress(sheet, 0, 0, 3, 4);
-                dataRow.CreateCell(3).SetCellValue(modBhlyImp.SupplierName);
+                dataRow.CreateCell(3).SetCellValue(modBhzyImp.SupplierName);
                 dataRow.CreateCell(5).SetCellValue("要约号：");
-                dataRow.CreateCell(6).SetCellValue(modBhlyImp.OfferNumber);
+                dataRow.CreateCell(6).SetCellValue(modBhzyImp.OfferNumber);
                 dataRow.CreateCell(7).SetCellValue("专柜号：");
-                dataRow.CreateCell(8).SetCellValue(modBhlyImp.CounterCode);
+                dataRow.CreateCell(8).SetCellValue(modBhzyImp.CounterCode);
                 dataRow.CreateCell(9).SetCellValue("经营方式：");
-                dataRow.CreateCell(10).SetCellValue(modBhlyImp.ModeOperation);
+                dataRow.CreateCell(10).SetCellValue(modBhzyImp.ModeOperation);
                 dataRow.CreateCell(11).SetCellValue("品牌专柜：");
-                dataRow.CreateCell(12).SetCellValue(modBhlyImp.ManageCateGory);
+                dataRow.CreateCell(12).SetCellValue(modBhzyImp.ManageCateGory);
                 dataRow.CreateCell(13).SetCellValue("采购人员编号：");
-                dataRow.CreateCell(14).SetCellValue(modBhlyImp.ProcurementPersonnelNumber);
+                dataRow.CreateCell(14).SetCellValue(modBhzyImp.ProcurementPersonnelNumber);
                 // Columns 15 to 19 are merged as a spacer so the entry number lands in column 21,
                 // where the self-operated reader looks for it.
                 SetCellRangeAddress(sheet, 0, 0, 15, 19);
                 dataRow.CreateCell(20).SetCellValue("录入人员编号：");
-                dataRow.CreateCell(21).SetCellValue(modBhlyImp.EntryNumber);
+                dataRow.CreateCell(21).SetCellValue(modBhzyImp.EntryNumber);
                 for (int j = 0; j < dataRow.Cells.Count; j++)
                 {
 
@@ -1030,12 +1030,12 @@ namespace StoreMan
                     dataRow.Cells[j].CellStyle = DateColumn;
 
                 }
-                for (int i = 1; i <= lstPadSet.Count; i++)
+                for (int i = 1; i <= lstImpInfo.Count; i++)
                 {
                     // Data starts at sheet row 3, leaving row 2 empty, while the row-1 header
                     // layout has only two rows.
                     dataRow = sheet.CreateRow(i + 2);
-                    StoreModel.ModBHZYImpInfo ModBHZYImp = lstPadSet[i - 1];
+                    StoreModel.ModBHZYImpInfo ModBHZYImp = lstImpInfo[i - 1];
 
                     dataRow.CreateCell(0).SetCellValue(ModBHZYImp.stateName);
                     dataRow.CreateCell(1).SetCellValue(ModBHZYImp.brandCode);//品牌编码
@@ -1096,7 +1096,7 @@ namespace StoreMan
                 return false;
             }
         }
-        public bool ExportEasyTo_List(string strFileName, List<StoreModel.ModCSImpInfo> lstPadSet, StoreModel.ModCSImp modBhlyImp)
+        public bool ExportEasyTo_List(string strFileName, List<StoreModel.ModCSImpInfo> lstImpInfo, StoreModel.ModCSImp modCsImp)
         {
             try
             {
@@ -1129,21 +1129,21 @@ namespace StoreMan
 
 
                 dataRow.CreateCell(0).SetCellValue("供应商代码");
-                dataRow.CreateCell(1).SetCellValue(modBhlyImp.SupplierCode);
+                dataRow.CreateCell(1).SetCellValue(modCsImp.SupplierCode);
                 dataRow.CreateCell(2).SetCellValue("供应商名称：");
-                dataRow.CreateCell(3).SetCellValue(modBhlyImp.SupplierName);
+                dataRow.CreateCell(3).SetCellValue(modCsImp.SupplierName);
                 dataRow.CreateCell(4).SetCellValue("要约号：");
-                dataRow.CreateCell(5).SetCellValue(modBhlyImp.OfferNumber);
+                dataRow.CreateCell(5).SetCellValue(modCsImp.OfferNumber);
                 dataRow.CreateCell(6).SetCellValue("专柜号：");
-                dataRow.CreateCell(7).SetCellValue(modBhlyImp.CounterCode);
+                dataRow.CreateCell(7).SetCellValue(modCsImp.CounterCode);
                 dataRow.CreateCell(8).SetCellValue("经营方式：");
-                dataRow.CreateCell(9).SetCellValue(modBhlyImp.ModeOperation);
+                dataRow.CreateCell(9).SetCellValue(modCsImp.ModeOperation);
                 dataRow.CreateCell(10).SetCellValue("品牌专柜：");
-                dataRow.CreateCell(11).SetCellValue(modBhlyImp.ManageCateGory);
+                dataRow.CreateCell(11).SetCellValue(modCsImp.ManageCateGory);
                 dataRow.CreateCell(12).SetCellValue("采购人员编号：");
-                dataRow.CreateCell(13).SetCellValue(modBhlyImp.ProcurementPersonnelNumber);
+                dataRow.CreateCell(13).SetCellValue(modCsImp.ProcurementPersonnelNumber);
                 dataRow.CreateCell(14).SetCellValue("录入人员编号：");
-                dataRow.CreateCell(15).SetCellValue(modBhlyImp.EntryNumber);
+                dataRow.CreateCell(15).SetCellValue(modCsImp.EntryNumber);
                 for (int j = 0; j < dataRow.Cells.Count; j++)
                 {
 
@@ -1194,12 +1194,12 @@ namespace StoreMan
                     dataRow.Cells[j].CellStyle = DateColumn;
 
                 }
-                for (int i = 1; i <= lstPadSet.Count; i++)
+                for (int i = 1; i <= lstImpInfo.Count; i++)
                 {
                     dataRow = sheet.CreateRow(i + 2);
 
 
-                    StoreModel.ModCSImpInfo ModCSImp = lstPadSet[i - 1];
+                    StoreModel.ModCSImpInfo ModCSImp = lstImpInfo[i - 1];
 
                     dataRow.CreateCell(0).SetCellValue(ModCSImp.stateName);
                     dataRow.CreateCell(1).SetCellValue(ModCSImp.brandCode);//品牌编码
@@ -2665,7 +2665,7 @@ namespace StoreMan
         {
             // Every type except Bool, Datetime and Numeric maps to string, so Error and Blank
             // columns hold text.
-            Type type = typeof(string); ;
+            Type type = typeof(string);
             switch (datatype)
             {
                 case NpoiDataType.Bool:
