@@ -53,11 +53,10 @@ namespace StoreMan.Pages
         private void btn_save_Click(object sender, RoutedEventArgs e)
         {                  
             List<ModMenu> list = new List<ModMenu>();
-            ObservableCollection<TreeItemQX> test = new ObservableCollection<TreeItemQX>();
-            test = treeViewQQFP.ItemsSource as ObservableCollection<TreeItemQX>;
-            if (test != null)
+            ObservableCollection<TreeItemQX> menuItems = treeViewQQFP.ItemsSource as ObservableCollection<TreeItemQX>;
+            if (menuItems != null)
             {
-                foreach (TreeItemQX rootItm in test)//菜单权限-父节点-子节点
+                foreach (TreeItemQX rootItm in menuItems)//菜单权限-父节点-子节点
                 {
                    //添加一级菜单权限
                     if (rootItm.IsChecked == true)
@@ -91,13 +90,12 @@ namespace StoreMan.Pages
                 }
             }
             //权限菜单和菜单按钮绑定角色
-            ObservableCollection<TreeItemQX> tests = new ObservableCollection<TreeItemQX>();
-            tests = treeViewJSXX.ItemsSource as ObservableCollection<TreeItemQX>;
-            if (tests != null)
+            ObservableCollection<TreeItemQX> roleItems = treeViewJSXX.ItemsSource as ObservableCollection<TreeItemQX>;
+            if (roleItems != null)
             {
                 // Only the first checked role is saved; the loop breaks after it, whether the save
                 // succeeded or not.
-                foreach (TreeItemQX item in tests)
+                foreach (TreeItemQX item in roleItems)
                 {
                     if (item.IsChecked == true)
                     {                         
@@ -120,8 +118,7 @@ namespace StoreMan.Pages
         /// </summary>
         private void Cmb_Store_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            PadUacRole SelectStore = null;
-            SelectStore = Cmb_Store.SelectedItem as PadUacRole;
+            PadUacRole SelectStore = Cmb_Store.SelectedItem as PadUacRole;
             if (SelectStore == null)
                 return;
             else 
@@ -132,7 +129,7 @@ namespace StoreMan.Pages
 			
                 // Marks the first matching role so exactly one role starts checked; with no match
                 // the role tree is emptied.
-                bool flag = false;
+                bool roleChecked = false;
                 if (ListRole.Count > 0)
                 {
                     foreach (PadUacRole itemRole in ListRole)
@@ -148,10 +145,10 @@ namespace StoreMan.Pages
                         storeItemTree.parent = rootRole;
                         storeItemTree.Id = itemRole.role_code.ToString();
                         storeItemTree.storecode = itemRole.role_storeId.ToString();
-                        if (!flag)
+                        if (!roleChecked)
                         {
                             storeItemTree.IsChecked = true;
-                            flag = true;
+                            roleChecked = true;
                         }
                         storeItemTree.itemIcon = @"/StoreMan;component/Images/Ico/角色权限设置.png";
                         rootRole.children.Add(storeItemTree);
@@ -181,20 +178,20 @@ namespace StoreMan.Pages
                         // Cleared first so rebinding does not duplicate stores.
                         Cmb_Store.Items.Clear();                      
                         //绑定仓库编号到combobox
-                        var enums = from emp in ListRole
+                        var stores = from emp in ListRole
                                     group emp by new { emp.role_storeId, emp.role_storeName }
                                         into g
                                         select new
                                         {
-                                            l = g.Key
+                                            Key = g.Key
                                         };
                         PadUacRole item;
-                        foreach (var e in enums)
+                        foreach (var store in stores)
                         {
                            
                             item = new PadUacRole();
-                            item.role_storeId = e.l.role_storeId;
-                            item.role_storeName = e.l.role_storeName;                            
+                            item.role_storeId = store.Key.role_storeId;
+                            item.role_storeName = store.Key.role_storeName;                            
                             Cmb_Store.Items.Add(item);
                         }
                         if (Cmb_Store.Items.Count > 0)
@@ -262,9 +259,8 @@ namespace StoreMan.Pages
         private void check_Click(object sender, RoutedEventArgs e)
         {
 
-            ObservableCollection<TreeItemQX> souceItem = new ObservableCollection<TreeItemQX>(); ;   //权限TreeView
+            ObservableCollection<TreeItemQX> souceItem = treeViewQQFP.ItemsSource as ObservableCollection<TreeItemQX>;   //权限TreeView
             
-            souceItem = treeViewQQFP.ItemsSource as ObservableCollection<TreeItemQX>;
 
 
             if (souceItem != null)
@@ -277,15 +273,13 @@ namespace StoreMan.Pages
                         rootItemSouce.IsChecked = false;
                 }
             }
-            ObservableCollection<TreeItemQX> ItemCollection = new ObservableCollection<TreeItemQX>();
-            ItemCollection = treeViewJSXX.ItemsSource as ObservableCollection<TreeItemQX>;
-            if (ItemCollection != null)
+            ObservableCollection<TreeItemQX> roleItems = treeViewJSXX.ItemsSource as ObservableCollection<TreeItemQX>;
+            if (roleItems != null)
             {
-                foreach (TreeItemQX item in ItemCollection)
+                foreach (TreeItemQX item in roleItems)
                 {
                     if (item.IsChecked == true)
                     {
-                        Role role = new Role();
                         List<RoleUacMenu> listRoleRights = null;
                         MainWindow.LoadingData(delegate
                         {
