@@ -164,7 +164,6 @@ namespace StoreMan.Pages
             ObservableCollection<TreeItemUacManageCategory> sourceManageCategory = treeViewQQFP.ItemsSource as ObservableCollection<TreeItemUacManageCategory>;
 
             //角色为权限时，先把权限列表重置
-            List<ModManagementCategory> Bac = new List<ModManagementCategory>();
             if (sourceManageCategory != null)
             {
                 foreach (TreeItemUacManageCategory item in sourceManageCategory)
@@ -229,11 +228,11 @@ namespace StoreMan.Pages
                             {
                                 foreach (RoleUacCounter resitem in resRoleUacCounter)
                                 {
-                                    foreach (ModCounterUAC ttt in UserCurrent)
+                                    foreach (ModCounterUAC counter in UserCurrent)
                                     {
-                                        if (resitem.CounterCode == ttt.code)
+                                        if (resitem.CounterCode == counter.code)
                                         {
-                                            ttt.isChecked = true;
+                                            counter.isChecked = true;
                                             // Counter codes are taken as unique within a store, so
                                             // matching stops at the first hit.
                                             break;
@@ -254,15 +253,15 @@ namespace StoreMan.Pages
         /// </summary>
         private void AddRole_Click(object sender, RoutedEventArgs e)
         {
-            var user = new UacRole();
+            var role = new UacRole();
             var UacRoleWindow = new UacRoleMageWindow();
             UacRoleWindow.Owner = MainWindow.GetThis();
             if (UacRoleWindow.ShowDialog() == true)
             {
-                user = UacRoleWindow.GetUacRole();
+                role = UacRoleWindow.GetUacRole();
                 MainWindow.LoadingData((obj, args) =>
                 {
-                    if (new RoleUacBLL().InsertUacRoleData(user.RoleCode, user.RoleName, user.Remarks, user.StoreCode, user.StoreName))
+                    if (new RoleUacBLL().InsertUacRoleData(role.RoleCode, role.RoleName, role.Remarks, role.StoreCode, role.StoreName))
                     {
                         Dispatcher.Invoke(DispatcherPriority.Normal, new ThreadStart(() =>
                         {
@@ -292,7 +291,7 @@ namespace StoreMan.Pages
         /// </summary> 
         private void EditRole_Click(object sender, RoutedEventArgs e)
         {
-            var user = new UacRole();
+            var role = new UacRole();
             var ItemsSourceJSXX = treeViewJSXX.ItemsSource as ObservableCollection<TreeItemQX>;
             if (ItemsSourceJSXX != null)
             {
@@ -300,18 +299,18 @@ namespace StoreMan.Pages
                 {
                     if (item.IsChecked == true)
                     {
-                        user.RoleName = item.text;
-                        user.RoleCode = item.Id;
-                        user.StoreCode = item.storecode;
-                        user.Remarks = item.Remarks;
-                        var UacRoleWindow = new UacRoleMageWindow(user);
+                        role.RoleName = item.text;
+                        role.RoleCode = item.Id;
+                        role.StoreCode = item.storecode;
+                        role.Remarks = item.Remarks;
+                        var UacRoleWindow = new UacRoleMageWindow(role);
                         UacRoleWindow.Owner = MainWindow.GetThis();
                         if (UacRoleWindow.ShowDialog() == true)
                         {
-                            user = UacRoleWindow.GetUacRole();
+                            role = UacRoleWindow.GetUacRole();
                             // This update runs on the UI thread, unlike the insert in
                             // AddRole_Click.
-                            if (new RoleUacBLL().UpdataUacRoleData(user.RoleCode, user.RoleName, user.Remarks, user.StoreCode, user.StoreName))
+                            if (new RoleUacBLL().UpdataUacRoleData(role.RoleCode, role.RoleName, role.Remarks, role.StoreCode, role.StoreName))
                             {
                                 BindingUacRole();
                                 new MessageWindow("修改成功", "提示", true).ShowDialog();
@@ -353,14 +352,14 @@ namespace StoreMan.Pages
                                         } into g
                                         select new
                                         {
-                                            Peo = g.Key
+                                            Key = g.Key
                                         };
-                            foreach (var x in query)
+                            foreach (var store in query)
                             {
-                                 UacRole where = new UacRole();
-                                 where.StoreCode= x.Peo.StoreCode;
-                                 where.StoreName= x.Peo.StoreName;
-                                 Cmb_Store.Items.Add(where);
+                                 UacRole storeRole = new UacRole();
+                                 storeRole.StoreCode= store.Key.StoreCode;
+                                 storeRole.StoreName= store.Key.StoreName;
+                                 Cmb_Store.Items.Add(storeRole);
                             }
                             if (Cmb_Store.Items.Count > 0)
                             {
@@ -497,9 +496,9 @@ namespace StoreMan.Pages
                 // Each call fills one level and then recurses with the child's sid as the next
                 // parent code. A cycle in SJCODE would recurse without end.
                 treeItem.children.Clear();
-                List<ModManagementCategory> reds = managementCategory.Where(o => o.SJCODE == parentCode).ToList();
+                List<ModManagementCategory> childCategories = managementCategory.Where(o => o.SJCODE == parentCode).ToList();
 
-                foreach (ModManagementCategory item in reds)
+                foreach (ModManagementCategory item in childCategories)
                 {
                     TreeItemUacManageCategory itm = new TreeItemUacManageCategory();
                     itm.uacManageCategory = item;
@@ -540,8 +539,7 @@ namespace StoreMan.Pages
         /// </summary>
         private void Cmb_Store_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            UacRole SelectStore = null;
-            SelectStore = Cmb_Store.SelectedItem as UacRole;
+            UacRole SelectStore = Cmb_Store.SelectedItem as UacRole;
 
             if (SelectStore == null)
             {
@@ -552,7 +550,7 @@ namespace StoreMan.Pages
                 BindingManagementCategory(SelectStore.StoreCode);
                 BindingCurrent(SelectStore.StoreCode);
                 var rootRole = new TreeItemQX();
-                bool SerchOne = false;
+                bool roleChecked = false;
                 // Roles come from ListRole as loaded by BindingUacRole, and only those of the
                 // selected store are shown.
                 if (ListRole.Count > 0)
@@ -572,11 +570,11 @@ namespace StoreMan.Pages
                         itm.Remarks = item.Remarks;
                         // The first role of the store is pre-selected so its permissions load
                         // straight away.
-                        if (!SerchOne)
+                        if (!roleChecked)
                         {
                             //默认选择
                             itm.IsChecked = true;
-                            SerchOne = true;  
+                            roleChecked = true;  
                         }
                         itm.itemIcon = "/StoreMan;component/Images/Ico/角色权限设置.png";
                         rootRole.children.Add(itm);
@@ -600,9 +598,9 @@ namespace StoreMan.Pages
             // A blank box matches everything. When "only checked" is ticked, only checked counters
             // pass. Contains is case-sensitive, and the text is not trimmed for Contains, only for
             // the blank test.
-            List<ModCounterUAC> resall = UserCurrent.Where(score => (score.name.Contains(txt_counterName.Text) || txt_counterName.Text.Trim() == "")
-                                                         && (score.code.Contains(txt_counterCode.Text) || txt_counterCode.Text.Trim() == "")
-                                                         && ((score.isChecked == Chb_Ischecked.IsChecked) || Chb_Ischecked.IsChecked == false)).ToList();
+            List<ModCounterUAC> resall = UserCurrent.Where(counter => (counter.name.Contains(txt_counterName.Text) || txt_counterName.Text.Trim() == "")
+                                                         && (counter.code.Contains(txt_counterCode.Text) || txt_counterCode.Text.Trim() == "")
+                                                         && ((counter.isChecked == Chb_Ischecked.IsChecked) || Chb_Ischecked.IsChecked == false)).ToList();
             // Filtering makes a new list, but it holds the same counter objects, so checks made
             // here still reach UserCurrent.
             grid_Current.ItemsSource = resall;
