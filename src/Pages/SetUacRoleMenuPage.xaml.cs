@@ -119,15 +119,14 @@ namespace StoreMan.Pages
         {
             // The store combo holds UacRole objects built per store, so the selected item carries
             // only StoreCode and StoreName.
-            UacRole SelectStore = null;
-            SelectStore = Cmb_Store.SelectedItem as UacRole;
+            UacRole SelectStore = Cmb_Store.SelectedItem as UacRole;
             if (SelectStore == null)
                 return;
             MainWindow.LoadingData((obj, args) =>
             {
                 TreeItemQX rootRole = new TreeItemQX();
                 //根据选中的店铺，筛选角色
-                bool first = false;
+                bool roleChecked = false;
                 // Throws if ListRole is still null, for example when role loading failed in
                 // BindingUacRole.
                 if (this.ListRole.Count > 0)
@@ -146,10 +145,10 @@ namespace StoreMan.Pages
                         item.Remarks = Role.Remarks;
                         // The first role of the store is ticked, so check_Click has a role whose
                         // menus it can load.
-                        if (!first)
+                        if (!roleChecked)
                         {
                             item.IsChecked = true;
-                            first = true;
+                            roleChecked = true;
                         }
                         item.itemIcon = "/StoreMan;component/Images/Ico/角色权限设置.png";
                         rootRole.children.Add(item);
@@ -276,7 +275,6 @@ namespace StoreMan.Pages
                 {
                     if (item.IsChecked != null && (bool)item.IsChecked)
                     {
-                        StoreModel.Role role = new StoreModel.Role();
                         List<RoleUacMenu> listRoleRights = null;
                         // The rights query and the tick updates both run inside the loading
                         // callback, after this method has returned.
@@ -288,22 +286,22 @@ namespace StoreMan.Pages
                                 // Every top node is ticked first, then each node at any of the
                                 // three levels whose code is absent from the role's rights is
                                 // unticked.
-                                foreach (var score in souceItem)
+                                foreach (var rootItem in souceItem)
                                 {
-                                    score.IsChecked = true;
+                                    rootItem.IsChecked = true;
                                 }
                                 foreach (TreeItemQX itemTreeSouce in souceItem)
                                 {
-                                    if (listRoleRights.Where(score => score.MenuCode == itemTreeSouce.Id).Count() <= 0)
+                                    if (listRoleRights.Where(right => right.MenuCode == itemTreeSouce.Id).Count() <= 0)
                                         itemTreeSouce.IsChecked = false;
 
                                     foreach (TreeItemQX item_01 in itemTreeSouce.children)
                                     {
-                                        if (listRoleRights.Where(score => score.MenuCode == item_01.Id).Count() <= 0)
+                                        if (listRoleRights.Where(right => right.MenuCode == item_01.Id).Count() <= 0)
                                             item_01.IsChecked = false;
                                         foreach (TreeItemQX item_02 in item_01.children)
                                         {
-                                            if (listRoleRights.Where(score => score.MenuCode == item_02.Id).Count() <= 0)
+                                            if (listRoleRights.Where(right => right.MenuCode == item_02.Id).Count() <= 0)
                                                 item_02.IsChecked = false;
                                         }
                                     }

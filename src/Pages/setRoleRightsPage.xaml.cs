@@ -65,9 +65,8 @@ namespace StoreMan.Pages
             try
             {
                 rootRole.children.Clear();
-                List<Role> lstRole = new List<Role>();
-                lstRole = RB.GetRoleList();
-                bool isTrue = false;
+                List<Role> lstRole = RB.GetRoleList();
+                bool roleChecked = false;
                 if (lstRole.Count > 0)
                 {
                     foreach (var item in lstRole)
@@ -76,10 +75,10 @@ namespace StoreMan.Pages
                         treeItem.text = item.RoleName;
                         treeItem.parent = rootRole;
                         treeItem.Id = item.RoleCode.ToString();
-                        if (!isTrue)
+                        if (!roleChecked)
                         {
                             treeItem.IsChecked = true;
-                            isTrue = true;
+                            roleChecked = true;
                             selectRole = treeItem;
                             GetRoleRight(item.RoleCode.ToString());
                         }
@@ -104,9 +103,8 @@ namespace StoreMan.Pages
             try
             {
                 rootRole.children.Clear();
-                List<Role> lstRole = new List<Role>();
-                lstRole = RB.GetRoleTypeList(isType);
-                bool isTrue = false;
+                List<Role> lstRole = RB.GetRoleTypeList(isType);
+                bool roleChecked = false;
                 if (lstRole.Count > 0)
                 {
                     foreach (var item in lstRole)
@@ -115,10 +113,10 @@ namespace StoreMan.Pages
                         treeItem.text = item.RoleName;
                         treeItem.parent = rootRole;
                         treeItem.Id = item.RoleCode.ToString();
-                        if (!isTrue)
+                        if (!roleChecked)
                         {
                             treeItem.IsChecked = true;
-                            isTrue = true;
+                            roleChecked = true;
                             selectRole = treeItem;
                             GetRoleRight(item.RoleCode.ToString());
                         }
@@ -191,8 +189,8 @@ namespace StoreMan.Pages
         /// <param name="e"></param>
         private void btn_addRole_Click(object sender, RoutedEventArgs e)
         {
-            UserRoleAddWindow addOut = new UserRoleAddWindow(isTypes);
-            addOut.ShowDialog();
+            UserRoleAddWindow addWindow = new UserRoleAddWindow(isTypes);
+            addWindow.ShowDialog();
         }
 
         /// <summary>
