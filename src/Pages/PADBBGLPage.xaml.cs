@@ -21,15 +21,12 @@ namespace StoreMan.Pages
 
         Pad_UpdateBLL pad_updBll = new Pad_UpdateBLL();
         List<ModPad_Update> lstModPad_Upd = new List<ModPad_Update>();
-        ModPad_Update s = new ModPad_Update();
         public PADBBGLPage()
         {
             InitializeComponent();
             getDate();
-            var b1 = this.FindResource("IcoButtonStyle1");
-            var b2 = this.FindResource("IcoButtonStyle3");
-            BtnStyle1 = b1 as Style;          
-            BtnStyle2 = b2 as Style;
+            BtnStyle1 = this.FindResource("IcoButtonStyle1") as Style;          
+            BtnStyle2 = this.FindResource("IcoButtonStyle3") as Style;
         }
       
         private void DataGrid_LoadingRow(object sender, DataGridRowEventArgs e)

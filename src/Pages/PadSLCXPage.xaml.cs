@@ -55,7 +55,6 @@ namespace StoreMan.Pages
         {
             try
             {
-                ModPad_Registration mod_reg = dataGrid1.SelectedItem as ModPad_Registration;
                 PadSBSQWindow psWindow = new PadSBSQWindow();
                 psWindow.ShowInTaskbar = false;
                 psWindow.Owner = MainWindow.GetThis();

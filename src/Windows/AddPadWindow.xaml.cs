@@ -132,8 +132,8 @@ namespace StoreMan.Windows
                 return false;
             }
             // A count above zero means the store/device pair is taken by another record.
-            int num = this.pad_reg.VaildPadNum(this.txt_userCode.Text.Trim(), this.txt_padEquipment.Text.Trim(), this.modPad_Reg_Save.ID);
-            if (num > 0)
+            int padCount = this.pad_reg.VaildPadNum(this.txt_userCode.Text.Trim(), this.txt_padEquipment.Text.Trim(), this.modPad_Reg_Save.ID);
+            if (padCount > 0)
             {
                 new MessageWindow("一个门店只能对应一个PAD设备号，请重新输入！", "提示").ShowDialog();
                 this.txt_padEquipment.Focus();

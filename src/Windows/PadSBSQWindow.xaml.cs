@@ -115,11 +115,11 @@ namespace StoreMan.Windows
                 modPad_EqpApply.createUser = txt_createUser.Text.Trim();
                 modPad_EqpApply.department = txt_department.Text.Trim();
                 modPad_EqpApply.floor = txt_floor.Text;
-                // A quantity that fails to parse is saved as 0, because TryParse leaves eq at 0;
+                // A quantity that fails to parse is saved as 0, because TryParse leaves quantity at 0;
                 // the LostFocus check only warns and does not block saving.
-                Decimal eq = 0;
-                Decimal.TryParse(txt_isNumber.Text.Trim(), out eq);
-                modPad_EqpApply.isNumber = eq;
+                Decimal quantity = 0;
+                Decimal.TryParse(txt_isNumber.Text.Trim(), out quantity);
+                modPad_EqpApply.isNumber = quantity;
                 modPad_EqpApply.opt_time = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
                 modPad_EqpApply.opt_user = FirstLoadLst.LoginUser;
                 modPad_EqpApply.reason = txt_reason.Text.Trim();

@@ -16,9 +16,8 @@ namespace StoreMan.Pages.PadConfig
     public partial class PadCashierConfig : Page
     {
         PageUserControl control;
-        PageUserControl.ProcessDelegate delegatePageChange = null;
 
-        PadCashierConfigBLL pad_RegBll = new PadCashierConfigBLL();
+        PadCashierConfigBLL cashierConfigBll = new PadCashierConfigBLL();
         public PadCashierConfig()
         {
             InitializeComponent();
@@ -52,14 +51,13 @@ namespace StoreMan.Pages.PadConfig
                 MainWindow.LoadingData(delegate
                 {
                     int maxPage = 0;
-                    List<ModPadCashierConfig> lstModPad_Reg = new List<ModPadCashierConfig>();
-                    lstModPad_Reg = pad_RegBll.GetPadCashierConfig(searchInput, out maxPage);
+                    List<ModPadCashierConfig> lstCashierConfig = cashierConfigBll.GetPadCashierConfig(searchInput, out maxPage);
                     // The grid and pager may only be updated on the dispatcher thread, so results
                     // are marshalled back from the loading delegate.
                     this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, (System.Threading.ThreadStart)delegate()
                         {
                             control.MaxPage = maxPage;
-                            dataGrid1.ItemsSource = lstModPad_Reg;
+                            dataGrid1.ItemsSource = lstCashierConfig;
                             this.dataGrid1.Items.Refresh();
                             // Selects the first row after each load; with an empty list there is
                             // no row to select.
@@ -82,8 +80,8 @@ namespace StoreMan.Pages.PadConfig
             Button submitBtn = sender as Button;
             // The button's DataContext is the row it sits in, so the edited config is the clicked
             // row, not the grid selection.
-            ModPadCashierConfig padRegModel = submitBtn.DataContext as ModPadCashierConfig;
-           bool? isOk = new PadCashierConfigWindow(padRegModel){Owner=MainWindow.GetThis()}.ShowDialog();
+            ModPadCashierConfig cashierConfig = submitBtn.DataContext as ModPadCashierConfig;
+           bool? isOk = new PadCashierConfigWindow(cashierConfig){Owner=MainWindow.GetThis()}.ShowDialog();
            if (isOk == true)
                {
                    // Reloads the current page rather than page 1, so the user stays where they
