@@ -36,19 +36,19 @@ namespace StoreMan.Pages
         public UserRolePage()
         {
             InitializeComponent();
-            InitialTreeView();
+            InitialPager();
         }
         public UserRolePage(string isType)
         {
             isTypes = isType;
             InitializeComponent();
-            InitialTreeView(isType);
+            InitialPager(isType);
         }
         #endregion
         /// <summary>
         /// 初始化分页控件
         /// </summary>
-        private void InitialTreeView()
+        private void InitialPager()
         {
             try
             {
@@ -65,7 +65,7 @@ namespace StoreMan.Pages
         /// Same setup as the parameterless overload; the type argument is not used here because the
         /// constructor has already stored it.
         /// </summary>
-        private void InitialTreeView(string isType)
+        private void InitialPager(string isType)
         {
             try
             {
@@ -118,11 +118,11 @@ namespace StoreMan.Pages
             {
                 if (this.dataGrid1.SelectedIndex != -1)
                 {
-                    var ffw = this.dataGrid1.SelectedItem as User;
-                    if (ffw != null)
+                    var selectUser = this.dataGrid1.SelectedItem as User;
+                    if (selectUser != null)
                     {
-                        StoreMan.Windows.ChengePassWordWindow c = new Windows.ChengePassWordWindow(ffw.UserCode);
-                        c.ShowDialog();
+                        StoreMan.Windows.ChengePassWordWindow win = new Windows.ChengePassWordWindow(selectUser.UserCode);
+                        win.ShowDialog();
                     }
                 }
             }
@@ -187,15 +187,15 @@ namespace StoreMan.Pages
         {
             // Relies on the row's button click having made that row the selected item; if nothing
             // is selected, no window opens.
-            var ffw = this.dataGrid1.SelectedItem as User;
-            if (ffw != null)
+            var selectUser = this.dataGrid1.SelectedItem as User;
+            if (selectUser != null)
             {
-                StoreMan.Windows.SetUserRoleWindow c = new Windows.SetUserRoleWindow(ffw, isTypes);
-                c.ShowInTaskbar = false;
-                c.Owner = MainWindow.GetThis();
+                StoreMan.Windows.SetUserRoleWindow win = new Windows.SetUserRoleWindow(selectUser, isTypes);
+                win.ShowInTaskbar = false;
+                win.Owner = MainWindow.GetThis();
                 // Gives the dialog a reference back to this page.
-                c.usCtPage1 = this;
-                c.ShowDialog();
+                win.userRolePage = this;
+                win.ShowDialog();
             }
         }
     }

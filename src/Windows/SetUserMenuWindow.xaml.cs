@@ -26,7 +26,7 @@ namespace StoreMan.Windows
         MenuBLL MB = new MenuBLL();
         User userMod = new User();
         string isTypes = "0";
-        public StoreMan.Pages.UserRolePage usCtPage1 = null;
+        public StoreMan.Pages.UserRolePage userRolePage = null;
         
         private UserBLL userBll = new UserBLL();
 
@@ -104,34 +104,34 @@ namespace StoreMan.Windows
         private void GetMenu(StoreMan.Common.TreeItemQX treeItem, string parentCode)
         {
             treeItem.children.Clear();
-            List<ModMenu> lList = this.ListMenu.Where(o => o.IsParentItem == parentCode).ToList();
+            List<ModMenu> childMenus = this.ListMenu.Where(o => o.IsParentItem == parentCode).ToList();
 
-            foreach (var item in lList)
+            foreach (var item in childMenus)
             {
-                StoreMan.Common.TreeItemQX t = new StoreMan.Common.TreeItemQX();
-                t.Id = item.MenuCode;
-                t.text = item.MenuName;
-                t.itemIcon = "/StoreMan;component/Images/Ico/角色权限设置.png";
-                t.parent = treeItem;
+                StoreMan.Common.TreeItemQX menuItem = new StoreMan.Common.TreeItemQX();
+                menuItem.Id = item.MenuCode;
+                menuItem.text = item.MenuName;
+                menuItem.itemIcon = "/StoreMan;component/Images/Ico/角色权限设置.png";
+                menuItem.parent = treeItem;
 
                 if (lst_UserMenu.Count > 0)
                 {
                     if (lst_UserMenu.Where(o => o.menuCode == item.MenuCode).Count() > 0)
                     {
-                        t.IsChecked = true;
+                        menuItem.IsChecked = true;
                         
                     }                   
                 }
 
-                treeItem.children.Add(t);
+                treeItem.children.Add(menuItem);
 
                 // Setting a parent to true through IsChecked also checks all its children, not
                 // just the one that matched.
-                if (t.IsChecked == true)
+                if (menuItem.IsChecked == true)
                 {
                     treeItem.IsChecked = true;
                 }
-                GetMenu(t, item.MenuCode);               
+                GetMenu(menuItem, item.MenuCode);               
             }      
         }
         /// <summary>
@@ -187,14 +187,13 @@ namespace StoreMan.Windows
             {
                 List<ModUserMenu> lst_saveData = new List<ModUserMenu>();
 
-                ModUserMenu muUMod = new ModUserMenu();
                
 
-                foreach (StoreMan.Common.TreeItemQX item2 in root.children)
+                foreach (StoreMan.Common.TreeItemQX item in root.children)
                 {
-                    if (item2.IsChecked == true)
+                    if (item.IsChecked == true)
                     {
-                        lst_saveData.Add(new ModUserMenu(){ userCode  = userMod .UserCode , menuCode = item2.Id });
+                        lst_saveData.Add(new ModUserMenu(){ userCode  = userMod .UserCode , menuCode = item.Id });
                     }
                 }
 

@@ -18,7 +18,7 @@ namespace StoreMan.Windows
     /// </summary>
     public partial class SetUserRoleWindow : Window
     {
-        public UserRolePage usCtPage1 = null;
+        public UserRolePage userRolePage = null;
         private User userMod = new User();
         private List<ModCounter> lstCounter = new List<ModCounter>();
         private string isTypes = "0";
