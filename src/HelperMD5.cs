@@ -26,8 +26,8 @@ namespace StoreMan
         /// <returns></returns>
         public static string md5Encry(string UserPwd)
         {
-            MD5 pass = MD5.Create();
-            byte[] array = pass.ComputeHash(Encoding.UTF8.GetBytes(UserPwd));
+            MD5 md5 = MD5.Create();
+            byte[] array = md5.ComputeHash(Encoding.UTF8.GetBytes(UserPwd));
             return byteArrayToHexString(array);
         }
         public static string byteArrayToHexString(byte[] b)

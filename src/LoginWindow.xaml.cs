@@ -129,14 +129,14 @@ namespace StoreMan
                     FirstLoadLst.LoginUserName = user.UserName;
                     FirstLoadLst.StoreCode = user.StoreCode;
                     getStoreDate();
-                    List<Role> RoleCode = RleBll.GetUserRoleCode(FirstLoadLst.LoginUser);
+                    List<Role> userRoles = RleBll.GetUserRoleCode(FirstLoadLst.LoginUser);
                     Role role = new Role();
                     if (FirstLoadLst.LoginUser.Equals("admin"))
                     {
                         role.RoleCode = 1000;
                     }
-                    else if (RoleCode.Count > 0)
-                    { role.RoleCode = RoleCode[0].RoleCode; }
+                    else if (userRoles.Count > 0)
+                    { role.RoleCode = userRoles[0].RoleCode; }
                     FirstLoadLst.ListUserRights = RRB.GetRoleRight(role);
                     FirstLoadLst.LstUserCounter = UB.GetUserCounter(FirstLoadLst.LoginUser);
                     //******从服务器获取基础数据********************

@@ -42,8 +42,7 @@ namespace StoreMan.Pages
                 {
                     bool success=false;
                     User user = new User();
-                    string UserPWD = PassWord;
-                    UserPWD = HelperMD5.md5Encry(UserPWD);
+                    string UserPWD = HelperMD5.md5Encry(PassWord);
                     user.UserCode = FirstLoadLst.LoginUser;
                     user.UserPWD = UserPWD;
 

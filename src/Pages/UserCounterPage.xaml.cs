@@ -109,10 +109,10 @@ namespace StoreMan.Pages
         /// <param name="userCode"></param>
         private void getUserCounter(string userCode)
         {
-            string str = userBll.GetUserCounterCode(userCode);
+            string counterCodes = userBll.GetUserCounterCode(userCode);
             // Split never returns an empty list: an empty string gives one empty entry, so the
             // else branch is never reached, and an empty result just unchecks all counters.
-            List<string> lstCounters = str.Split(',').ToList<string>();
+            List<string> lstCounters = counterCodes.Split(',').ToList<string>();
             if (lstCounters != null && lstCounters.Count > 0)
             {
                 foreach (var modc in lstCounter)

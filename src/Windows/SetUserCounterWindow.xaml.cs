@@ -20,7 +20,6 @@ namespace StoreMan.Windows
     public partial class SetUserCounterWindow : Window
     {
         public UserCounterPage1 usCtPage1 = null;
-        private ModPad_Registration modPad_Reg_Save = new ModPad_Registration();
         private User userMod = new User();
         private List<ModCounter> lstCounter = new List<ModCounter>();
         private UserBLL userBll = new UserBLL();

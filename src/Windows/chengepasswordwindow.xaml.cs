@@ -52,9 +52,9 @@ namespace StoreMan.Windows
                 {
                     User user = new User();
                     bool success = false;
-                    string pasd = HelperMD5.md5Encry(password);
+                    string pwdMd5 = HelperMD5.md5Encry(password);
                     user.UserCode = userCodes;
-                    user.UserPWD = pasd;
+                    user.UserPWD = pwdMd5;
                     MainWindow.LoadingData((obj, args) =>
                         {
                             success = UsB.UpdateUserPWD(user);
