@@ -28,7 +28,6 @@ namespace StoreMan.Pages {
         List<ModBHLYImpInfo> lstBhlyImpInfo = new List<ModBHLYImpInfo>();
         bool isSus = false;
 
-        ExcelHelper nh = new ExcelHelper();
         GetWSDate getWsDt = new GetWSDate();
         List<ModUnit> lstUnitl_JGLX = new List<ModUnit>();
         // 发送webservice。

@@ -37,7 +37,6 @@ namespace StoreMan.Pages
         public int MaxPage = 0;
         private PageUserControl.ProcessDelegate d = null;//用来传递页数数据
         #endregion
-        private ExcelHelper nh = new ExcelHelper();
         public CheckProExcelBHZYQueryPage()
         {
             InitializeComponent();

@@ -33,7 +33,7 @@ namespace StoreMan.Pages
         //单个文件Ln明细
         List<ModBHLYImpInfo> lstBhlyImpInfo = new List<ModBHLYImpInfo>();
         bool isSus = false;//判断是否查询
-        ExcelHelper nh = new ExcelHelper();
+        ExcelHelper excelHelper = new ExcelHelper();
 
         public ProExceQueryPage()
         {
@@ -313,7 +313,7 @@ namespace StoreMan.Pages
                 FilePath = filedialog.FileName;
                 //复制到Excel
                 ModBHLYImp localImp=dataGrid1.SelectedItem as ModBHLYImp;
-                if (nh.ExportEasyTo_List(FilePath, lstImpInfo,localImp))
+                if (excelHelper.ExportEasyTo_List(FilePath, lstImpInfo,localImp))
                 {
                     new MessageWindow("数据导出成功!", "提示", true).ShowDialog();
                 }

@@ -25,7 +25,7 @@ namespace StoreMan.Pages
 
         PageUserControl.ProcessDelegate d = null;
         private PageUserControl control;
-        ExcelHelper nh = new ExcelHelper();
+        ExcelHelper excelHelper = new ExcelHelper();
         BhzyImpBLL bhlyImpBll = new BhzyImpBLL();
         List<ModBHZYImp> lstBhlyImp = new List<ModBHZYImp>();
         List<ModBHZYImpInfo> lstBhlyImpInfo = new List<ModBHZYImpInfo>();
@@ -320,7 +320,7 @@ namespace StoreMan.Pages
                     // The selected batch is passed as the sheet header; with no selection it is
                     // null.
                     ModBHZYImp head = this.dataGrid1.SelectedItem as ModBHZYImp;
-                    if (nh.ExportEasyTo_List(Url, lstnew, head))
+                    if (excelHelper.ExportEasyTo_List(Url, lstnew, head))
                     {
                         new MessageWindow("数据导出成功!", "提示",true).ShowDialog();
                     }

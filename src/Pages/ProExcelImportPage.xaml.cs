@@ -49,7 +49,7 @@ namespace StoreMan.Pages
             }
         }
         WebServiceBLL wsBll = new WebServiceBLL();
-        ExcelHelper nh = new ExcelHelper();
+        ExcelHelper excelHelper = new ExcelHelper();
         List<ModBHLYImp> lstBhlyImp = new List<ModBHLYImp>();
         List<ModBHLYImpInfo> lstBhlyImpInfo = new List<ModBHLYImpInfo>();
         List<ModCounter> lstCounter = new List<ModCounter>();//字典档案专柜集合
@@ -165,7 +165,7 @@ namespace StoreMan.Pages
                 exePath = ExportFileDialog.FileName;
                 // The header record at index 0 is written with the rows. This assumes a file has
                 // been loaded; with nothing loaded, lstBhlyImp is empty.
-                if (nh.ExportEasyTo_List(exePath, lst, lstBhlyImp[0]))
+                if (excelHelper.ExportEasyTo_List(exePath, lst, lstBhlyImp[0]))
                 {
                     new MessageWindow("数据导出成功!", "提示", true).ShowDialog();
                 }
@@ -206,7 +206,7 @@ namespace StoreMan.Pages
                     DataTable dt = new DataTable();
                     // The value 4 is the first data row. The header fields are returned through
                     // bhlyImp by ref, and the code below checks that object for null.
-                    dt = nh.ReadBHLYExcel(upFile, 4, upFileName, lstColumnDtType, ref bhlyImp);//第四行开始读取
+                    dt = excelHelper.ReadBHLYExcel(upFile, 4, upFileName, lstColumnDtType, ref bhlyImp);//第四行开始读取
                     // The header is added before the null check, so lstBhlyImp[0] can be null when
                     // the read fails.
                     lstBhlyImp.Add(bhlyImp);
