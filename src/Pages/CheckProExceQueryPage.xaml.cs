@@ -216,8 +216,8 @@ namespace StoreMan.Pages {
         private void btnCheckFails_Click(object sender, RoutedEventArgs e) {
             if (dataGrid1.SelectedItems.Count > 0) {
                 ModBHLYImp modBHLYImp = dataGrid1.SelectedItem as ModBHLYImp;
-                int r = bhlyImpbll.FailUpdateBhlyImpInfo(modBHLYImp.ID, FirstLoadLst.LoginUserName, Yijian.Text.Trim());
-                if (r > 0) {
+                int updatedCount = bhlyImpbll.FailUpdateBhlyImpInfo(modBHLYImp.ID, FirstLoadLst.LoginUserName, Yijian.Text.Trim());
+                if (updatedCount > 0) {
                     lstBhlyImp.RemoveAll(t => t.ID == modBHLYImp.ID);
                     lstBhlyImpInfo.RemoveAll(t => t.BHLYIMPID == modBHLYImp.ID);
                     dataGrid1.ItemsSource = this.lstBhlyImp;
@@ -264,23 +264,23 @@ namespace StoreMan.Pages {
                     }
                     catch (Exception) {
                     }
-                    SHeader h = new SHeader();
-                    h.bizType = "13";
-                    String url1 = ConfigurationManager.AppSettings["MQCallBackService"];
-                    h.callbackUrl = "http://" + url1 + "/store/importproduct/product/productInfobhly.htm";
-                    h.createTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff");
-                    h.destCallType = 0;
-                    h.destUrl = "http://" + url + "/validProduct/pullProductFromCalsazoPIS.htm";
-                    h.priority = "2";
-                    h.routeKey = "PIS";
-                    h.serviceID = "P012_09";
-                    h.sourceSysID = "P112";
-                    h.token = "";
-                    h.version = FirstLoadLst.version;
+                    SHeader header = new SHeader();
+                    header.bizType = "13";
+                    String callbackHost = ConfigurationManager.AppSettings["MQCallBackService"];
+                    header.callbackUrl = "http://" + callbackHost + "/store/importproduct/product/productInfobhly.htm";
+                    header.createTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff");
+                    header.destCallType = 0;
+                    header.destUrl = "http://" + url + "/validProduct/pullProductFromCalsazoPIS.htm";
+                    header.priority = "2";
+                    header.routeKey = "PIS";
+                    header.serviceID = "P012_09";
+                    header.sourceSysID = "P112";
+                    header.token = "";
+                    header.version = FirstLoadLst.version;
 
                     try {
-                        int j = (int)Math.Ceiling((mainProDate.Count) * 1.0 / FirstLoadLst.proCount);
-                        for (int i = 0; i < j; i++) {
+                        int batchCount = (int)Math.Ceiling((mainProDate.Count) * 1.0 / FirstLoadLst.proCount);
+                        for (int i = 0; i < batchCount; i++) {
                             try {
                                 List<MainProData> pInfo = mainProDate.Skip(FirstLoadLst.proCount * i).Take(FirstLoadLst.proCount).ToList();
                                 foreach (var item in pInfo) {
@@ -288,11 +288,11 @@ namespace StoreMan.Pages {
                                         item.processingType = lstUnitl_JGLX.Where(o => o.name.Equals(item.processingType)).First().code;
                                     }
                                 }
-                                h.count = pInfo.Count.ToString();
+                                header.count = pInfo.Count.ToString();
                                 MainProDataToMQ sendInfo = new MainProDataToMQ();
                                 sendInfo.data = pInfo;
-                                h.count = sendInfo.data.Count.ToString();
-                                sendInfo.header = h;
+                                header.count = sendInfo.data.Count.ToString();
+                                sendInfo.header = header;
                                 if (wsBll.SubmitProduct(sendInfo)) {
                                     UpdateSupInfo(pInfo, selectedImp);
                                 }

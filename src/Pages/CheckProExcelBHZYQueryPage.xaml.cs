@@ -1,8 +1,4 @@
 using DataHelper;
-using Excel = NPOI.SS.UserModel.ISheet;
-using HSSFWorkbook = NPOI.HSSF.UserModel.HSSFWorkbook;
-using IRow = NPOI.SS.UserModel.IRow;
-using ICell = NPOI.SS.UserModel.ICell;
 using log4net;
 using NPOI.HPSF;
 using NPOI.HSSF.UserModel;
@@ -218,8 +214,8 @@ namespace StoreMan.Pages
                     header.token = "";
                     header.version = FirstLoadLst.version;
                     //发送MQ数据组织
-                    double xunhuan = Math.Ceiling(mainProDate.Count * 1.0 / FirstLoadLst.proCount);
-                    for (int i = 0; i < xunhuan; i++)
+                    double batchCount = Math.Ceiling(mainProDate.Count * 1.0 / FirstLoadLst.proCount);
+                    for (int i = 0; i < batchCount; i++)
                     {
                         try
                         {
@@ -316,8 +312,8 @@ namespace StoreMan.Pages
                 return;
             }
             ModBHZYImp modBHLYImp = dataGrid1.SelectedItem as ModBHZYImp;
-            int kk = BhzyImpBLL.CheckUpdateBhzyImpInfo(FirstLoadLst.LoginUserName, modBHLYImp.ID, Yijian.Text.Trim());
-            if (kk > 0)
+            int updatedCount = BhzyImpBLL.CheckUpdateBhzyImpInfo(FirstLoadLst.LoginUserName, modBHLYImp.ID, Yijian.Text.Trim());
+            if (updatedCount > 0)
             {
                 lstBhlyImp.RemoveAll(t => t.ID == modBHLYImp.ID);
                 lstBhlyImpInfo.RemoveAll(t => t.BHZYIMPID == modBHLYImp.ID);

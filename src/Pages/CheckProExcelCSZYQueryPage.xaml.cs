@@ -13,7 +13,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using StoreMan.Controls;
 using System.Threading;
-using System.Windows.Documents;
 using System.Windows.Threading;
 using StoreMan.Pages;
 
@@ -250,10 +249,10 @@ namespace StoreMan.Pages
                 // event. The check on -1 stops that from indexing an empty AddedItems.
                 if (dataGrid1.SelectedIndex != -1)
                 {
-                    var modCsImpInfo = e.AddedItems[0] as ModCSImp;
+                    var modCsImp = e.AddedItems[0] as ModCSImp;
                     MainWindow.LoadingData((obj, args) =>
                     {
-                        getBhlyImpInfo(modCsImpInfo);
+                        getBhlyImpInfo(modCsImp);
                         this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new ThreadStart(() =>
                         {
                             dataGrid2.ItemsSource = lstBhlyImpInfo;
@@ -318,22 +317,21 @@ namespace StoreMan.Pages
 
                     };
                     //页面上分次循环提交数据
-                    List<MainProData_Return> real_retrunData = new List<MainProData_Return>();
 
                     try
                     {
                         //循环次数
-                        double proCount = Math.Ceiling((mainProDate.Count * 1.0) / FirstLoadLst.proCount);
-                        for (int i = 0; i < proCount; i++)
+                        double batchCount = Math.Ceiling((mainProDate.Count * 1.0) / FirstLoadLst.proCount);
+                        for (int i = 0; i < batchCount; i++)
                         {
                             // Each batch has its own try block. A batch that throws is skipped,
                             // and the later batches are still sent.
                             try
                             {
                                 //每次获取的集合
-                                List<MainProData> lstBhlyImpInfoSed = mainProDate.Skip(FirstLoadLst.proCount * i).Take(FirstLoadLst.proCount).ToList();
+                                List<MainProData> batch = mainProDate.Skip(FirstLoadLst.proCount * i).Take(FirstLoadLst.proCount).ToList();
 
-                                foreach (var item in lstBhlyImpInfoSed)
+                                foreach (var item in batch)
                                 {
                                     // The processing type goes out as a code, not a name. A name
                                     // with no match in the dictionary is sent unchanged, and if
@@ -345,9 +343,9 @@ namespace StoreMan.Pages
                                     }
                                 }
 
-                                requestHeader.count = lstBhlyImpInfoSed.Count.ToString();
+                                requestHeader.count = batch.Count.ToString();
                                 MainProDataToMQ postItem = new MainProDataToMQ();
-                                postItem.data = lstBhlyImpInfoSed;
+                                postItem.data = batch;
                                 requestHeader.count = postItem.data.Count.ToString();
                                 postItem.header = requestHeader;
 
@@ -355,7 +353,7 @@ namespace StoreMan.Pages
                                 // Rejected batches leave their items in the list.
                                 if (wsBll.SubmitProduct(postItem))
                                 {
-                                    UpdateSupInfo(lstBhlyImpInfoSed, selectedImp);
+                                    UpdateSupInfo(batch, selectedImp);
                                 }
                             }
                             catch (Exception)
@@ -460,8 +458,8 @@ namespace StoreMan.Pages
             if (dataGrid1.SelectedItems.Count > 0)
             {
                 var modBHLYImp = dataGrid1.SelectedItem as ModCSImp;
-                var tet = csImpBLL.CheckUpdateCsImpInfo(FirstLoadLst.LoginUserName, modBHLYImp.ID,Yijian.Text.Trim());
-                if (tet > 0)
+                var updatedCount = csImpBLL.CheckUpdateCsImpInfo(FirstLoadLst.LoginUserName, modBHLYImp.ID,Yijian.Text.Trim());
+                if (updatedCount > 0)
                 {
                     //删除以驳回条数
                     this.lstBhlyImp.RemoveAll(t => t.ID == modBHLYImp.ID);

@@ -220,13 +220,13 @@ namespace StoreMan.Pages
         /// 查询同一次创建的所有批次
         /// </summary>
         /// <param name="bhlyCode"></param>
-        /// <param name="checkID"></param>
-        private void getBhlyImpInfo(string bhlyCode, string checkID)
+        /// <param name="checkState"></param>
+        private void getBhlyImpInfo(string bhlyCode, string checkState)
         {
             try
             {
                 lstBhlyImpInfo.Clear();
-                lstBhlyImpInfo = bhlyImpBll.CheckGetBhlyImpInfo(bhlyCode, checkID).OrderByDescending(o => o.isState).ToList();
+                lstBhlyImpInfo = bhlyImpBll.CheckGetBhlyImpInfo(bhlyCode, checkState).OrderByDescending(o => o.isState).ToList();
                 foreach (ModBHLYImpInfo mdh in lstBhlyImpInfo)
                 {
                     if (mdh.isState.Equals("0"))
@@ -336,27 +336,27 @@ namespace StoreMan.Pages
 
         private void btn_searchDate_Click(object sender, RoutedEventArgs e)
         {
-            List<ModBHLYImpInfo> lstB = new List<ModBHLYImpInfo>();
+            List<ModBHLYImpInfo> lstImpInfo = new List<ModBHLYImpInfo>();
             ModState mds = cbo_state.SelectedItem as ModState;
             switch (mds.stateCode)
             {
                 case "-1":
-                    lstB = lstBhlyImpInfo;
+                    lstImpInfo = lstBhlyImpInfo;
                     break;
                 case "Y":
-                    lstB = lstBhlyImpInfo.Where(o => o.isState == "0").ToList();
+                    lstImpInfo = lstBhlyImpInfo.Where(o => o.isState == "0").ToList();
                     break;
                 case "N":
-                    lstB = lstBhlyImpInfo.Where(o => o.isState != "0" && o.isState != "MQ" && o.isState != "Y").ToList();
+                    lstImpInfo = lstBhlyImpInfo.Where(o => o.isState != "0" && o.isState != "MQ" && o.isState != "Y").ToList();
                     break;
                 case "MQ":
-                    lstB = lstBhlyImpInfo.Where(o => o.isState == "MQ" || o.isState == "Y").ToList();
+                    lstImpInfo = lstBhlyImpInfo.Where(o => o.isState == "MQ" || o.isState == "Y").ToList();
                     break;
                 default:
                     break;
             }
 
-            dataGrid2.ItemsSource = lstB;
+            dataGrid2.ItemsSource = lstImpInfo;
             dataGrid2.Items.Refresh();
         }
 
@@ -364,10 +364,10 @@ namespace StoreMan.Pages
         {
             if (dataGrid1.SelectedItems.Count > 0)
             {
-                ModBHLYImp modhll = dataGrid1.SelectedItem as ModBHLYImp;
-                CheckWindow cwl = new CheckWindow(modhll.OPINION);
-                cwl.ShowInTaskbar = false;
-                cwl.ShowDialog();
+                ModBHLYImp modBhlyImp = dataGrid1.SelectedItem as ModBHLYImp;
+                CheckWindow window = new CheckWindow(modBhlyImp.OPINION);
+                window.ShowInTaskbar = false;
+                window.ShowDialog();
             }
         }
     }

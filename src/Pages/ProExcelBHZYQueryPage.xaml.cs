@@ -306,7 +306,7 @@ namespace StoreMan.Pages
             }
             else
             {
-                string Url = "";
+                string filePath = "";
                 System.Windows.Forms.SaveFileDialog sfdExcel = new System.Windows.Forms.SaveFileDialog();
                 //设置文件类型
                 sfdExcel.Filter = "EXCEL文件|*.xlsx|EXCEL文件|*.xls"; ;
@@ -316,11 +316,11 @@ namespace StoreMan.Pages
                 sfdExcel.RestoreDirectory = true;
                 if (sfdExcel.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
-                    Url = sfdExcel.FileName;
+                    filePath = sfdExcel.FileName;
                     // The selected batch is passed as the sheet header; with no selection it is
                     // null.
                     ModBHZYImp head = this.dataGrid1.SelectedItem as ModBHZYImp;
-                    if (excelHelper.ExportEasyTo_List(Url, lstnew, head))
+                    if (excelHelper.ExportEasyTo_List(filePath, lstnew, head))
                     {
                         new MessageWindow("数据导出成功!", "提示",true).ShowDialog();
                     }

@@ -70,21 +70,21 @@ namespace StoreMan.Pages
                 control = new PageUserControl(pageIndex, MaxPage, d);
                 this.PageGrid.Children.Add(control);
 
-                List<ModState> li = new List<ModState>();
-                li.Add(new ModState() { stateCode = "-1", stateName = "<--全部-->" });
-                li.Add(new ModState() { stateCode = "MQ", stateName = "等待处理" });
-                li.Add(new ModState() { stateCode = "Y", stateName = "创建成功" });
-                li.Add(new ModState() { stateCode = "N", stateName = "创建失败" });
+                List<ModState> lstState = new List<ModState>();
+                lstState.Add(new ModState() { stateCode = "-1", stateName = "<--全部-->" });
+                lstState.Add(new ModState() { stateCode = "MQ", stateName = "等待处理" });
+                lstState.Add(new ModState() { stateCode = "Y", stateName = "创建成功" });
+                lstState.Add(new ModState() { stateCode = "N", stateName = "创建失败" });
 
-                this.cbo_state.ItemsSource = li;
+                this.cbo_state.ItemsSource = lstState;
                 this.cbo_state.SelectedIndex = 0;
-                List<ModeExamine> liyupe = new List<ModeExamine>();
-                liyupe.Add(new ModeExamine() { ExaminestateCode = "-1", ExaminestateName = "<--全部-->" });
-                liyupe.Add(new ModeExamine() { ExaminestateCode = "0", ExaminestateName = "<--待审核-->" });
-                liyupe.Add(new ModeExamine() { ExaminestateCode = "1", ExaminestateName = "<--审核通过-->" });
-                liyupe.Add(new ModeExamine() { ExaminestateCode = "2", ExaminestateName = "<--审核不通过-->" });
+                List<ModeExamine> lstExamines = new List<ModeExamine>();
+                lstExamines.Add(new ModeExamine() { ExaminestateCode = "-1", ExaminestateName = "<--全部-->" });
+                lstExamines.Add(new ModeExamine() { ExaminestateCode = "0", ExaminestateName = "<--待审核-->" });
+                lstExamines.Add(new ModeExamine() { ExaminestateCode = "1", ExaminestateName = "<--审核通过-->" });
+                lstExamines.Add(new ModeExamine() { ExaminestateCode = "2", ExaminestateName = "<--审核不通过-->" });
 
-                this.cmbSH.ItemsSource = liyupe;
+                this.cmbSH.ItemsSource = lstExamines;
                 this.cmbSH.SelectedIndex = 0;
             }
             catch (Exception ex)
@@ -134,18 +134,18 @@ namespace StoreMan.Pages
                 // Reset before the query. The BLL call fills the real page count through the ref
                 // argument.
                 this.MaxPage = 1;
-                string ouCode = txt_supplierCode.Text.Trim();
-                string jszt_tt = txt_counterCode.Text.Trim();
+                string supplierCode = txt_supplierCode.Text.Trim();
+                string counterCode = txt_counterCode.Text.Trim();
                 StringBuilder where = new StringBuilder();
                 // Single quotes are doubled so a value like O'K becomes O''K inside the quoted SQL
                 // literal.
-                if (!ouCode.Equals(""))
+                if (!supplierCode.Equals(""))
                 {
-                    where.AppendFormat(" and SUPPLIERCODE='{0}'", ouCode.Replace("'", "''"));
+                    where.AppendFormat(" and SUPPLIERCODE='{0}'", supplierCode.Replace("'", "''"));
                 }
-                if (!jszt_tt.Equals(""))
+                if (!counterCode.Equals(""))
                 {
-                    where.AppendFormat("  and COUNTERCODE='{0}'", jszt_tt.Replace("'", "''"));
+                    where.AppendFormat("  and COUNTERCODE='{0}'", counterCode.Replace("'", "''"));
                 }
                 // SelectedValue is a review code such as "0", "1" or "2". "-1" means any review
                 // state and adds no condition.
@@ -249,10 +249,10 @@ namespace StoreMan.Pages
                 if (this.dataGrid1.SelectedIndex == -1) return;                
                 // The review filter is read on the UI thread before the worker starts.
                 string CheckState = this.cmbSH.SelectedValue.ToString();
-                ModCSImp modBhlyImpInfo = e.AddedItems[0] as ModCSImp;
+                ModCSImp modCsImp = e.AddedItems[0] as ModCSImp;
                 MainWindow.LoadingData((obj, args) =>
                 {
-                    getBhlyImpInfo(modBhlyImpInfo.ID, CheckState);
+                    getBhlyImpInfo(modCsImp.ID, CheckState);
                     this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new ThreadStart(()=>{
                        this.dataGrid2.ItemsSource = null;
                        this.dataGrid2.ItemsSource = lstBhlyImpInfo;
@@ -276,8 +276,8 @@ namespace StoreMan.Pages
         private void btn_searchDate_state_Click(object sender, RoutedEventArgs e)
         {
             List<ModCSImpInfo> li = new List<ModCSImpInfo>();
-            ModState stateCode = this.cbo_state.SelectedItem as ModState;
-            switch (stateCode.stateCode)
+            ModState selectMod = this.cbo_state.SelectedItem as ModState;
+            switch (selectMod.stateCode)
             {
                 case "Y":
                     li = this.lstBhlyImpInfo.Where(o => o.isState == "0").ToList();
@@ -303,8 +303,8 @@ namespace StoreMan.Pages
         private void btn_expDate_Click(object sender, RoutedEventArgs e)
         {       
             List<ModCSImpInfo> li = new List<ModCSImpInfo>();
-            ModState stateCode = this.cbo_state.SelectedItem as ModState;
-            switch (stateCode.stateCode)
+            ModState selectMod = this.cbo_state.SelectedItem as ModState;
+            switch (selectMod.stateCode)
             {
                 case "-1":
                     li = this.lstBhlyImpInfo;
@@ -336,9 +336,9 @@ namespace StoreMan.Pages
             {
                 // The selected batch is passed along with the detail rows. It is null if no batch
                 // row is selected.
-                ModCSImp modCsImpInfo = this.dataGrid1.SelectedItem as ModCSImp;
+                ModCSImp modCsImp = this.dataGrid1.SelectedItem as ModCSImp;
                 filePath = sfd.FileName;
-               if(excelHelper.ExportEasyTo_List(filePath,li,modCsImpInfo))
+               if(excelHelper.ExportEasyTo_List(filePath,li,modCsImp))
                {
                    new MessageWindow("数据导出成功!","提示", true).ShowDialog();
                }else
@@ -355,9 +355,9 @@ namespace StoreMan.Pages
         {
             if (dataGrid1.SelectedItems.Count > 0)
             {
-                ModCSImp dataSection = dataGrid1.SelectedItem as ModCSImp;
-                CheckWindow rp = new CheckWindow(dataSection.OPINION) { ShowInTaskbar = false};
-                rp.ShowDialog();               
+                ModCSImp modCsImp = dataGrid1.SelectedItem as ModCSImp;
+                CheckWindow window = new CheckWindow(modCsImp.OPINION) { ShowInTaskbar = false};
+                window.ShowDialog();               
             }            
         }
     }
