@@ -345,18 +345,18 @@ namespace StoreMan.Pages
             {
                 if (FirstLoadLst.listFailseBrand.Where(t => t.code == item.brandCode).Count() > 0)
                     return new[] { "11", "品牌编码在字典数据中不存在" };
-                List<ModBrand_Relust> fooList = wsBll.GetBrand(url, new ModBrand_Input()
+                List<ModBrand_Relust> brands = wsBll.GetBrand(url, new ModBrand_Input()
                 {
                     code = item.brandCode,
                     storeType = FirstLoadLst.StoreType,
                     storeCode = FirstLoadLst.StoreCode
                 });
-                if (fooList == null || fooList.Count <= 0)
+                if (brands == null || brands.Count <= 0)
                 {
                     FirstLoadLst.listFailseBrand.Add(new ModBrand_Relust { code = item.brandCode });
                     return new[] { "11", "品牌编码在字典数据中不存在" };
                 }
-                FirstLoadLst.listTrueBrand.AddRange(fooList);
+                FirstLoadLst.listTrueBrand.AddRange(brands);
             }
             if (item.brandName == "")
                 return new[] { "4", "品牌名称数据为空" };
@@ -407,10 +407,10 @@ namespace StoreMan.Pages
             {
                 if (FirstLoadLst.listJj.Count <= 0)
                     return new[] { "10", "季节字典数据缺失" };
-                ModUnit jiji = FirstLoadLst.listJj.Where(t => t.name == item.season).FirstOrDefault();
-                if (jiji == null)
+                ModUnit season = FirstLoadLst.listJj.Where(t => t.name == item.season).FirstOrDefault();
+                if (season == null)
                     return new[] { "11", "季节在字典数据中不存在" };
-                item.seasonCode = jiji.code;
+                item.seasonCode = season.code;
             }
             if (item.placeOfOrigin == "")
                 return new[] { "4", "产地数据为空" };
@@ -463,15 +463,15 @@ namespace StoreMan.Pages
         /// Writes one row's result to storage; the grid keeps "验证通过" only for a passed row
         /// whose write succeeded.
         /// </summary>
-        private void UpdateSupInfo(ModBHZYImpInfo item, int x)
+        private void UpdateSupInfo(ModBHZYImpInfo item, int index)
         {
             if (bhzyImpBLL.UpdateBhzyImpInfo(item) > 0)
             {
-                lstBhzyImpInfo[x].isState = item.isState;
-                lstBhzyImpInfo[x].stateName = item.stateName;
-                if (!lstBhzyImpInfo[x].updateName.Equals("验证通过"))
+                lstBhzyImpInfo[index].isState = item.isState;
+                lstBhzyImpInfo[index].stateName = item.stateName;
+                if (!lstBhzyImpInfo[index].updateName.Equals("验证通过"))
                 {
-                    lstBhzyImpInfo[x].updateName = "验证失败";
+                    lstBhzyImpInfo[index].updateName = "验证失败";
                 }
             }
         }

@@ -489,7 +489,6 @@ namespace StoreMan.Pages
                     // early with continue.
                     int k = -1;
                     string url = ConfigurationManager.AppSettings["GetBrandURL"];
-                    string url1 = ConfigurationManager.AppSettings["GetErpProductURL"];
                     foreach (var item in lstBhzyImpInfo)
                     {
                         k++;
@@ -580,14 +579,14 @@ namespace StoreMan.Pages
                                 UpdateSupInfo(item, k);
                                 continue;
                             }
-                            List<ModBrand_Relust> fooList = wsBll.GetBrand(url, new ModBrand_Input()
+                            List<ModBrand_Relust> brands = wsBll.GetBrand(url, new ModBrand_Input()
                             {
                                 code = item.brandCode,
                                 storeType = FirstLoadLst.StoreType,
                                 storeCode = FirstLoadLst.StoreCode
                             });
                             // An empty or null service result marks the code as bad.
-                            if (fooList == null || fooList.Count <= 0)
+                            if (brands == null || brands.Count <= 0)
                             {
                                 FirstLoadLst.listFailseBrand.Add(new ModBrand_Relust { code = item.brandCode });
                                 item.isState = "11";
@@ -597,7 +596,7 @@ namespace StoreMan.Pages
                             }
                             else
                             {
-                                FirstLoadLst.listTrueBrand.AddRange(fooList);
+                                FirstLoadLst.listTrueBrand.AddRange(brands);
                             }
                         }
                         // From here on, each branch ends the row without continue. Nothing follows
@@ -756,15 +755,15 @@ namespace StoreMan.Pages
                                                                                     UpdateSupInfo(item, k);
                                                                                     continue;
                                                                                 }
-                                                                                ModUnit jiji = FirstLoadLst.listJj.Where(t => t.name == item.seasonName.Trim()).FirstOrDefault();
-                                                                                if (jiji == null)
+                                                                                ModUnit season = FirstLoadLst.listJj.Where(t => t.name == item.seasonName.Trim()).FirstOrDefault();
+                                                                                if (season == null)
                                                                                 {
                                                                                     item.isState = "11";
                                                                                     item.stateName = "季节在字典数据中不存在";
                                                                                     UpdateSupInfo(item, k);
                                                                                     continue;
                                                                                 }
-                                                                                item.seasonCode = jiji.code;
+                                                                                item.seasonCode = season.code;
                                                                             }
 
                                                                             // Place of origin is required and may be at most 20
@@ -877,8 +876,8 @@ namespace StoreMan.Pages
                                                                                                                             UpdateSupInfo(item, k);
                                                                                                                             continue;
                                                                                                                         }
-                                                                                                                        ModUnit sycr = FirstLoadLst.listSyrq.Where(t => t.name == item.crowdUser.Trim()).FirstOrDefault();
-                                                                                                                        if (sycr == null)
+                                                                                                                        ModUnit crowd = FirstLoadLst.listSyrq.Where(t => t.name == item.crowdUser.Trim()).FirstOrDefault();
+                                                                                                                        if (crowd == null)
                                                                                                                         {
                                                                                                                             item.isState = "11";
                                                                                                                             item.stateName = "适用人群在字典数据中不存在";
@@ -942,19 +941,19 @@ namespace StoreMan.Pages
         {
             
                 string code = parentId;
-                string[] strs = categoryName.Split('-');
-                if (strs.Length != 4)
+                string[] names = categoryName.Split('-');
+                if (names.Length != 4)
                 {
                     return "";
                 }
                 else
                 {
-                    for (int i = 0; i < strs.Length; i++)
+                    for (int i = 0; i < names.Length; i++)
                     {
                         // When a level is not found, the lookup returns "". That empty string
                         // becomes the parent for the next level, so the lookups for the remaining
                         // levels use "" as the parent code.
-                        code = GetCategotyCode(strs[i], code);
+                        code = GetCategotyCode(names[i], code);
                     }
                     return code;
                 }
@@ -983,14 +982,14 @@ namespace StoreMan.Pages
         /// which works because the import sets lineNumber equal to ID. First() throws if a returned
         /// lineNumber has no matching row.
         /// </summary>
-        private void UpdateSupInfo(List<MainProData_Return> item)
+        private void UpdateSupInfo(List<MainProData_Return> results)
         {
-            if (csImpBLL.UpdateCsImpInfo(item) > 0)
+            if (csImpBLL.UpdateCsImpInfo(results) > 0)
             {
-                foreach (var item1 in item)
+                foreach (var result in results)
                 {
-                    lstBhzyImpInfo.Where(o => o.ID == item1.lineNumber).First().isState = item1.messageCode.ToString();
-                    lstBhzyImpInfo.Where(o => o.ID == item1.lineNumber).First().stateName = item1.messageName;
+                    lstBhzyImpInfo.Where(o => o.ID == result.lineNumber).First().isState = result.messageCode.ToString();
+                    lstBhzyImpInfo.Where(o => o.ID == result.lineNumber).First().stateName = result.messageName;
                 }
             }
         }
@@ -1129,7 +1128,7 @@ namespace StoreMan.Pages
             }
             else
             {
-                string str = "";
+                string filePath = "";
                 System.Windows.Forms.SaveFileDialog sfd = new System.Windows.Forms.SaveFileDialog();
                 sfd.Filter = "EXCEL文件|*.xlsx|EXCEL文件|*.xls";
                 // FilterIndex is 1-based, so 2 preselects the .xls entry.
@@ -1140,10 +1139,10 @@ namespace StoreMan.Pages
                 sfd.FileName = "超市单品数据导出_" + (System.DateTime.Now).ToString("yyyyMMddHHmmss");
                 if (sfd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
-                    str = sfd.FileName;
+                    filePath = sfd.FileName;
                     // The export writes the selected rows together with the single loaded header,
                     // lstbhzyImp[0].
-                    if (excelHelper.ExportEasyTo_List(str, modCSInfoList, lstbhzyImp[0]))
+                    if (excelHelper.ExportEasyTo_List(filePath, modCSInfoList, lstbhzyImp[0]))
                     {
                         new MessageWindow("数据导出成功!", "提示", true).ShowDialog();
                     }

@@ -152,7 +152,7 @@ namespace StoreMan.Pages
                 return;
             }
             //创建Excel文件的对象
-            string exePath = "";
+            string filePath = "";
             System.Windows.Forms.SaveFileDialog ExportFileDialog = new System.Windows.Forms.SaveFileDialog();
             ExportFileDialog.Filter = "EXCEL文件|*.xlsx|EXCEL文件|*.xls";
             // FilterIndex is 1-based, so 2 selects the second "EXCEL文件" entry (*.xls) as the
@@ -162,10 +162,10 @@ namespace StoreMan.Pages
             ExportFileDialog.FileName = "百货单品联营数据导出_" + DateTime.Now.ToString("yyyy-MM-dd");
             if (ExportFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                exePath = ExportFileDialog.FileName;
+                filePath = ExportFileDialog.FileName;
                 // The header record at index 0 is written with the rows. This assumes a file has
                 // been loaded; with nothing loaded, lstBhlyImp is empty.
-                if (excelHelper.ExportEasyTo_List(exePath, lst, lstBhlyImp[0]))
+                if (excelHelper.ExportEasyTo_List(filePath, lst, lstBhlyImp[0]))
                 {
                     new MessageWindow("数据导出成功!", "提示", true).ShowDialog();
                 }
@@ -201,7 +201,7 @@ namespace StoreMan.Pages
                 string upFileName = txt_upFileName.Text.ToString();
                 // The body runs inside LoadingData under a busy message. Every touch of a UI
                 // control below is marshalled through Dispatcher.BeginInvoke.
-                MainWindow.LoadingData((ob, args) =>
+                MainWindow.LoadingData((obj, args) =>
                 {
                     DataTable dt = new DataTable();
                     // The value 4 is the first data row. The header fields are returned through
@@ -367,7 +367,6 @@ namespace StoreMan.Pages
                     // CheckResult needs a loaded header. It relies on the hidden check button to
                     // prevent running without one.
                     string supplierCode = lstBhlyImp[0].SupplierCode.Trim();
-                    ModBHLYImp bhlyipm = lstBhlyImp[0];
                     // x starts at -1 and is increased first in each pass, so it equals the item's
                     // index in lstBhlyImpInfo. UpdateSupInfo writes back by this index, so the
                     // list must not be reordered or changed while the loop runs.
@@ -378,7 +377,7 @@ namespace StoreMan.Pages
                     {
                         Console.WriteLine("开始时间：" + DateTime.Now.ToString());
                         x++;
-                        int packNum = 0;
+                        int year = 0;
                         // The counter test runs for every row, so one bad counter record marks all
                         // rows "3".
                         if (lstCounter.Count < 1 || !lstCounter[0].counterStatus.Equals("1"))
@@ -504,8 +503,8 @@ namespace StoreMan.Pages
                                 // codes go to listTrueBrand and missing ones to listFailseBrand,
                                 // so each code hits the web service at most once while the cache
                                 // holds.
-                                ModBrand_Relust lstBrand = FirstLoadLst.listTrueBrand.Where(t => t.code == item.brandCode).FirstOrDefault();
-                                if (lstBrand == null)
+                                ModBrand_Relust modBrand = FirstLoadLst.listTrueBrand.Where(t => t.code == item.brandCode).FirstOrDefault();
+                                if (modBrand == null)
                                 {
                                     if (FirstLoadLst.listFailseBrand.Where(t => t.code == item.brandCode).Count() > 0)
                                     {
@@ -515,9 +514,9 @@ namespace StoreMan.Pages
                                         UpdateSupInfo(item, x);
                                         continue;
                                     }
-                                    List<ModBrand_Relust> lstBrand1 = wsBll.GetBrand(GetBrandURL, new ModBrand_Input { code = item.brandCode, storeType = FirstLoadLst.StoreType });
+                                    List<ModBrand_Relust> brands = wsBll.GetBrand(GetBrandURL, new ModBrand_Input { code = item.brandCode, storeType = FirstLoadLst.StoreType });
                                     // A null reply fails the row like an empty one.
-                                    if (lstBrand1 == null || lstBrand1.Count <= 0)
+                                    if (brands == null || brands.Count <= 0)
                                     {
                                         FirstLoadLst.listFailseBrand.Add(new ModBrand_Relust { code = item.brandCode });
                                         item.isState = "11";
@@ -525,7 +524,7 @@ namespace StoreMan.Pages
                                         UpdateSupInfo(item, x);
                                         continue;
                                     }
-                                    FirstLoadLst.listTrueBrand.AddRange(lstBrand1);
+                                    FirstLoadLst.listTrueBrand.AddRange(brands);
                                 }
                                 if (item.brandName == null || item.brandName.Trim() == "")
                                 {
@@ -628,8 +627,8 @@ namespace StoreMan.Pages
                                         {
                                             // The walk starts from the first root category whose
                                             // parentCode is "0".
-                                            string prdid = GetCategoty(item.prodCategoryName.Trim(), lstproCate[0].code);
-                                            if (prdid.Length < 1)
+                                            string cateCode = GetCategoty(item.prodCategoryName.Trim(), lstproCate[0].code);
+                                            if (cateCode.Length < 1)
                                             {
                                                 item.isState = "10";
                                                 item.stateName = "工业分类字典数据缺失";
@@ -640,7 +639,7 @@ namespace StoreMan.Pages
                                             {
                                                 // The derived code replaces the empty category code
                                                 // on the item, and UpdateSupInfo saves it.
-                                                item.prodCategoryCode = prdid;
+                                                item.prodCategoryCode = cateCode;
                                             }
                                         }
                                     }
@@ -666,7 +665,7 @@ namespace StoreMan.Pages
                                         UpdateSupInfo(item, x);
                                         continue;
                                     }
-                                    else if (!(int.TryParse(item.yearToMarket, out packNum)))
+                                    else if (!(int.TryParse(item.yearToMarket, out year)))
                                     {
                                         item.isState = "9";
                                         item.stateName = "年份数据错误";
