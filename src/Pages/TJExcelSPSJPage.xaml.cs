@@ -326,26 +326,26 @@ namespace StoreMan.Pages
                            {
                                for (int j = 0; j < 3; j++)
                                {
-                                   UIElement set = null;
-                                   UIElement set1 = null;
+                                   UIElement labelCell = null;
+                                   UIElement valueCell = null;
                                    for (int z = 0; z < Grid_AttributeCateGory.Children.Count; z++)
                                    {
-                                       if (Grid.GetRow(Grid_AttributeCateGory.Children[z]) == i && Grid.GetColumn(Grid_AttributeCateGory.Children[z]) == j * 2 && null == set)
+                                       if (Grid.GetRow(Grid_AttributeCateGory.Children[z]) == i && Grid.GetColumn(Grid_AttributeCateGory.Children[z]) == j * 2 && null == labelCell)
                                        {
-                                           set = Grid_AttributeCateGory.Children[z];
+                                           labelCell = Grid_AttributeCateGory.Children[z];
                                        }
-                                       if (Grid.GetRow(Grid_AttributeCateGory.Children[z]) == i && Grid.GetColumn(Grid_AttributeCateGory.Children[z]) == j * 2 + 1 && null == set1)
+                                       if (Grid.GetRow(Grid_AttributeCateGory.Children[z]) == i && Grid.GetColumn(Grid_AttributeCateGory.Children[z]) == j * 2 + 1 && null == valueCell)
                                        {
-                                           set1 = Grid_AttributeCateGory.Children[z];
+                                           valueCell = Grid_AttributeCateGory.Children[z];
                                        }
-                                       if (null != set && null != set1)
+                                       if (null != labelCell && null != valueCell)
                                        {
                                            break;
                                        }
                                    }
-                                   TextBlock set2 = set as TextBlock;
-                                   TextBox set3 = set1 as TextBox;
-                                   ComboBox set4 = set1 as ComboBox;
+                                   TextBlock label = labelCell as TextBlock;
+                                   TextBox textBox = valueCell as TextBox;
+                                   ComboBox comboBox = valueCell as ComboBox;
                                }
 
                            }
@@ -427,17 +427,16 @@ namespace StoreMan.Pages
                         m.name = m.code + "  " + m.name;
                     }
 
-                    ModCounter_Input_SID InputCount = new ModCounter_Input_SID();
-                    InputCount.pageSize = 1000;
-                    InputCount.currentPage = 1;
-                    InputCount.shopSid = storeSid;
-                    List<ModCounter_SID> lstCounter = new List<ModCounter_SID>();
-                    lstCounter = getWsDt.getCounter(InputCount);
+                    ModCounter_Input_SID counterInput = new ModCounter_Input_SID();
+                    counterInput.pageSize = 1000;
+                    counterInput.currentPage = 1;
+                    counterInput.shopSid = storeSid;
+                    List<ModCounter_SID> counters = getWsDt.getCounter(counterInput);
                     //过滤掉租赁专柜
                     foreach (var item in FirstLoadLst.LstUserCounter.Where(o => o.counterType.Equals("01")).ToList())
                     {
-                        if (lstCounter.Where(o => o.shoppeCode.Equals(item.counterCode)).Count() > 0) {
-                            lstCounter_Sid.Add(lstCounter.Where(o => o.shoppeCode.Equals(item.counterCode)).First());
+                        if (counters.Where(o => o.shoppeCode.Equals(item.counterCode)).Count() > 0) {
+                            lstCounter_Sid.Add(counters.Where(o => o.shoppeCode.Equals(item.counterCode)).First());
                         }
                     }
 
@@ -666,12 +665,12 @@ namespace StoreMan.Pages
                 txt_inputTax.Text = "0";
                 txt_consumptionTax.Text = "0";
                 txt_outputTax.Text = "0";
-                ModContractOfNumber_List getOfNumber = cbo_offerNumber.SelectedItem as ModContractOfNumber_List;
-                if (getOfNumber != null)
+                ModContractOfNumber_List contract = cbo_offerNumber.SelectedItem as ModContractOfNumber_List;
+                if (contract != null)
                 {
-                    if (getOfNumber.manageType != null)
+                    if (contract.manageType != null)
                     {
-                        switch (getOfNumber.manageType.Trim())
+                        switch (contract.manageType.Trim())
                         {
                             case "0":
                                 txt_modelType.Text = "经销";
@@ -692,27 +691,27 @@ namespace StoreMan.Pages
                     }
 
                     //如果系统中没有 这个进项税则添加一个
-                    if (lstUnitl_JXS.Where(o => o.name == getOfNumber.inputTax).ToList().Count < 1)
+                    if (lstUnitl_JXS.Where(o => o.name == contract.inputTax).ToList().Count < 1)
                     {
-                        lstUnitl_JXS.Add(new ModUnit { code = getOfNumber.inputTax, sid = "", name = getOfNumber.inputTax });
+                        lstUnitl_JXS.Add(new ModUnit { code = contract.inputTax, sid = "", name = contract.inputTax });
                     }
                     txt_inputTax.Items.Refresh();
                     for (int i = 0; i < lstUnitl_JXS.Count; i++)
                     {
-                        if (lstUnitl_JXS[i].name.Equals(getOfNumber.inputTax))
+                        if (lstUnitl_JXS[i].name.Equals(contract.inputTax))
                         {
                             txt_inputTax.SelectedIndex = i; break;
                         }
                     }
 
-                    if (lstUnitl_XXS.Where(o => o.name == getOfNumber.outputTax).ToList().Count < 1)
+                    if (lstUnitl_XXS.Where(o => o.name == contract.outputTax).ToList().Count < 1)
                     {
-                        lstUnitl_XXS.Add(new ModUnit { code = getOfNumber.outputTax, sid = "", name = getOfNumber.outputTax });
+                        lstUnitl_XXS.Add(new ModUnit { code = contract.outputTax, sid = "", name = contract.outputTax });
                     }
                     txt_outputTax.Items.Refresh();
                     for (int i = 0; i < lstUnitl_XXS.Count; i++)
                     {
-                        if (lstUnitl_XXS[i].name.Equals(getOfNumber.outputTax))
+                        if (lstUnitl_XXS[i].name.Equals(contract.outputTax))
                         {
                             txt_outputTax.SelectedIndex = i; break;
                         }
@@ -872,10 +871,10 @@ namespace StoreMan.Pages
                 // For Tag "1", a duplicate is the same colour family, feature and size.
                 if (cbo_isType.Tag.Equals("1"))//非经验品
                 {
-                    List<Mod_Product_Counter_date_FZ> lstProList = skuProps_FZ.Where(o => o.proColor == cbo_productColor.SelectedValue.ToString()
+                    List<Mod_Product_Counter_date_FZ> sameSkus = skuProps_FZ.Where(o => o.proColor == cbo_productColor.SelectedValue.ToString()
                                           && o.features == txt_featuresOrColor.Text.Trim() &&
                                           o.sizeCode == txt_sizeCode.Text.Trim()).ToList();
-                    if (lstProList.Count < 1)
+                    if (sameSkus.Count < 1)
                     {
                         skuProps_FZ.Add(new Mod_Product_Counter_date_FZ
                         {
@@ -917,11 +916,11 @@ namespace StoreMan.Pages
                         }
                     }
 
-                    List<Mod_Product_Counter_date_FZ> lstProList = skuProps_FZ.Where(o => o.proColor == cbo_productColor.SelectedValue.ToString()
+                    List<Mod_Product_Counter_date_FZ> sameSkus = skuProps_FZ.Where(o => o.proColor == cbo_productColor.SelectedValue.ToString()
                                           && o.colorCode == txt_featuresOrColor.Text.Trim() &&
                                           o.sizeCode == txt_sizeCode.Text.Trim()
                                           ).ToList();
-                    if (lstProList.Count < 1)
+                    if (sameSkus.Count < 1)
                     {
                         skuProps_FZ.Add(new Mod_Product_Counter_date_FZ
                         {
@@ -976,12 +975,10 @@ namespace StoreMan.Pages
 
                     foreach (Mod_Product_Counter_date_FZ o in skuProps_FZ)
                     {
-                        Mod_Product_Counter_date_FZ pricP = o;
-
                         lstProList.Add(new ModState()
                         {
-                            stateCode = pricP.guid,
-                            stateName = " 色系：" + pricP.proColorName + "--色码：" + pricP.colorName + "--规格：" + pricP.sizeCode
+                            stateCode = o.guid,
+                            stateName = " 色系：" + o.proColorName + "--色码：" + o.colorName + "--规格：" + o.sizeCode
                         });
                     }
                 }
@@ -989,12 +986,10 @@ namespace StoreMan.Pages
                 {
                     foreach (Mod_Product_Counter_date_FZ o in skuProps_FZ)
                     {
-                        Mod_Product_Counter_date_FZ pricP = o;
-
                         lstProList.Add(new ModState()
                         {
-                            stateCode = pricP.guid,
-                            stateName = " 色系：" + pricP.proColorName + "--特性：" + pricP.features + "--规格：" + pricP.sizeCode
+                            stateCode = o.guid,
+                            stateName = " 色系：" + o.proColorName + "--特性：" + o.features + "--规格：" + o.sizeCode
                         });
                     }
                 }
@@ -1033,21 +1028,18 @@ namespace StoreMan.Pages
         //全选
         private void chk_checked_Click(object sender, RoutedEventArgs e)
         {
-            Mod_Product_Counter_date_FZ model;
             if (btn_checked.IsChecked == true)
             {
                 foreach (Mod_Product_Counter_date_FZ o in skuProps_FZ)
                 {
-                    model = o;
-                    model.isChecked = true;
+                    o.isChecked = true;
                 }
             }
             else
             {
                 foreach (Mod_Product_Counter_date_FZ o in skuProps_FZ)
                 {
-                    model = o;
-                    model.isChecked = false;
+                    o.isChecked = false;
                 }
             }
             dataGrid2.Items.Refresh();
@@ -1077,21 +1069,18 @@ namespace StoreMan.Pages
         //全选
         private void chk_select_Click(object sender, RoutedEventArgs e)
         {
-            Mod_Product_Counter_FZ1_List_FZ model;
             if (btn_brChecked.IsChecked == true)
             {
                 foreach (Mod_Product_Counter_FZ1_List_FZ o in lstBarcode_FZ)
                 {
-                    model = o;
-                    model.isChecked = true;
+                    o.isChecked = true;
                 }
             }
             else
             {
                 foreach (Mod_Product_Counter_FZ1_List_FZ o in lstBarcode_FZ)
                 {
-                    model = o;
-                    model.isChecked = false;
+                    o.isChecked = false;
                 }
             }
             dataGrid1.Items.Refresh();
@@ -1145,8 +1134,8 @@ namespace StoreMan.Pages
                     return;
                 }
 
-                List<Mod_Product_Counter_FZ1_List_FZ> lstc = lstBarcode_FZ.Where(o => o.barcode == txt_standardBarCode.Text.Trim()).ToList();
-                if (lstc.Count < 1)
+                List<Mod_Product_Counter_FZ1_List_FZ> sameBarcodes = lstBarcode_FZ.Where(o => o.barcode == txt_standardBarCode.Text.Trim()).ToList();
+                if (sameBarcodes.Count < 1)
                 {
                     lstBarcode_FZ.Add(new Mod_Product_Counter_FZ1_List_FZ
                     {
@@ -1179,8 +1168,8 @@ namespace StoreMan.Pages
         {
             try
             {
-                List<Mod_Product_Counter_FZ1_List_FZ> bar = lstBarcode_FZ.Where(o => o.isChecked == true).ToList();
-                foreach (Mod_Product_Counter_FZ1_List_FZ p in bar)
+                List<Mod_Product_Counter_FZ1_List_FZ> checkedBarcodes = lstBarcode_FZ.Where(o => o.isChecked == true).ToList();
+                foreach (Mod_Product_Counter_FZ1_List_FZ p in checkedBarcodes)
                 {
                     lstBarcode_FZ.Remove(p);
                 }
@@ -1206,7 +1195,6 @@ namespace StoreMan.Pages
                 //验证成功，抓取所有数据放到model准备插入数据
                 getDate();
                 Mod_Product_Counter_Result result = new Mod_Product_Counter_Result();
-                Mod_Product_Counter_Result2 resultNew = new Mod_Product_Counter_Result2();
                 Mod_Product_Counter_FZ saveDate = new Mod_Product_Counter_FZ();
                 saveDate.ID = Guid.NewGuid().ToString();
                 saveDate.createUser = FirstLoadLst.LoginUser;
@@ -1227,16 +1215,16 @@ namespace StoreMan.Pages
                             List<Mod_Product_Counter_Result_data> failList = result.data.Where(o => o.state.Equals(false)).ToList();
                             foreach (var item in failList)
                             {
-                                var col = skuProps_FZ.Where(o => o.guid == item.guid).First();
+                                var sku = skuProps_FZ.Where(o => o.guid == item.guid).First();
                                 // For Tag "1" the message shows features under the "规格" label; for
                                 // other uses it shows the size.
                                 if (isType.Equals("1"))
                                 {
-                                    sbMes.AppendFormat(" 色系：{0},特性：{1}，规格：{2} 信息添加失败，原因:{3}。 \r\n", col.proColorName, col.colorCode, col.features, item.resMessage);
+                                    sbMes.AppendFormat(" 色系：{0},特性：{1}，规格：{2} 信息添加失败，原因:{3}。 \r\n", sku.proColorName, sku.colorCode, sku.features, item.resMessage);
                                 }
                                 else
                                 {
-                                    sbMes.AppendFormat(" 色系：{0},色码：{1}，规格：{2} 信息添加失败，原因:{3}。 \r\n", col.proColorName, col.colorCode, col.sizeCode, item.resMessage);
+                                    sbMes.AppendFormat(" 色系：{0},色码：{1}，规格：{2} 信息添加失败，原因:{3}。 \r\n", sku.proColorName, sku.colorCode, sku.sizeCode, item.resMessage);
                                 }
                             }
                             // When the call fails but no item is marked failed, no message is
@@ -1431,48 +1419,47 @@ namespace StoreMan.Pages
                 for (int j = 0; j < 3; j++)
                 {
                     MainProData_LR_Attr attr = new MainProData_LR_Attr();
-                    UIElement set = null;
-                    UIElement set1 = null;
+                    UIElement labelCell = null;
+                    UIElement valueCell = null;
                     for (int z = 0; z < Grid_AttributeCateGory.Children.Count; z++)
                     {
-                        if (Grid.GetRow(Grid_AttributeCateGory.Children[z]) == i && Grid.GetColumn(Grid_AttributeCateGory.Children[z]) == j * 2 && null == set)
+                        if (Grid.GetRow(Grid_AttributeCateGory.Children[z]) == i && Grid.GetColumn(Grid_AttributeCateGory.Children[z]) == j * 2 && null == labelCell)
                         {
-                            set = Grid_AttributeCateGory.Children[z];
+                            labelCell = Grid_AttributeCateGory.Children[z];
                         }
                         //一个属性name，另一个是属性值
-                        if (Grid.GetRow(Grid_AttributeCateGory.Children[z]) == i && Grid.GetColumn(Grid_AttributeCateGory.Children[z]) == j * 2 + 1 && null == set1)
+                        if (Grid.GetRow(Grid_AttributeCateGory.Children[z]) == i && Grid.GetColumn(Grid_AttributeCateGory.Children[z]) == j * 2 + 1 && null == valueCell)
                         {
-                            set1 = Grid_AttributeCateGory.Children[z];
+                            valueCell = Grid_AttributeCateGory.Children[z];
                         }
-                        if (null != set && null != set1)//这两个值都不为空时退出循环
+                        if (null != labelCell && null != valueCell)//这两个值都不为空时退出循环
                         {
                             break;
                         }
                     }
 
-                    TextBlock set2 = set as TextBlock;  //组内属性
-                    TextBox set3 = set1 as TextBox;
-                    ComboBox set4 = set1 as ComboBox;
-                    // When a drop-down has no selection, select is null and that cell is skipped
+                    TextBlock label = labelCell as TextBlock;  //组内属性
+                    TextBox textBox = valueCell as TextBox;
+                    ComboBox comboBox = valueCell as ComboBox;
+                    // When a drop-down has no selection, selected is null and that cell is skipped
                     // through the catch.
                     try
                     {
-                        if (set2 != null && set3 != null)
+                        if (label != null && textBox != null)
                         {
-                            attr.propSid = set2.Tag.ToString();
-                            attr.propName = set2.Text.ToString();
+                            attr.propSid = label.Tag.ToString();
+                            attr.propName = label.Text.ToString();
                             attr.valueSid = "";
-                            attr.valueName = set3.Text;//自定义属性保存值改变
+                            attr.valueName = textBox.Text;//自定义属性保存值改变
                             parameters.Add(attr);
                         }
-                        else if (set2 != null && set4 != null)
+                        else if (label != null && comboBox != null)
                         {
-                            attr.propSid = set2.Tag.ToString();
-                            attr.propName = set2.Text.ToString();
-                            AttributeCateGory_att select = new AttributeCateGory_att();
-                            select = set4.SelectedItem as AttributeCateGory_att;
-                            attr.valueSid = select.code;
-                            attr.valueName = set4.Text;
+                            attr.propSid = label.Tag.ToString();
+                            attr.propName = label.Text.ToString();
+                            AttributeCateGory_att selected = comboBox.SelectedItem as AttributeCateGory_att;
+                            attr.valueSid = selected.code;
+                            attr.valueName = comboBox.Text;
                             parameters.Add(attr);
                         }
                     }
@@ -1563,8 +1550,8 @@ namespace StoreMan.Pages
             int changeOffset = change[0].Offset;//截出集合第一个位置的值
             if (change[0].AddedLength > 0)//如果根据该值集合长度大于0，说明进行了添加操作
             {
-                double num = 0.0;
-                if (!Double.TryParse(txt.Text, out num))//浮点型转变为为双精度类型，失败（即不是小数）则退出此方法
+                double value = 0.0;
+                if (!Double.TryParse(txt.Text, out value))//浮点型转变为为双精度类型，失败（即不是小数）则退出此方法
                 {
                     txt.Text = txt.Text.Remove(changeOffset, change[0].AddedLength);//将文本显示DjNum区域中未转换成双精度类型的数据清除掉
                     txt.Select(changeOffset, 0);

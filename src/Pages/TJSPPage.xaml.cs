@@ -153,13 +153,13 @@ namespace StoreMan.Pages
             List<ModProductCategory> lstproCate = FirstLoadLst.ListModProCategory.Where(o => o.parentCode == parentCode).ToList();
             foreach (ModProductCategory proCate in lstproCate)
             {
-                TreeItemQX treeIemCh = new TreeItemQX();
-                treeIemCh.Id = proCate.code;
-                treeIemCh.text = proCate.name;
-                treeIemCh.itemIcon = @"/StoreMan;component/Images/Ico/角色权限设置.png";
-                treeIemCh.parent = treeItem;
-                treeItem.children.Add(treeIemCh);
-                GetProCataGory(treeIemCh, proCate.code);
+                TreeItemQX childItem = new TreeItemQX();
+                childItem.Id = proCate.code;
+                childItem.text = proCate.name;
+                childItem.itemIcon = @"/StoreMan;component/Images/Ico/角色权限设置.png";
+                childItem.parent = treeItem;
+                treeItem.children.Add(childItem);
+                GetProCataGory(childItem, proCate.code);
             }
         }
 
@@ -173,15 +173,15 @@ namespace StoreMan.Pages
             // This works the same way as GetProCataGory, but for the statistics categories.
             treeItem.children.Clear();
             List<ModFinalClassiFication> lstfinalCate = FirstLoadLst.ListModFinalClassiFication.Where(o => o.parentCode == parentCode).ToList();
-            foreach (ModFinalClassiFication prooClass in lstfinalCate)
+            foreach (ModFinalClassiFication finalClass in lstfinalCate)
             {
-                TreeItemQX treeIemCh = new TreeItemQX();
-                treeIemCh.Id = prooClass.code;
-                treeIemCh.text = prooClass.name;
-                treeIemCh.itemIcon = @"/StoreMan;component/Images/Ico/角色权限设置.png";
-                treeIemCh.parent = treeItem;
-                treeItem.children.Add(treeIemCh);
-                GetProfinalCataGory(treeIemCh, prooClass.code);
+                TreeItemQX childItem = new TreeItemQX();
+                childItem.Id = finalClass.code;
+                childItem.text = finalClass.name;
+                childItem.itemIcon = @"/StoreMan;component/Images/Ico/角色权限设置.png";
+                childItem.parent = treeItem;
+                treeItem.children.Add(childItem);
+                GetProfinalCataGory(childItem, finalClass.code);
             }
         }
 
@@ -306,26 +306,26 @@ namespace StoreMan.Pages
                         {
                             for (int j = 0; j < 3; j++)
                             {
-                                UIElement tb = null;
-                                UIElement tc = null;
+                                UIElement labelCell = null;
+                                UIElement valueCell = null;
                                 for (int l = 0; l < Grid_AttributeCateGory.Children.Count; l++)
                                 {
-                                    if (Grid.GetRow(Grid_AttributeCateGory.Children[l]) == i && Grid.GetColumn(Grid_AttributeCateGory.Children[l]) == (j * 2) && tb == null)
+                                    if (Grid.GetRow(Grid_AttributeCateGory.Children[l]) == i && Grid.GetColumn(Grid_AttributeCateGory.Children[l]) == (j * 2) && labelCell == null)
                                     {
-                                        tb = Grid_AttributeCateGory.Children[l];
+                                        labelCell = Grid_AttributeCateGory.Children[l];
                                     }
-                                    if (Grid.GetRow(Grid_AttributeCateGory.Children[l]) == i && Grid.GetColumn(Grid_AttributeCateGory.Children[l]) == (j * 2 + 1) && tc == null)
+                                    if (Grid.GetRow(Grid_AttributeCateGory.Children[l]) == i && Grid.GetColumn(Grid_AttributeCateGory.Children[l]) == (j * 2 + 1) && valueCell == null)
                                     {
-                                        tc = Grid_AttributeCateGory.Children[l];
+                                        valueCell = Grid_AttributeCateGory.Children[l];
                                     }
-                                    if (tb != null && tc != null)
+                                    if (labelCell != null && valueCell != null)
                                     {
                                         break;
                                     }
                                 }
-                                TextBlock tb1 = tb as TextBlock;
-                                TextBox tc1 = tc as TextBox;
-                                ComboBox cb1 = tc as ComboBox;
+                                TextBlock label = labelCell as TextBlock;
+                                TextBox textBox = valueCell as TextBox;
+                                ComboBox comboBox = valueCell as ComboBox;
                             }
                         }
 
@@ -348,9 +348,8 @@ namespace StoreMan.Pages
         {
             try
             {
-                ModBrand_Relust modB = new ModBrand_Relust();
-                modB = cbo_storeBrand.SelectedItem as ModBrand_Relust;
-                txt_supplierBrand.Text = modB.superCode;    //供方品牌码
+                ModBrand_Relust brand = cbo_storeBrand.SelectedItem as ModBrand_Relust;
+                txt_supplierBrand.Text = brand.superCode;    //供方品牌码
             }
             catch (Exception ex)
             {
@@ -514,8 +513,8 @@ namespace StoreMan.Pages
         {
             // The checked rows are copied into a separate list first, because removing items from
             // skuProps_FZ while enumerating it would throw.
-            List<MainProData_LR_Sku_FZ> lstmsk = skuProps_FZ.Where(o => o.isChecked == true).ToList();
-            foreach (MainProData_LR_Sku_FZ item in lstmsk)
+            List<MainProData_LR_Sku_FZ> checkedSkus = skuProps_FZ.Where(o => o.isChecked == true).ToList();
+            foreach (MainProData_LR_Sku_FZ item in checkedSkus)
             {
                 skuProps_FZ.Remove(item);
             }
@@ -629,49 +628,48 @@ namespace StoreMan.Pages
                     for (int j = 0; j < 3; j++)
                     {
                         MainProData_LR_Attr item = new MainProData_LR_Attr();
-                        UIElement tb = null;
-                        UIElement tc = null;
+                        UIElement labelCell = null;
+                        UIElement valueCell = null;
                         for (int l = 0; l < Grid_AttributeCateGory.Children.Count; l++)
                         {
                             // The label sits in the even column and its editor in the odd column
                             // next to it. Only the first control found at each spot is used.
-                            if (Grid.GetRow(Grid_AttributeCateGory.Children[l]) == i && Grid.GetColumn(Grid_AttributeCateGory.Children[l]) == (j * 2) && tb == null)
+                            if (Grid.GetRow(Grid_AttributeCateGory.Children[l]) == i && Grid.GetColumn(Grid_AttributeCateGory.Children[l]) == (j * 2) && labelCell == null)
                             {
-                                tb = Grid_AttributeCateGory.Children[l];
+                                labelCell = Grid_AttributeCateGory.Children[l];
                             }
-                            if (Grid.GetRow(Grid_AttributeCateGory.Children[l]) == i && Grid.GetColumn(Grid_AttributeCateGory.Children[l]) == (j * 2 + 1) && tc == null)
+                            if (Grid.GetRow(Grid_AttributeCateGory.Children[l]) == i && Grid.GetColumn(Grid_AttributeCateGory.Children[l]) == (j * 2 + 1) && valueCell == null)
                             {
-                                tc = Grid_AttributeCateGory.Children[l];
+                                valueCell = Grid_AttributeCateGory.Children[l];
                             }
-                            if (tb != null && tc != null)
+                            if (labelCell != null && valueCell != null)
                             {
                                 break;
                             }
                         }
-                        TextBlock tb1 = tb as TextBlock;
-                        TextBox tc1 = tc as TextBox;
-                        ComboBox cb1 = tc as ComboBox;
+                        TextBlock label = labelCell as TextBlock;
+                        TextBox textBox = valueCell as TextBox;
+                        ComboBox comboBox = valueCell as ComboBox;
                         try
                         {
                             // Text boxes have no value code, so valueSid is sent empty and only
                             // the typed text goes out. Drop-downs send the code of the selected
                             // value.
-                            if (tb1 != null && tc1 != null)
+                            if (label != null && textBox != null)
                             {
-                                item.propSid = tb1.Tag.ToString();
-                                item.propName = tb1.Text.ToString();
+                                item.propSid = label.Tag.ToString();
+                                item.propName = label.Text.ToString();
                                 item.valueSid = "";
-                                item.valueName = tc1.Text;
+                                item.valueName = textBox.Text;
                                 parameters.Add(item);
                             }
-                            else if (tb1 != null && cb1 != null)
+                            else if (label != null && comboBox != null)
                             {
-                                item.propSid = tb1.Tag.ToString();
-                                item.propName = tb1.Text.ToString();
-                                AttributeCateGory_att att = new AttributeCateGory_att();
-                                att = cb1.SelectedItem as AttributeCateGory_att;
+                                item.propSid = label.Tag.ToString();
+                                item.propName = label.Text.ToString();
+                                AttributeCateGory_att att = comboBox.SelectedItem as AttributeCateGory_att;
                                 item.valueSid = att.code;
-                                item.valueName = cb1.Text;
+                                item.valueName = comboBox.Text;
                                 parameters.Add(item);
                             }
                             else
@@ -739,16 +737,14 @@ namespace StoreMan.Pages
             {
                 foreach (MainProData_LR_Sku_FZ item in skuProps_FZ)
                 {
-                    MainProData_LR_Sku_FZ mod = item;
-                    mod.isChecked = true;
+                    item.isChecked = true;
                 }
             }
             else
             {
                 foreach (MainProData_LR_Sku_FZ item in skuProps_FZ)
                 {
-                    MainProData_LR_Sku_FZ mod = item;
-                    mod.isChecked = false;
+                    item.isChecked = false;
                 }
             }
             dataGrid2.Items.Refresh();

@@ -106,10 +106,9 @@ namespace StoreMan.Pages
         {
             try
             {
-                ModSkuProduct mod = new ModSkuProduct();
                 // The row's button does not select the row itself, so this uses the clicked
                 // button's row.
-                mod = (sender as Button).DataContext as ModSkuProduct;
+                ModSkuProduct mod = (sender as Button).DataContext as ModSkuProduct;
 
                 StoreMan.Windows.AddZGSPWindow addZGSP = new StoreMan.Windows.AddZGSPWindow(mod);
                 addZGSP.ShowInTaskbar = false;

@@ -272,18 +272,18 @@ namespace StoreMan.Windows
             try
             {
                 //专柜
-                ModCounter_Input_SID mod = new ModCounter_Input_SID();
-                mod.businessTypeSid = cbo_modelType.SelectedValue.ToString();
-                mod.industryConditionSid = modSkuProduct.industryCondition;
+                ModCounter_Input_SID counterInput = new ModCounter_Input_SID();
+                counterInput.businessTypeSid = cbo_modelType.SelectedValue.ToString();
+                counterInput.industryConditionSid = modSkuProduct.industryCondition;
                 // Only one page of up to 1000 counters is requested.
-                mod.pageSize = 1000;
-                mod.currentPage = 1;
-                mod.shopSid = storeSid;
+                counterInput.pageSize = 1000;
+                counterInput.currentPage = 1;
+                counterInput.shopSid = storeSid;
 
-                lstCounter_Sid = getWsDt.getCounter(mod);
+                lstCounter_Sid = getWsDt.getCounter(counterInput);
                 // Mode "2" hides the three tax fields and empties them, so getDate submits empty
                 // strings for all three taxes.
-                if (mod.businessTypeSid.Equals("2"))
+                if (counterInput.businessTypeSid.Equals("2"))
                 {
                     txt_inputTax.Visibility = System.Windows.Visibility.Hidden;
                     txt_inputTax.Text = "";
@@ -495,10 +495,10 @@ namespace StoreMan.Windows
             {
                 // An entry counts as a duplicate only when origin, type code and barcode all
                 // match. The same barcode with a different type or origin is added as a new row.
-                List<MainProDate_ERP_List_FZ> lNow = lstBarcode_FZ.Where(o => o.originLand == this.txt_placeOfOrigin.Text.Trim()
+                List<MainProDate_ERP_List_FZ> sameBarcodes = lstBarcode_FZ.Where(o => o.originLand == this.txt_placeOfOrigin.Text.Trim()
                                                                                                           && o.type == this.cbo_standardBarCodeType.SelectedValue.ToString().Trim()
                                                                                                           && o.barcode == this.txt_standardBarCode.Text.Trim()).ToList<MainProDate_ERP_List_FZ>();
-                if (lNow.Count < 1)
+                if (sameBarcodes.Count < 1)
                 {
                     lstBarcode_FZ.Add(new MainProDate_ERP_List_FZ()
                     {
@@ -535,8 +535,8 @@ namespace StoreMan.Windows
             {
                 // The matches are copied with ToList first. Removing from lstBarcode_FZ while the
                 // lazy Where query is still enumerating it would throw InvalidOperationException.
-                List<MainProDate_ERP_List_FZ> lNow = lstBarcode_FZ.Where(o => o.isChecked == true).ToList<MainProDate_ERP_List_FZ>();
-                foreach (MainProDate_ERP_List_FZ item in lNow)
+                List<MainProDate_ERP_List_FZ> checkedBarcodes = lstBarcode_FZ.Where(o => o.isChecked == true).ToList<MainProDate_ERP_List_FZ>();
+                foreach (MainProDate_ERP_List_FZ item in checkedBarcodes)
                 {
                     lstBarcode_FZ.Remove(item);
                 }
