@@ -55,24 +55,24 @@ namespace StoreMan.Pages
         {
             e.Row.Header = " " + (e.Row.GetIndex() + 1);
         }
-        private List<ModBHZYImp> lstBhlyImp = new List<ModBHZYImp>();
+        private List<ModBHZYImp> lstBhzyImp = new List<ModBHZYImp>();
          
-        BhzyImpBLL bhlyImpBll = new BhzyImpBLL();
-        List<ModBHZYImpInfo> lstBhlyImpInfo = new List<ModBHZYImpInfo>();
+        BhzyImpBLL bhzyImpBll = new BhzyImpBLL();
+        List<ModBHZYImpInfo> lstBhzyImpInfo = new List<ModBHZYImpInfo>();
         bool isSus = false;
         private void btn_searchDate_Click(object sender, RoutedEventArgs e)
         {
             isSus = true;
             control.NowPage = 1;
-            getBhlyImp(1);
+            getBhzyImp(1);
         }
         public void ChengPage(int i)
         {
             pageIndex = i;
-            getBhlyImp(i);
+            getBhzyImp(i);
 
         }
-        private void getBhlyImp(int pageIn)
+        private void getBhzyImp(int pageIn)
         {
             try
             {
@@ -91,19 +91,19 @@ namespace StoreMan.Pages
 
                 MainWindow.LoadingData((o, args) =>
                 {
-                    this.lstBhlyImp.Clear();
-                    this.lstBhlyImpInfo.Clear();
+                    this.lstBhzyImp.Clear();
+                    this.lstBhzyImpInfo.Clear();
 
-                    this.lstBhlyImp = this.bhlyImpBll.ZhuGuanCheckGetBhzyImp(@where.ToString(), FirstLoadLst.roleUacCounters, FirstLoadLst.GetroleUacMagecategorysAll(), pageIn, pageSize, ref MaxPage);
+                    this.lstBhzyImp = this.bhzyImpBll.ZhuGuanCheckGetBhzyImp(@where.ToString(), FirstLoadLst.roleUacCounters, FirstLoadLst.GetroleUacMagecategorysAll(), pageIn, pageSize, ref MaxPage);
                     this.Dispatcher.BeginInvoke(DispatcherPriority.Normal,
                         (ThreadStart)(() =>
                         {
                             control.MaxPage = MaxPage;
-                            dataGrid1.ItemsSource = lstBhlyImp;
+                            dataGrid1.ItemsSource = lstBhzyImp;
                             dataGrid1.Items.Refresh();
-                            if (lstBhlyImp.Count > 0)
+                            if (lstBhzyImp.Count > 0)
                             {
-                                getBhlyImpInfo(lstBhlyImp[0]);
+                                getBhzyImpInfo(lstBhzyImp[0]);
                             }
                             dataGrid1.SelectedIndex = 0;
                         }
@@ -113,12 +113,12 @@ namespace StoreMan.Pages
             }
             catch (Exception) { }
         }
-        private void getBhlyImpInfo(ModBHZYImp bhlyInfo)
+        private void getBhzyImpInfo(ModBHZYImp bhzyInfo)
         {
-            lstBhlyImpInfo = bhlyImpBll.CheckGetBhzyImpInfo(bhlyInfo.ID).OrderByDescending(o => o.isState).ToList();
-            foreach (var item in lstBhlyImpInfo)
+            lstBhzyImpInfo = bhzyImpBll.CheckGetBhzyImpInfo(bhzyInfo.ID).OrderByDescending(o => o.isState).ToList();
+            foreach (var item in lstBhzyImpInfo)
             {
-                switch (bhlyInfo.ModeOperation)
+                switch (bhzyInfo.ModeOperation)
                 {
                     case "经销":
                         item.operateMode = "0";
@@ -137,16 +137,16 @@ namespace StoreMan.Pages
                         break;
 
                 }
-                item.supplierCode = bhlyInfo.SupplierCode;
-                item.counterCode = bhlyInfo.CounterCode; 
+                item.supplierCode = bhzyInfo.SupplierCode;
+                item.counterCode = bhzyInfo.CounterCode; 
                 item.CHECKCREATER = FirstLoadLst.LoginUserName;
-                item.procurementPersonnelNumber = bhlyInfo.ProcurementPersonnelNumber;
-                item.entryNumber = bhlyInfo.EntryNumber;
+                item.procurementPersonnelNumber = bhzyInfo.ProcurementPersonnelNumber;
+                item.entryNumber = bhzyInfo.EntryNumber;
                 item.type = "0";
                 item.lineNumber = item.ID;
                 item.seasonCode = FirstLoadLst.listJj.Where(t => t.name == item.season).Select(t => t.code).FirstOrDefault();
-                item.manageCateGory = bhlyInfo.ManageCateGory;
-                item.offerNumber = bhlyInfo.OfferNumber;
+                item.manageCateGory = bhzyInfo.ManageCateGory;
+                item.offerNumber = bhzyInfo.OfferNumber;
             }
         }
 
@@ -155,14 +155,14 @@ namespace StoreMan.Pages
             try
             {
                 if (dataGrid1.SelectedIndex == -1) { return; }
-                ModBHZYImp modBHLYImp = e.AddedItems[0] as ModBHZYImp;
+                ModBHZYImp modBhzyImp = e.AddedItems[0] as ModBHZYImp;
 
                 MainWindow.LoadingData((o, args) =>
                 {
-                    getBhlyImpInfo(modBHLYImp);
+                    getBhzyImpInfo(modBhzyImp);
                     this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, (ThreadStart)(() =>
                     {
-                        dataGrid2.ItemsSource = lstBhlyImpInfo;
+                        dataGrid2.ItemsSource = lstBhzyImpInfo;
                     }));
                 }, "正在查询,请稍候...");
             }
@@ -185,7 +185,7 @@ namespace StoreMan.Pages
             catch (Exception) { }
             try
             {
-                List<MainProData> mainProDate = lstBhlyImpInfo.Where(o => o.isState == "Y").Cast<MainProData>().ToList();
+                List<MainProData> mainProDate = lstBhzyImpInfo.Where(o => o.isState == "Y").Cast<MainProData>().ToList();
                 ModBHZYImp selectedImp = dataGrid1.SelectedItem as ModBHZYImp;
                 if (mainProDate.Count < 1 || selectedImp == null)
                 {
@@ -242,7 +242,7 @@ namespace StoreMan.Pages
                     }
                     this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, (ThreadStart)(() =>
                     {
-                        if (lstBhlyImpInfo.Where(o => o.isState == "Y").Count() > 0)
+                        if (lstBhzyImpInfo.Where(o => o.isState == "Y").Count() > 0)
                         {
                             new MessageWindow("数据发送失败!", "提示").ShowDialog();
                         }
@@ -255,19 +255,19 @@ namespace StoreMan.Pages
                 LogHelper.WriteLog(typeof(ProExcelBHZYImportPage), "用户：" + FirstLoadLst.LoginUser + "  百货联营数据提交失败！原因：" + ex.Message.ToString());
             }
         }
-        private void UpdateSupInfo(List<MainProData> item, ModBHZYImp modBHLYImp)
+        private void UpdateSupInfo(List<MainProData> item, ModBHZYImp modBhzyImp)
         {
             this.Dispatcher.BeginInvoke(
             DispatcherPriority.Normal, (ThreadStart)(() =>
             {
                 //处理数据库信息
-                if (BhzyImpBLL.UpdateBhzyImpInfo(item, modBHLYImp.ID,Yijian.Text.Trim()) > 0)
+                if (BhzyImpBLL.UpdateBhzyImpInfo(item, modBhzyImp.ID,Yijian.Text.Trim()) > 0)
                 {
-                    lstBhlyImp.RemoveAll(t => t.ID == modBHLYImp.ID);
-                    lstBhlyImpInfo.RemoveAll(t => item.Contains(t));
-                    dataGrid1.ItemsSource = lstBhlyImp;
+                    lstBhzyImp.RemoveAll(t => t.ID == modBhzyImp.ID);
+                    lstBhzyImpInfo.RemoveAll(t => item.Contains(t));
+                    dataGrid1.ItemsSource = lstBhzyImp;
                     dataGrid1.Items.Refresh();
-                    dataGrid2.ItemsSource = lstBhlyImpInfo;
+                    dataGrid2.ItemsSource = lstBhzyImpInfo;
                     dataGrid2.Items.Refresh();
                 }
 
@@ -311,15 +311,15 @@ namespace StoreMan.Pages
                 new MessageWindow("没有可提交的数据!", "提示").ShowDialog();
                 return;
             }
-            ModBHZYImp modBHLYImp = dataGrid1.SelectedItem as ModBHZYImp;
-            int updatedCount = BhzyImpBLL.CheckUpdateBhzyImpInfo(FirstLoadLst.LoginUserName, modBHLYImp.ID, Yijian.Text.Trim());
+            ModBHZYImp modBhzyImp = dataGrid1.SelectedItem as ModBHZYImp;
+            int updatedCount = BhzyImpBLL.CheckUpdateBhzyImpInfo(FirstLoadLst.LoginUserName, modBhzyImp.ID, Yijian.Text.Trim());
             if (updatedCount > 0)
             {
-                lstBhlyImp.RemoveAll(t => t.ID == modBHLYImp.ID);
-                lstBhlyImpInfo.RemoveAll(t => t.BHZYIMPID == modBHLYImp.ID);
-                dataGrid1.ItemsSource = lstBhlyImp;
+                lstBhzyImp.RemoveAll(t => t.ID == modBhzyImp.ID);
+                lstBhzyImpInfo.RemoveAll(t => t.BHZYIMPID == modBhzyImp.ID);
+                dataGrid1.ItemsSource = lstBhzyImp;
                 dataGrid1.Items.Refresh();
-                dataGrid2.ItemsSource = lstBhlyImpInfo;
+                dataGrid2.ItemsSource = lstBhzyImpInfo;
                 dataGrid2.Items.Refresh();
             }
             else

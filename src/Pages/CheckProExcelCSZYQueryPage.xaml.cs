@@ -29,9 +29,9 @@ namespace StoreMan.Pages
         PageUserControl.ProcessDelegate d = null;
         PageUserControl control;
 
-        CsImpBLL bhlyImpBll = new CsImpBLL();
-        List<ModCSImp> lstBhlyImp = new List<ModCSImp>();
-        List<ModCSImpInfo> lstBhlyImpInfo = new List<ModCSImpInfo>();
+        CsImpBLL csImpBll = new CsImpBLL();
+        List<ModCSImp> lstCsImp = new List<ModCSImp>();
+        List<ModCSImpInfo> lstCsImpInfo = new List<ModCSImpInfo>();
 
         bool isSus = false;
         List<ModUnit> lstUnitl_JGLX = new List<ModUnit>();
@@ -71,7 +71,7 @@ namespace StoreMan.Pages
         {
             isSus = true;
             control.NowPage = 1;
-            getBhlyImp(1);
+            getCsImp(1);
         }
         /// <summary>
         /// 分页页面
@@ -80,14 +80,14 @@ namespace StoreMan.Pages
         public void ChengPage(int i)
         {
             pageIndex = i;
-            getBhlyImp(i);
+            getCsImp(i);
         }
 
         /// <summary>
         /// 查询物料信息导入指示单信息
         /// </summary>
         /// <param name="pageIn">页码</param>
-        private void getBhlyImp(int pageIn)
+        private void getCsImp(int pageIn)
         {
             try
             {
@@ -117,23 +117,23 @@ namespace StoreMan.Pages
                 MainWindow.LoadingData((obj, args) =>
                 {
                     //数据库查询
-                    lstBhlyImp.Clear();
-                    lstBhlyImpInfo.Clear();
+                    lstCsImp.Clear();
+                    lstCsImpInfo.Clear();
 
                     // This query is limited by the user's counters and management categories and
                     // is paged by pageIn and pageSize.
-                    lstBhlyImp = bhlyImpBll.ZhuGuanCheckGetCsImp(where.ToString(), FirstLoadLst.roleUacCounters, FirstLoadLst.GetroleUacMagecategorysAll(), pageIn, pageSize, ref MaxPage);
+                    lstCsImp = csImpBll.ZhuGuanCheckGetCsImp(where.ToString(), FirstLoadLst.roleUacCounters, FirstLoadLst.GetroleUacMagecategorysAll(), pageIn, pageSize, ref MaxPage);
                     //非UI线程更新UI线程
                     this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new ThreadStart(() =>
                     {
                         control.MaxPage = MaxPage;
-                        dataGrid1.ItemsSource = lstBhlyImp;
+                        dataGrid1.ItemsSource = lstCsImp;
                         dataGrid1.Items.Refresh();
-                        if (lstBhlyImp.Count > 0)
+                        if (lstCsImp.Count > 0)
                         {
                             // The first record's items are loaded at once. SelectedIndex 0 then
                             // raises SelectionChanged, which reloads them.
-                            getBhlyImpInfo(lstBhlyImp[0]);
+                            getCsImpInfo(lstCsImp[0]);
                         }
 
                         dataGrid1.SelectedIndex = 0;
@@ -149,7 +149,7 @@ namespace StoreMan.Pages
         /// <summary>
         /// 查询物料信息导入指示单信息(择要经营) 数据
         /// </summary>
-        private void getBhlyImp()
+        private void getCsImp()
         {
 
             string supplierCode = txt_supplierCode.Text.Trim();  //供应商
@@ -169,20 +169,20 @@ namespace StoreMan.Pages
             MainWindow.LoadingData((obj, args) =>
             {
                 //数据库查询
-                lstBhlyImp.Clear();
-                lstBhlyImpInfo.Clear();
+                lstCsImp.Clear();
+                lstCsImpInfo.Clear();
 
-                lstBhlyImp = bhlyImpBll.GetCsImp(where.ToString(), FirstLoadLst.LoginUser);
+                lstCsImp = csImpBll.GetCsImp(where.ToString(), FirstLoadLst.LoginUser);
 
                 //非UI线程更新UI线程
                 this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new ThreadStart(() =>
                 {
-                    dataGrid1.ItemsSource = lstBhlyImp;
-                    if (lstBhlyImp.Count > 0)
+                    dataGrid1.ItemsSource = lstCsImp;
+                    if (lstCsImp.Count > 0)
                     {
-                        getBhlyImpInfo(lstBhlyImp[0]);
+                        getCsImpInfo(lstCsImp[0]);
                     }
-                    dataGrid2.ItemsSource = lstBhlyImpInfo;
+                    dataGrid2.ItemsSource = lstCsImpInfo;
                     dataGrid1.SelectedIndex = 0;
                 }));
             }, "正在查询,请稍候...");
@@ -194,17 +194,17 @@ namespace StoreMan.Pages
         /// <summary>
         /// 查询物料信息导入指示单信息
         /// </summary>
-        /// <param name="bhlyInfo">指示单</param>
-        private void getBhlyImpInfo(ModCSImp bhlyInfo)
+        /// <param name="csInfo">指示单</param>
+        private void getCsImpInfo(ModCSImp csInfo)
         {
             /// 查询待处理物料信息
-            lstBhlyImpInfo = bhlyImpBll.GetCsImpInfoCheck(bhlyInfo.ID, "0").OrderByDescending(o => o.isState).ToList();
+            lstCsImpInfo = csImpBll.GetCsImpInfoCheck(csInfo.ID, "0").OrderByDescending(o => o.isState).ToList();
 
-            foreach (var item in lstBhlyImpInfo)
+            foreach (var item in lstCsImpInfo)
             {
                 // The operation mode name is mapped to the code the service expects. Any other
                 // name leaves operateMode unchanged.
-                switch (bhlyInfo.ModeOperation)
+                switch (csInfo.ModeOperation)
                 {
                     case "经销":
                         item.operateMode = "0";
@@ -224,18 +224,18 @@ namespace StoreMan.Pages
                     default:
                         break;
                 }
-                item.supplierCode = bhlyInfo.SupplierCode;
-                item.counterCode = bhlyInfo.CounterCode;
+                item.supplierCode = csInfo.SupplierCode;
+                item.counterCode = csInfo.CounterCode;
                 item.CHECKCREATER = FirstLoadLst.LoginUserName;
-                item.procurementPersonnelNumber = bhlyInfo.ProcurementPersonnelNumber;
-                item.entryNumber = bhlyInfo.EntryNumber;
+                item.procurementPersonnelNumber = csInfo.ProcurementPersonnelNumber;
+                item.entryNumber = csInfo.EntryNumber;
                 item.type = "1";
                 item.lineNumber = item.ID;
                 // The season code is looked up by season name. The result is null when no name
                 // matches.
                 item.seasonCode = FirstLoadLst.listJj.Where(t => t.name == item.season).Select(t => t.code).FirstOrDefault();
-                item.manageCateGory = bhlyInfo.ManageCateGory;
-                item.offerNumber = bhlyInfo.OfferNumber;
+                item.manageCateGory = csInfo.ManageCateGory;
+                item.offerNumber = csInfo.OfferNumber;
                 item.countryOfOrigin = item.placeOfOrigin;
                 item.season = item.seasonName;
             }
@@ -252,10 +252,10 @@ namespace StoreMan.Pages
                     var modCsImp = e.AddedItems[0] as ModCSImp;
                     MainWindow.LoadingData((obj, args) =>
                     {
-                        getBhlyImpInfo(modCsImp);
+                        getCsImpInfo(modCsImp);
                         this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new ThreadStart(() =>
                         {
-                            dataGrid2.ItemsSource = lstBhlyImpInfo;
+                            dataGrid2.ItemsSource = lstCsImpInfo;
                         }));
                     }, "正在查询,请稍候...");
                 }
@@ -278,7 +278,7 @@ namespace StoreMan.Pages
             {
                 // Only items whose isState is "Y" are submitted. An empty list stops here with a
                 // prompt, before any service call or background work starts.
-                List<MainProData> mainProDate = lstBhlyImpInfo.Where(o => o.isState == "Y").Cast<MainProData>().ToList();
+                List<MainProData> mainProDate = lstCsImpInfo.Where(o => o.isState == "Y").Cast<MainProData>().ToList();
                 var selectedImp = dataGrid1.SelectedItem as ModCSImp;
                 if (mainProDate.Count < 1 || selectedImp == null)
                 {
@@ -369,10 +369,10 @@ namespace StoreMan.Pages
                     this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new ThreadStart(() =>
                     {
                         // Success is judged afterwards from the page's own list. An item drops out
-                        // of lstBhlyImpInfo only when UpdateSupInfo has removed it as part of an
+                        // of lstCsImpInfo only when UpdateSupInfo has removed it as part of an
                         // accepted batch, so any "Y" item still present means at least one batch
                         // failed.
-                        if (lstBhlyImpInfo.Where(o => o.isState == "Y").ToList().Count < 1)
+                        if (lstCsImpInfo.Where(o => o.isState == "Y").ToList().Count < 1)
                         {
                             dataGrid2.Items.Refresh();
                         }
@@ -393,7 +393,7 @@ namespace StoreMan.Pages
         /// 更新表信息
         /// </summary>
         /// <param name="item"></param>
-        private void UpdateSupInfo(List<MainProData> item, ModCSImp modBHLYImp)
+        private void UpdateSupInfo(List<MainProData> item, ModCSImp modCsImp)
         {
             // This runs on the background thread of PostDate, so reading the comment box and
             // touching the grids must be marshalled to the UI thread.
@@ -401,19 +401,19 @@ namespace StoreMan.Pages
             {
                 // The update targets the record PostDate captured before the first batch, the
                 // record the items came from.
-                if (csImpBLL.UpdateCsImpInfo(item, modBHLYImp.ID,Yijian.Text.Trim()) > 0)
+                if (csImpBLL.UpdateCsImpInfo(item, modCsImp.ID,Yijian.Text.Trim()) > 0)
                 {
                     // After a successful update, the record and the items of this batch are
                     // removed from the page lists instead of re-querying. Removing the items here
                     // is what the success check in PostDate depends on.
-                    this.lstBhlyImp.RemoveAll(t => t.ID == modBHLYImp.ID);
-                    this.lstBhlyImpInfo.RemoveAll(t => item.Contains(t));
+                    this.lstCsImp.RemoveAll(t => t.ID == modCsImp.ID);
+                    this.lstCsImpInfo.RemoveAll(t => item.Contains(t));
 
-                    this.dataGrid1.ItemsSource = this.lstBhlyImp;
+                    this.dataGrid1.ItemsSource = this.lstCsImp;
                     this.dataGrid1.Items.Refresh();
 
 
-                    this.dataGrid2.ItemsSource = this.lstBhlyImpInfo;
+                    this.dataGrid2.ItemsSource = this.lstCsImpInfo;
                     this.dataGrid2.Items.Refresh();
 
 
@@ -457,19 +457,19 @@ namespace StoreMan.Pages
             // the page only when the update reports at least one affected row.
             if (dataGrid1.SelectedItems.Count > 0)
             {
-                var modBHLYImp = dataGrid1.SelectedItem as ModCSImp;
-                var updatedCount = csImpBLL.CheckUpdateCsImpInfo(FirstLoadLst.LoginUserName, modBHLYImp.ID,Yijian.Text.Trim());
+                var modCsImp = dataGrid1.SelectedItem as ModCSImp;
+                var updatedCount = csImpBLL.CheckUpdateCsImpInfo(FirstLoadLst.LoginUserName, modCsImp.ID,Yijian.Text.Trim());
                 if (updatedCount > 0)
                 {
                     //删除以驳回条数
-                    this.lstBhlyImp.RemoveAll(t => t.ID == modBHLYImp.ID);
-                    this.lstBhlyImpInfo.RemoveAll(t => t.CsImpID == modBHLYImp.ID);
+                    this.lstCsImp.RemoveAll(t => t.ID == modCsImp.ID);
+                    this.lstCsImpInfo.RemoveAll(t => t.CsImpID == modCsImp.ID);
 
-                    this.dataGrid1.ItemsSource = this.lstBhlyImp;
+                    this.dataGrid1.ItemsSource = this.lstCsImp;
                     this.dataGrid1.Items.Refresh();
 
 
-                    this.dataGrid2.ItemsSource = this.lstBhlyImpInfo;
+                    this.dataGrid2.ItemsSource = this.lstCsImpInfo;
                     this.dataGrid2.Items.Refresh();
                 }
                 else

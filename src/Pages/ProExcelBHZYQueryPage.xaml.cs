@@ -26,9 +26,9 @@ namespace StoreMan.Pages
         PageUserControl.ProcessDelegate d = null;
         private PageUserControl control;
         ExcelHelper excelHelper = new ExcelHelper();
-        BhzyImpBLL bhlyImpBll = new BhzyImpBLL();
-        List<ModBHZYImp> lstBhlyImp = new List<ModBHZYImp>();
-        List<ModBHZYImpInfo> lstBhlyImpInfo = new List<ModBHZYImpInfo>();
+        BhzyImpBLL bhzyImpBll = new BhzyImpBLL();
+        List<ModBHZYImp> lstBhzyImp = new List<ModBHZYImp>();
+        List<ModBHZYImpInfo> lstBhzyImpInfo = new List<ModBHZYImpInfo>();
         private bool isSus = false;
         public ProExcelBHZYQueryPage()
         {
@@ -70,7 +70,7 @@ namespace StoreMan.Pages
             e.Row.Header = " " + (e.Row.GetIndex() + 1).ToString();
         }
 
-        private void getBhlyImp(int pageIn)
+        private void getBhzyImp(int pageIn)
         {
             try
             {
@@ -101,23 +101,23 @@ namespace StoreMan.Pages
                 string CheckState = cmbSH.SelectedValue.ToString();
                 MainWindow.LoadingData((obj, args) =>
                 {
-                    lstBhlyImp.Clear();
-                    lstBhlyImpInfo.Clear();
+                    lstBhzyImp.Clear();
+                    lstBhzyImpInfo.Clear();
                     // The supervisor login queries by the role's counters and categories; every
                     // other login queries by the logged-in user.
                     if (FirstLoadLst.LoginSystem == "主管版")
                     {
-                        lstBhlyImp = bhlyImpBll.ZhuGuanSelect(where.ToString(), FirstLoadLst.roleUacCounters, FirstLoadLst.GetroleUacMagecategorysAll(), pageIn, pageSize, ref MaxPage);
+                        lstBhzyImp = bhzyImpBll.ZhuGuanSelect(where.ToString(), FirstLoadLst.roleUacCounters, FirstLoadLst.GetroleUacMagecategorysAll(), pageIn, pageSize, ref MaxPage);
                     }
                     else
                     {
-                        lstBhlyImp = bhlyImpBll.GetBhzyImp(where.ToString(),FirstLoadLst.LoginUser,pageIn,pageSize,ref MaxPage);
+                        lstBhzyImp = bhzyImpBll.GetBhzyImp(where.ToString(),FirstLoadLst.LoginUser,pageIn,pageSize,ref MaxPage);
                     }
                     // The query runs on a LoadingData callback, so every grid and control update
                     // is marshalled back to the dispatcher thread.
                     this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new ThreadStart(delegate
                     {
-                        foreach (ModBHZYImp item in lstBhlyImp)
+                        foreach (ModBHZYImp item in lstBhzyImp)
                         {
                             if (item.ISCHECKED.Equals("0"))
                             {
@@ -135,14 +135,14 @@ namespace StoreMan.Pages
                         // MaxPage is filled by the BLL through ref and only then copied to the
                         // pager, so the pager shows the total for the latest query.
                         this.control.MaxPage = this.MaxPage;
-                        dataGrid1.ItemsSource = lstBhlyImp;
+                        dataGrid1.ItemsSource = lstBhzyImp;
                         dataGrid1.Items.Refresh();
-                        if (lstBhlyImp.Count > 0)
+                        if (lstBhzyImp.Count > 0)
                         {
                             // The detail lookup passes the review state chosen at search time,
                             // captured before the callback, so the detail rows follow the same
                             // filter as the batch list.
-                            getBhlyImpInfo(lstBhlyImp[0].ID,CheckState);
+                            getBhzyImpInfo(lstBhzyImp[0].ID,CheckState);
                         }
                         // Setting the selection to the first row also raises dg_SelectionChanged,
                         // which loads that batch's details again.
@@ -158,7 +158,7 @@ namespace StoreMan.Pages
         /// Unpaged variant: no isSus check, no review-status condition and no page count; the
         /// detail grid is bound directly to the result.
         /// </summary>
-        private void getBhlyImp()
+        private void getBhzyImp()
         {
             string supplierCode = txt_supplierCode.Text.Trim();
             string counterCode = txt_counterCode.Text.Trim();
@@ -173,28 +173,28 @@ namespace StoreMan.Pages
             }
             MainWindow.LoadingData((obj, args) =>
             {
-                lstBhlyImp.Clear();
-                lstBhlyImpInfo.Clear();
-                lstBhlyImp = bhlyImpBll.GetBhzyImp(where.ToString());
+                lstBhzyImp.Clear();
+                lstBhzyImpInfo.Clear();
+                lstBhzyImp = bhzyImpBll.GetBhzyImp(where.ToString());
                 this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new ThreadStart(delegate
                 {
-                    dataGrid1.ItemsSource = lstBhlyImp;
+                    dataGrid1.ItemsSource = lstBhzyImp;
                     string CheckState = cmbSH.SelectedValue.ToString();
-                    if (lstBhlyImp.Count > 0)
+                    if (lstBhzyImp.Count > 0)
                     {
-                        getBhlyImpInfo(lstBhlyImp[0].ID, CheckState);
+                        getBhzyImpInfo(lstBhzyImp[0].ID, CheckState);
                     }
-                    dataGrid2.ItemsSource = lstBhlyImpInfo;
+                    dataGrid2.ItemsSource = lstBhzyImpInfo;
                     dataGrid1.SelectedIndex = 0;
                 }));
             }, "正在查询,请稍候...");
         }
-        private void getBhlyImpInfo(string bhlyCode,string CheckState)
+        private void getBhzyImpInfo(string bhzyCode,string CheckState)
         {
             // Rows are sorted by isState descending as strings, so "MQ" comes before "0", and the
             // label loop below runs over the sorted list.
-            lstBhlyImpInfo = bhlyImpBll.CheckGetBhzyImpInfo(bhlyCode,CheckState).OrderByDescending(o => o.isState).ToList();
-            foreach (ModBHZYImpInfo item in lstBhlyImpInfo)
+            lstBhzyImpInfo = bhzyImpBll.CheckGetBhzyImpInfo(bhzyCode,CheckState).OrderByDescending(o => o.isState).ToList();
+            foreach (ModBHZYImpInfo item in lstBhzyImpInfo)
             {
                 // isState "0" means the item was created; this differs from the filter's stateCode
                 // "Y", which also means success.
@@ -221,7 +221,7 @@ namespace StoreMan.Pages
         {
             isSus = true;
             this.control.NowPage = 1;
-            this.getBhlyImp(1);
+            this.getBhzyImp(1);
         }
 
 
@@ -234,15 +234,15 @@ namespace StoreMan.Pages
                     string CheckState = cmbSH.SelectedValue.ToString();
                     // The selection index is checked but AddedItems is read; index 0 assumes the
                     // single-selection mode set in the XAML.
-                    ModBHZYImp modBHLYImp = e.AddedItems[0] as ModBHZYImp;
+                    ModBHZYImp modBhzyImp = e.AddedItems[0] as ModBHZYImp;
                     MainWindow.LoadingData((obj, args) =>
                     {
                         // This runs on the LoadingData callback and replaces the shared detail
                         // list, which the filter and export buttons read later.
-                        getBhlyImpInfo(modBHLYImp.ID, CheckState);
+                        getBhzyImpInfo(modBhzyImp.ID, CheckState);
                         this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new ThreadStart(delegate
                         {
-                            this.dataGrid2.ItemsSource = lstBhlyImpInfo;
+                            this.dataGrid2.ItemsSource = lstBhzyImpInfo;
                         }));
                     }, "正在查询,请稍候...");
                 }
@@ -262,18 +262,18 @@ namespace StoreMan.Pages
             {
                 case "-1":
                     // The unfiltered case shares the list itself instead of a copy.
-                    lstnew = lstBhlyImpInfo;
+                    lstnew = lstBhzyImpInfo;
                     break;
                 case "Y":
-                    lstnew = lstBhlyImpInfo.Where(o => o.isState == "0").ToList();
+                    lstnew = lstBhzyImpInfo.Where(o => o.isState == "0").ToList();
                     break;
                 case "N":
                     // "N" takes every isState other than "0", "MQ" and "Y", which the labels call
                     // waiting; any new isState value also falls into this bucket.
-                    lstnew = lstBhlyImpInfo.Where(o => o.isState != "0" && o.isState != "MQ" && o.isState != "Y").ToList();
+                    lstnew = lstBhzyImpInfo.Where(o => o.isState != "0" && o.isState != "MQ" && o.isState != "Y").ToList();
                     break;
                 case "MQ":
-                    lstnew = lstBhlyImpInfo.Where(o => o.isState == "MQ" || o.isState == "Y").ToList();
+                    lstnew = lstBhzyImpInfo.Where(o => o.isState == "MQ" || o.isState == "Y").ToList();
                     break;
             }
             dataGrid2.ItemsSource = lstnew;
@@ -286,16 +286,16 @@ namespace StoreMan.Pages
             switch (mod.stateCode)
             {
                 case "-1":
-                    lstnew = lstBhlyImpInfo;
+                    lstnew = lstBhzyImpInfo;
                     break;
                 case "Y":
-                    lstnew = lstBhlyImpInfo.Where(o => o.isState == "0").ToList();
+                    lstnew = lstBhzyImpInfo.Where(o => o.isState == "0").ToList();
                     break;
                 case "N":
-                    lstnew = lstBhlyImpInfo.Where(o => o.isState != "0" && o.isState != "MQ" && o.isState != "Y").ToList();
+                    lstnew = lstBhzyImpInfo.Where(o => o.isState != "0" && o.isState != "MQ" && o.isState != "Y").ToList();
                     break;
                 case "MQ":
-                    lstnew = lstBhlyImpInfo.Where(o => o.isState == "MQ" || o.isState == "Y").ToList();
+                    lstnew = lstBhzyImpInfo.Where(o => o.isState == "MQ" || o.isState == "Y").ToList();
                     break;
             }
             // The export uses the same state mapping as the filter button, so the file matches
@@ -361,7 +361,7 @@ namespace StoreMan.Pages
         public void ChengPage(int i)
         {
             this.pageIndex = i;
-            this.getBhlyImp(i);
+            this.getBhzyImp(i);
         }
     }
 }

@@ -30,8 +30,8 @@ namespace StoreMan.Pages
         /// <summary>
         /// 超市自、联营商品导入列表
         /// </summary>
-        List<ModCSImp> lstbhzyImp = new List<ModCSImp>();
-        List<ModCSImpInfo> lstBhzyImpInfo = new List<ModCSImpInfo>();
+        List<ModCSImp> lstCsImp = new List<ModCSImp>();
+        List<ModCSImpInfo> lstCsImpInfo = new List<ModCSImpInfo>();
 
         CsImpBLL csImpBLL = new CsImpBLL();
 
@@ -103,17 +103,17 @@ namespace StoreMan.Pages
         /// 导入
         /// </summary>
 
-        private void ExcelImp_BHZY()
+        private void ExcelImp_CS()
         {
             try
             {
                 
                 // The lists from the previous file are cleared first, so only one file's header
                 // and rows are held at a time.
-                lstbhzyImp.Clear();
-                lstBhzyImpInfo.Clear();
+                lstCsImp.Clear();
+                lstCsImpInfo.Clear();
                 lstCounter.Clear();                
-                ModCSImp bhzyImp = new ModCSImp();
+                ModCSImp csImp = new ModCSImp();
                 
                 List<NpoiDataType> lstColumnDtType = new List<NpoiDataType>();
                 // Indexes 0 through 33 give 34 column types, all read as strings. Numeric and
@@ -132,116 +132,116 @@ namespace StoreMan.Pages
                     
                     DataTable dt = new DataTable();
                     // Reads rows starting at 4 and fills the header through the ref argument. The
-                    // header is added to lstbhzyImp before it is checked, and later code reads it
-                    // as lstbhzyImp[0].
-                    dt = excelHelper.ReadCSExcel(upFile, 4, upFileName, lstColumnDtType, ref bhzyImp);
-                    lstbhzyImp.Add(bhzyImp);
+                    // header is added to lstCsImp before it is checked, and later code reads it
+                    // as lstCsImp[0].
+                    dt = excelHelper.ReadCSExcel(upFile, 4, upFileName, lstColumnDtType, ref csImp);
+                    lstCsImp.Add(csImp);
 
                     // Header checks run in this order, and only the first failure is reported.
                     // Each failure shows its message on the UI thread and stops the import.
-                    if (bhzyImp == null)
+                    if (csImp == null)
                     {
                         Dispatcher.BeginInvoke((ThreadStart)(() =>
                         {
                             new MessageWindow("数据导入失败，请检查是否关闭EXCEL模板!", "提示").ShowDialog();
-                            bhzyImp = new ModCSImp();
+                            csImp = new ModCSImp();
                         }
                        ), System.Windows.Threading.DispatcherPriority.Normal);
                     }
                     else
-                    if (string.IsNullOrEmpty(bhzyImp.SupplierName))
+                    if (string.IsNullOrEmpty(csImp.SupplierName))
                     {
                         Dispatcher.BeginInvoke((ThreadStart)(() =>
                         {
                             new MessageWindow("数据导入失败!供应商名称不能为空!", "提示").ShowDialog();
-                            bhzyImp = new ModCSImp();
+                            csImp = new ModCSImp();
                         }
                        ), System.Windows.Threading.DispatcherPriority.Normal);
                     }
                     else
-                        if (string.IsNullOrEmpty(bhzyImp.OfferNumber))
+                        if (string.IsNullOrEmpty(csImp.OfferNumber))
                         {
                             Dispatcher.BeginInvoke((ThreadStart)(() =>
                             {
                                 new MessageWindow("数据导入失败!要约号不能为空!", "提示").ShowDialog();
-                                bhzyImp = new ModCSImp();
+                                csImp = new ModCSImp();
                             }
                           ), System.Windows.Threading.DispatcherPriority.Normal);
                         }
                         else
-                            if (string.IsNullOrEmpty(bhzyImp.CounterCode))
+                            if (string.IsNullOrEmpty(csImp.CounterCode))
                                 {
                                     Dispatcher.BeginInvoke((ThreadStart)(() =>
                                     {
                                         new MessageWindow("数据导入失败!专柜号不能为空!", "提示").ShowDialog();
-                                        bhzyImp = new ModCSImp();
+                                        csImp = new ModCSImp();
                                     }
                                     ), System.Windows.Threading.DispatcherPriority.Normal);
                                 }
                                 else
-                                if (string.IsNullOrEmpty(bhzyImp.ModeOperation))
+                                if (string.IsNullOrEmpty(csImp.ModeOperation))
                                 {
                                     Dispatcher.BeginInvoke((ThreadStart)(() =>
                                     {
                                         new MessageWindow("数据导入失败!经营方式不能为空!", "提示").ShowDialog();
-                                        bhzyImp = new ModCSImp();
+                                        csImp = new ModCSImp();
                                     }
                                     ), System.Windows.Threading.DispatcherPriority.Normal);
                                 }
                                     else
-                                    if (string.IsNullOrEmpty(bhzyImp.ManageCateGory))
+                                    if (string.IsNullOrEmpty(csImp.ManageCateGory))
                                     {
                                         Dispatcher.BeginInvoke((ThreadStart)(() =>
                                         {
                                             new MessageWindow("数据导入失败!管理分类编码不能为空!", "提示").ShowDialog();
-                                            bhzyImp = new ModCSImp();
+                                            csImp = new ModCSImp();
                                         }
                                         ), System.Windows.Threading.DispatcherPriority.Normal);
                                     }
                                     else
-                                        if (!CheckValue.checkIsNumAndLength(bhzyImp.ManageCateGory,12))
+                                        if (!CheckValue.checkIsNumAndLength(csImp.ManageCateGory,12))
                                         {
                                             Dispatcher.BeginInvoke((ThreadStart)(() =>
                                             {
                                                 new MessageWindow("数据导入失败!管理分类编码必须为数字且长度小于12位!", "提示").ShowDialog();
-                                                bhzyImp = new ModCSImp();
+                                                csImp = new ModCSImp();
                                             }
                                             ), System.Windows.Threading.DispatcherPriority.Normal);
                                         }
 
                     else
-                    if (string.IsNullOrEmpty(bhzyImp.ProcurementPersonnelNumber))
+                    if (string.IsNullOrEmpty(csImp.ProcurementPersonnelNumber))
                     {
                         Dispatcher.BeginInvoke((ThreadStart)(() =>
                         {
                             new MessageWindow("数据导入失败!采购人员编号不能为空!", "提示").ShowDialog();
-                            bhzyImp = new ModCSImp();
+                            csImp = new ModCSImp();
                         }
                         ), System.Windows.Threading.DispatcherPriority.Normal);
                     }
                     else
-                        if (string.IsNullOrEmpty(bhzyImp.EntryNumber))
+                        if (string.IsNullOrEmpty(csImp.EntryNumber))
                         {
                             Dispatcher.BeginInvoke((ThreadStart)(() =>
                             {
                                 new MessageWindow("数据导入失败!录入人员编号不能为空!", "提示").ShowDialog();
-                                bhzyImp = new ModCSImp();
+                                csImp = new ModCSImp();
                             }
                             ), System.Windows.Threading.DispatcherPriority.Normal);
                         }
                         else
-                            if (FirstLoadLst.LstUserCounter.Where(o => o.counterCode.Equals(bhzyImp.CounterCode)).Count() < 1)
+                            if (FirstLoadLst.LstUserCounter.Where(o => o.counterCode.Equals(csImp.CounterCode)).Count() < 1)
                             {
                                 // When the user lacks permission, the stored import record is
                                 // deleted by its ID and both lists are emptied, so nothing from
                                 // this file remains to check or export.
-                                csImpBLL.DetCsImpInfo(lstbhzyImp[0].ID);
+                                csImpBLL.DetCsImpInfo(lstCsImp[0].ID);
 
                                 Dispatcher.BeginInvoke((ThreadStart)(() =>
                                 {
-                                    bhzyImp = new ModCSImp();
-                                    lstbhzyImp.Clear();
-                                    lstBhzyImpInfo.Clear();                                    
+                                    csImp = new ModCSImp();
+                                    lstCsImp.Clear();
+                                    lstCsImpInfo.Clear();                                    
                                     dataGrid1.Items.Refresh();
                                     dataGrid2.Items.Refresh();
                                     new MessageWindow("数据导入失败。\r\n\r\n您没有导入此专柜的权限!", "提示").ShowDialog();
@@ -257,24 +257,24 @@ namespace StoreMan.Pages
                                 string url = ConfigurationManager.AppSettings["GetCounterURL"];
                                 lstCounter = wsBll.GetModCounter(url, new ModCounter_Input()
                                 {
-                                    code = lstbhzyImp[0].CounterCode,
+                                    code = lstCsImp[0].CounterCode,
                                     storeCode = FirstLoadLst.StoreCode
                                 });
                                 if (lstCounter.Count > 0)
                                 {
                                     // The header is marked "0" and given its name only when the
                                     // counter lookup returned an entry.
-                                    lstbhzyImp[0].IsState = "0";
-                                    lstbhzyImp[0].CounterName = lstCounter[0].name;
+                                    lstCsImp[0].IsState = "0";
+                                    lstCsImp[0].CounterName = lstCounter[0].name;
                                 }
 
                                 GetListSupplierInfo(dt);
                                 ModContract_Input contractInput = new ModContract_Input();
-                                contractInput.counterCode = bhzyImp.CounterCode;
-                                contractInput.manageCateGory = bhzyImp.ManageCateGory;
-                                contractInput.offerNumber = bhzyImp.OfferNumber;
-                                contractInput.operateMode = bhzyImp.ModeOperation;
-                                contractInput.supplierCode = bhzyImp.SupplierCode;
+                                contractInput.counterCode = csImp.CounterCode;
+                                contractInput.manageCateGory = csImp.ManageCateGory;
+                                contractInput.offerNumber = csImp.OfferNumber;
+                                contractInput.operateMode = csImp.ModeOperation;
+                                contractInput.supplierCode = csImp.SupplierCode;
                                 // Converts the operating-mode text to the numeric code that the
                                 // contract check expects. Text outside the five known values is
                                 // passed on unchanged.
@@ -296,15 +296,15 @@ namespace StoreMan.Pages
                                 {
                                     if (success.Equals(""))
                                     {
-                                        lstbhzyImp.Clear();
-                                        lstBhzyImpInfo.Clear();
+                                        lstCsImp.Clear();
+                                        lstCsImpInfo.Clear();
                                         new MessageWindow("合同校验失败，请稍后重新校验！", "提示").ShowDialog();
                                     }
                                     else
                                         if (success.Equals("false"))
                                         {
-                                            lstbhzyImp.Clear();
-                                            lstBhzyImpInfo.Clear();
+                                            lstCsImp.Clear();
+                                            lstCsImpInfo.Clear();
                                             new MessageWindow(modCont.errorMsg + ",请修改后重新校验！", "提示").ShowDialog();
                                         }
                                 }));
@@ -312,7 +312,7 @@ namespace StoreMan.Pages
                                 // The rows are saved only when the contract check passed.
                                 if (success.Equals("") || success.Equals("false"))
                                     return;
-                                int successCount = csImpBLL.InsCsImpInfo(lstBhzyImpInfo, lstbhzyImp[0]);
+                                int successCount = csImpBLL.InsCsImpInfo(lstCsImpInfo, lstCsImp[0]);
                                 Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, (ThreadStart)(() =>
                                 {
                                     // A negative count leaves checkIndex at 1, so the check button
@@ -320,15 +320,15 @@ namespace StoreMan.Pages
                                     // hidden when the file was chosen.
                                     if (successCount >= 0)
                                     {
-                                        dataGrid1.ItemsSource = lstbhzyImp;
-                                        dataGrid2.ItemsSource = lstBhzyImpInfo;
+                                        dataGrid1.ItemsSource = lstCsImp;
+                                        dataGrid2.ItemsSource = lstCsImpInfo;
                                         dataGrid1.Items.Refresh();
                                         dataGrid2.Items.Refresh();
                                         // All three counters show the total row count until
                                         // validation runs and recomputes them.
-                                        txt_sumCount.Text = lstBhzyImpInfo.Count.ToString() + "条";
-                                        txt_auditCount.Text = lstBhzyImpInfo.Count.ToString() + "条";
-                                        txt_noPass.Text = lstBhzyImpInfo.Count.ToString() + "条";
+                                        txt_sumCount.Text = lstCsImpInfo.Count.ToString() + "条";
+                                        txt_auditCount.Text = lstCsImpInfo.Count.ToString() + "条";
+                                        txt_noPass.Text = lstCsImpInfo.Count.ToString() + "条";
                                         // Setting checkIndex to 2 is what lets the check button
                                         // start CheckResult.
                                         checkIndex = 2;
@@ -356,7 +356,7 @@ namespace StoreMan.Pages
 
         private void GetListSupplierInfo(DataTable dt)
         {
-            if (lstbhzyImp.Count < 0)
+            if (lstCsImp.Count < 0)
                 return;
                 // The counter starts at 3 and is incremented before each row, so the first data
                 // row is labelled "行号：4". The 4 passed to ReadCSExcel suggests that row labels
@@ -368,7 +368,7 @@ namespace StoreMan.Pages
                     ModCSImpInfo ep = new ModCSImpInfo();
                     ep.rowLine = "行号：" + i;
                     ep.ID = Guid.NewGuid().ToString();
-                    ep.CsImpID = lstbhzyImp[0].ID;
+                    ep.CsImpID = lstCsImp[0].ID;
                     ep.lineNumber = ep.ID;
                     ep.type = "1";
                     ep.brandCode = dr["c1"].ToString().Trim();
@@ -415,7 +415,7 @@ namespace StoreMan.Pages
                     ep.productCode = dr["c31"].ToString().Trim();
                     ep.remarks = dr["c32"].ToString().Trim();
 
-                    ep.supplierCode = lstbhzyImp[0].SupplierCode;
+                    ep.supplierCode = lstCsImp[0].SupplierCode;
                     // Provisional season code from the fixed name list. Text outside the list
                     // leaves seasonCode unset. CheckResult later replaces it with the code from
                     // the season dictionary when a season is given.
@@ -433,7 +433,7 @@ namespace StoreMan.Pages
                     }
                     // Same operating-mode mapping as the contract check: 经销 0, 代销 1, 联营 2, 平台服务 3,
                     // 租赁 4. Any other text leaves operateMode unset.
-                    switch (lstbhzyImp[0].ModeOperation.Trim())
+                    switch (lstCsImp[0].ModeOperation.Trim())
                     {
                         case "经销": ep.operateMode = "0"; break;
                         case "代销": ep.operateMode = "1"; break;
@@ -442,11 +442,11 @@ namespace StoreMan.Pages
                         case "租赁": ep.operateMode = "4"; break;
                     }
 
-                    ep.entryNumber = lstbhzyImp[0].EntryNumber;
-                    ep.procurementPersonnelNumber = lstbhzyImp[0].ProcurementPersonnelNumber;
-                    ep.manageCateGory = lstbhzyImp[0].ManageCateGory;
-                    ep.counterCode = lstbhzyImp[0].CounterCode;
-                    ep.offerNumber = lstbhzyImp[0].OfferNumber;
+                    ep.entryNumber = lstCsImp[0].EntryNumber;
+                    ep.procurementPersonnelNumber = lstCsImp[0].ProcurementPersonnelNumber;
+                    ep.manageCateGory = lstCsImp[0].ManageCateGory;
+                    ep.counterCode = lstCsImp[0].CounterCode;
+                    ep.offerNumber = lstCsImp[0].OfferNumber;
 
                     // A row whose seven key columns are all blank is skipped. The row counter has
                     // already been incremented, so the labels of later rows still match their
@@ -458,7 +458,7 @@ namespace StoreMan.Pages
                     }
                     else
                     {
-                        lstBhzyImpInfo.Add(ep);
+                        lstCsImpInfo.Add(ep);
                     }
 
                 }
@@ -483,13 +483,13 @@ namespace StoreMan.Pages
                     catch (Exception)
                     {
                     }
-                    string code = lstbhzyImp[0].CounterCode.Trim();
-                    // k tracks the item's index in lstBhzyImpInfo for UpdateSupInfo. It is
+                    string code = lstCsImp[0].CounterCode.Trim();
+                    // k tracks the item's index in lstCsImpInfo for UpdateSupInfo. It is
                     // incremented before any check so that it stays aligned even when a row exits
                     // early with continue.
                     int k = -1;
                     string url = ConfigurationManager.AppSettings["GetBrandURL"];
-                    foreach (var item in lstBhzyImpInfo)
+                    foreach (var item in lstCsImpInfo)
                     {
                         k++;
                         int year = 0;
@@ -921,8 +921,8 @@ namespace StoreMan.Pages
                         // Pass and fail counts are computed from isState: "Y" is a pass and
                         // everything else is a fail. The button is then hidden, so each import is
                         // checked only once.
-                        txt_auditCount.Text = lstBhzyImpInfo.Where(o => o.isState == "Y").ToList().Count().ToString() + "条";
-                        txt_noPass.Text = lstBhzyImpInfo.Where(o => o.isState != "Y").ToList().Count().ToString() + "条";
+                        txt_auditCount.Text = lstCsImpInfo.Where(o => o.isState == "Y").ToList().Count().ToString() + "条";
+                        txt_noPass.Text = lstCsImpInfo.Where(o => o.isState != "Y").ToList().Count().ToString() + "条";
                         txt_UpCount.Text = "已校验";
                         btn_checkOrImp.Visibility = Visibility.Hidden;
                         dataGrid2.Items.Refresh();
@@ -988,8 +988,8 @@ namespace StoreMan.Pages
             {
                 foreach (var result in results)
                 {
-                    lstBhzyImpInfo.Where(o => o.ID == result.lineNumber).First().isState = result.messageCode.ToString();
-                    lstBhzyImpInfo.Where(o => o.ID == result.lineNumber).First().stateName = result.messageName;
+                    lstCsImpInfo.Where(o => o.ID == result.lineNumber).First().isState = result.messageCode.ToString();
+                    lstCsImpInfo.Where(o => o.ID == result.lineNumber).First().stateName = result.messageName;
                 }
             }
         }
@@ -1004,14 +1004,14 @@ namespace StoreMan.Pages
         {
             if (csImpBLL.UpdateCsImpInfo(item) > 0)
             {
-                // The caller passes k, which is the item's position in lstBhzyImpInfo. The index
+                // The caller passes k, which is the item's position in lstCsImpInfo. The index
                 // and the item must refer to the same row, so the list must not be reordered or
                 // filtered while CheckResult runs.
-                lstBhzyImpInfo[x].isState = item.isState;
-                lstBhzyImpInfo[x].stateName = item.stateName;
-                if (!lstBhzyImpInfo[x].updateName.Equals("验证通过"))
+                lstCsImpInfo[x].isState = item.isState;
+                lstCsImpInfo[x].stateName = item.stateName;
+                if (!lstCsImpInfo[x].updateName.Equals("验证通过"))
                 {
-                    lstBhzyImpInfo[x].updateName = "验证失败";
+                    lstCsImpInfo[x].updateName = "验证失败";
                 }
             }
         }
@@ -1053,7 +1053,7 @@ namespace StoreMan.Pages
                 // The check button stays hidden until the new import succeeds.
                 btn_checkOrImp.Visibility = Visibility.Hidden;
 
-                ExcelImp_BHZY();
+                ExcelImp_CS();
             }
         }
 
@@ -1078,20 +1078,20 @@ namespace StoreMan.Pages
                 switch (selectMod.stateCode) { 
                     case "-1":
                         // The "全部" filter binds the live list itself rather than a copy.
-                        modCSInfoList = lstBhzyImpInfo;
+                        modCSInfoList = lstCsImpInfo;
                         break;
                     case "1":
                         // "校验失败" shows every row whose state is not "Y", "0" or "MQ". This
                         // includes "N", so rows that were never checked also appear here.
-                        modCSInfoList = lstBhzyImpInfo.Where(o => o.isState != "Y" && o.isState !="0" && o.isState !="MQ").ToList();
+                        modCSInfoList = lstCsImpInfo.Where(o => o.isState != "Y" && o.isState !="0" && o.isState !="MQ").ToList();
                         break;
                     case "Y":
                         // "校验通过" treats "MQ" as passed along with "Y".
-                        modCSInfoList = lstBhzyImpInfo.Where(o => o.isState == "Y" || o.isState == "MQ").ToList();
+                        modCSInfoList = lstCsImpInfo.Where(o => o.isState == "Y" || o.isState == "MQ").ToList();
                         break;
                     default:
                         // "待校验" ("N") is an exact state match.
-                        modCSInfoList = lstBhzyImpInfo.Where(o => o.isState == selectMod.stateCode).ToList();
+                        modCSInfoList = lstCsImpInfo.Where(o => o.isState == selectMod.stateCode).ToList();
                         break;
                 }
                 dataGrid2.ItemsSource = modCSInfoList;
@@ -1108,18 +1108,18 @@ namespace StoreMan.Pages
             switch (selectMod.stateCode)
             {
                 case "-1":
-                    modCSInfoList = lstBhzyImpInfo;
+                    modCSInfoList = lstCsImpInfo;
                     break;
                 case "1":
                     // Export uses the same state filters as search, so the exported rows match
                     // what 查询 shows for the selected state.
-                    modCSInfoList = lstBhzyImpInfo.Where(o => o.isState != "Y" && o.isState != "0" && o.isState != "MQ").ToList();
+                    modCSInfoList = lstCsImpInfo.Where(o => o.isState != "Y" && o.isState != "0" && o.isState != "MQ").ToList();
                     break;
                 case "Y":
-                    modCSInfoList = lstBhzyImpInfo.Where(o => o.isState == "Y" || o.isState == "MQ").ToList();
+                    modCSInfoList = lstCsImpInfo.Where(o => o.isState == "Y" || o.isState == "MQ").ToList();
                     break;
                 default:
-                    modCSInfoList = lstBhzyImpInfo.Where(o => o.isState == selectMod.stateCode).ToList();
+                    modCSInfoList = lstCsImpInfo.Where(o => o.isState == selectMod.stateCode).ToList();
                     break;
             }
             if (modCSInfoList.Count < 1)
@@ -1141,8 +1141,8 @@ namespace StoreMan.Pages
                 {
                     filePath = sfd.FileName;
                     // The export writes the selected rows together with the single loaded header,
-                    // lstbhzyImp[0].
-                    if (excelHelper.ExportEasyTo_List(filePath, modCSInfoList, lstbhzyImp[0]))
+                    // lstCsImp[0].
+                    if (excelHelper.ExportEasyTo_List(filePath, modCSInfoList, lstCsImp[0]))
                     {
                         new MessageWindow("数据导出成功!", "提示", true).ShowDialog();
                     }

@@ -46,9 +46,9 @@ namespace StoreMan.Pages
         /// Holds the query logic. Both the supervisor query and the per-user query go through this
         /// instance.
         /// </summary>
-        CsImpBLL bhlyImpBll = new CsImpBLL();
-        List<ModCSImp> lstBhlyImp = new List<ModCSImp>();
-        List<ModCSImpInfo> lstBhlyImpInfo = new List<ModCSImpInfo>();
+        CsImpBLL csImpBll = new CsImpBLL();
+        List<ModCSImp> lstCsImp = new List<ModCSImp>();
+        List<ModCSImpInfo> lstCsImpInfo = new List<ModCSImpInfo>();
         /// <summary>
         /// Stays false until the search button is pressed. Page changes from the pager before the
         /// first search therefore load nothing.
@@ -108,7 +108,7 @@ namespace StoreMan.Pages
         {
             isSus = true;
             this.control.NowPage = 1;
-            getBhlyImp(1);
+            getCsImp(1);
         }
 
         /// <summary>
@@ -118,14 +118,14 @@ namespace StoreMan.Pages
         public void ChengPage(int i)
         {
             this.pageIndex = i;
-            getBhlyImp(i);
+            getCsImp(i);
         }
         /// <summary>
         /// Builds extra SQL conditions, each starting with " and ", from the supplier and counter
         /// boxes and the review combo. It then loads one page on a worker and updates the grids on
         /// the UI thread. Empty text boxes add no condition.
         /// </summary>
-        private void getBhlyImp(int pageIn)
+        private void getCsImp(int pageIn)
         {
             try
             {
@@ -158,17 +158,17 @@ namespace StoreMan.Pages
                 // itself runs inside the loading callback.
                 MainWindow.LoadingData((obj, args) =>
                 {
-                    this.lstBhlyImp.Clear();
-                    this.lstBhlyImpInfo.Clear();
+                    this.lstCsImp.Clear();
+                    this.lstCsImpInfo.Clear();
                     // Supervisor logins query by the role's counters and categories. Every other
                     // login queries by the logged-in user.
                     if (FirstLoadLst.LoginSystem == "主管版")
                     {
-                        this.lstBhlyImp = this.bhlyImpBll.ZhuGuanSelect(where.ToString(), FirstLoadLst.roleUacCounters, FirstLoadLst.GetroleUacMagecategorysAll(), pageIn, this.pageSize, ref this.MaxPage);
+                        this.lstCsImp = this.csImpBll.ZhuGuanSelect(where.ToString(), FirstLoadLst.roleUacCounters, FirstLoadLst.GetroleUacMagecategorysAll(), pageIn, this.pageSize, ref this.MaxPage);
                     }
                     else
                     {
-                        this.lstBhlyImp = this.bhlyImpBll.GetCsImp(where.ToString(),FirstLoadLst.LoginUser, pageIn, this.pageSize, ref this.MaxPage);
+                        this.lstCsImp = this.csImpBll.GetCsImp(where.ToString(),FirstLoadLst.LoginUser, pageIn, this.pageSize, ref this.MaxPage);
                     }
                     // Grid and pager updates must run on the dispatcher, because the query
                     // callback is not on the UI thread.
@@ -177,19 +177,19 @@ namespace StoreMan.Pages
                     {
                         // Review code "0" shows as pending and "1" as passed. Any other value,
                         // including "2", shows as not passed.
-                        foreach (ModCSImp curModBhlyImp in lstBhlyImp)
+                        foreach (ModCSImp curModCsImp in lstCsImp)
                         {
-                            if (curModBhlyImp.ISCHECKED.Equals("0"))
+                            if (curModCsImp.ISCHECKED.Equals("0"))
                             {
-                                curModBhlyImp.CheckName = "待审核";
+                                curModCsImp.CheckName = "待审核";
                             }
-                            else if (curModBhlyImp.ISCHECKED.Equals("1"))
+                            else if (curModCsImp.ISCHECKED.Equals("1"))
                             {
-                                curModBhlyImp.CheckName = "审核通过";
+                                curModCsImp.CheckName = "审核通过";
                             }
                             else
                             {
-                                curModBhlyImp.CheckName = "审核不通过";
+                                curModCsImp.CheckName = "审核不通过";
                             }
                         }
 
@@ -198,13 +198,13 @@ namespace StoreMan.Pages
                         // Clearing ItemsSource first forces the grid to rebind even when the same
                         // list instance is assigned again.
                         this.dataGrid1.ItemsSource = null;
-                        this.dataGrid1.ItemsSource = lstBhlyImp;
+                        this.dataGrid1.ItemsSource = lstCsImp;
                         this.dataGrid1.Items.Refresh();
                         // Detail rows for the first batch are loaded up front. An empty page skips
                         // this, so the previous detail list is left as it was.
-                        if (lstBhlyImp.Count > 0)
+                        if (lstCsImp.Count > 0)
                         {
-                            getBhlyImpInfo(lstBhlyImp[0].ID, status);
+                            getCsImpInfo(lstCsImp[0].ID, status);
                         }
                         this.dataGrid1.SelectedIndex = 0;
                     }));
@@ -220,10 +220,10 @@ namespace StoreMan.Pages
         /// Loads the detail items of one batch, sorted by isState descending. It then sets the
         /// display text: "0" shows as success, "MQ" or "Y" as waiting, and anything else as failed.
         /// </summary>
-        private void getBhlyImpInfo(string bhlyCode, string CheckState)
+        private void getCsImpInfo(string csCode, string CheckState)
         {
-            lstBhlyImpInfo = this.bhlyImpBll.GetCsImpInfoCheck(bhlyCode, CheckState).OrderByDescending(o => o.isState).ToList();
-            foreach (ModCSImpInfo curModCsImpInfo in lstBhlyImpInfo)
+            lstCsImpInfo = this.csImpBll.GetCsImpInfoCheck(csCode, CheckState).OrderByDescending(o => o.isState).ToList();
+            foreach (ModCSImpInfo curModCsImpInfo in lstCsImpInfo)
             {
                 if (curModCsImpInfo.isState.Equals("0"))
                 {
@@ -252,10 +252,10 @@ namespace StoreMan.Pages
                 ModCSImp modCsImp = e.AddedItems[0] as ModCSImp;
                 MainWindow.LoadingData((obj, args) =>
                 {
-                    getBhlyImpInfo(modCsImp.ID, CheckState);
+                    getCsImpInfo(modCsImp.ID, CheckState);
                     this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new ThreadStart(()=>{
                        this.dataGrid2.ItemsSource = null;
-                       this.dataGrid2.ItemsSource = lstBhlyImpInfo;
+                       this.dataGrid2.ItemsSource = lstCsImpInfo;
                     }));
                 },"正在查询,请稍候...");
             }
@@ -280,17 +280,17 @@ namespace StoreMan.Pages
             switch (selectMod.stateCode)
             {
                 case "Y":
-                    li = this.lstBhlyImpInfo.Where(o => o.isState == "0").ToList();
+                    li = this.lstCsImpInfo.Where(o => o.isState == "0").ToList();
                     break;
                 case "N":
-                    li = this.lstBhlyImpInfo.Where(o => (o.isState != "0" && o.isState != "MQ" && o.isState != "Y")).ToList();
+                    li = this.lstCsImpInfo.Where(o => (o.isState != "0" && o.isState != "MQ" && o.isState != "Y")).ToList();
                     break;
                 case "MQ":
-                    li = this.lstBhlyImpInfo.Where(o => o.isState == "MQ" || o.isState == "Y").ToList();
+                    li = this.lstCsImpInfo.Where(o => o.isState == "MQ" || o.isState == "Y").ToList();
                     break;
                 case "-1":
                     // "All" shows the loaded list itself, not a copy.
-                    li = this.lstBhlyImpInfo;
+                    li = this.lstCsImpInfo;
                     break;
             }
             this.dataGrid2.ItemsSource = li;
@@ -307,16 +307,16 @@ namespace StoreMan.Pages
             switch (selectMod.stateCode)
             {
                 case "-1":
-                    li = this.lstBhlyImpInfo;
+                    li = this.lstCsImpInfo;
                     break;
                 case "Y":
-                    li = this.lstBhlyImpInfo.Where(o => o.isState == "0").ToList();
+                    li = this.lstCsImpInfo.Where(o => o.isState == "0").ToList();
                     break;
                 case "N":
-                    li = this.lstBhlyImpInfo.Where(o => (o.isState != "0" && o.isState !="MQ" && o.isState != "Y")).ToList();
+                    li = this.lstCsImpInfo.Where(o => (o.isState != "0" && o.isState !="MQ" && o.isState != "Y")).ToList();
                     break;
                 case "MQ":
-                    li = this.lstBhlyImpInfo.Where(o => o.isState == "MQ" || o.isState == "Y").ToList();
+                    li = this.lstCsImpInfo.Where(o => o.isState == "MQ" || o.isState == "Y").ToList();
                     break;
             }
             if (li.Count < 1)
