@@ -13,7 +13,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using StoreMan.Controls;
 using System.Threading;
-using System.Windows.Documents;
 using System.Windows.Threading;
 using StoreMan.Pages;
 
@@ -30,9 +29,9 @@ namespace StoreMan.Pages
         PageUserControl.ProcessDelegate d = null;
         PageUserControl control;
 
-        CsImpBLL bhlyImpBll = new CsImpBLL();
-        List<ModCSImp> lstBhlyImp = new List<ModCSImp>();
-        List<ModCSImpInfo> lstBhlyImpInfo = new List<ModCSImpInfo>();
+        CsImpBLL csImpBll = new CsImpBLL();
+        List<ModCSImp> lstCsImp = new List<ModCSImp>();
+        List<ModCSImpInfo> lstCsImpInfo = new List<ModCSImpInfo>();
 
         bool isSus = false;
         List<ModUnit> lstUnitl_JGLX = new List<ModUnit>();
@@ -72,7 +71,7 @@ namespace StoreMan.Pages
         {
             isSus = true;
             control.NowPage = 1;
-            getBhlyImp(1);
+            getCsImp(1);
         }
         /// <summary>
         /// 分页页面
@@ -81,14 +80,14 @@ namespace StoreMan.Pages
         public void ChengPage(int i)
         {
             pageIndex = i;
-            getBhlyImp(i);
+            getCsImp(i);
         }
 
         /// <summary>
         /// 查询物料信息导入指示单信息
         /// </summary>
         /// <param name="pageIn">页码</param>
-        private void getBhlyImp(int pageIn)
+        private void getCsImp(int pageIn)
         {
             try
             {
@@ -118,23 +117,23 @@ namespace StoreMan.Pages
                 MainWindow.LoadingData((obj, args) =>
                 {
                     //数据库查询
-                    lstBhlyImp.Clear();
-                    lstBhlyImpInfo.Clear();
+                    lstCsImp.Clear();
+                    lstCsImpInfo.Clear();
 
                     // This query is limited by the user's counters and management categories and
                     // is paged by pageIn and pageSize.
-                    lstBhlyImp = bhlyImpBll.ZhuGuanCheckGetCsImp(where.ToString(), FirstLoadLst.roleUacCounters, FirstLoadLst.GetroleUacMagecategorysAll(), pageIn, pageSize, ref MaxPage);
+                    lstCsImp = csImpBll.ZhuGuanCheckGetCsImp(where.ToString(), FirstLoadLst.roleUacCounters, FirstLoadLst.GetroleUacMagecategorysAll(), pageIn, pageSize, ref MaxPage);
                     //非UI线程更新UI线程
                     this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new ThreadStart(() =>
                     {
                         control.MaxPage = MaxPage;
-                        dataGrid1.ItemsSource = lstBhlyImp;
+                        dataGrid1.ItemsSource = lstCsImp;
                         dataGrid1.Items.Refresh();
-                        if (lstBhlyImp.Count > 0)
+                        if (lstCsImp.Count > 0)
                         {
                             // The first record's items are loaded at once. SelectedIndex 0 then
                             // raises SelectionChanged, which reloads them.
-                            getBhlyImpInfo(lstBhlyImp[0]);
+                            getCsImpInfo(lstCsImp[0]);
                         }
 
                         dataGrid1.SelectedIndex = 0;
@@ -150,7 +149,7 @@ namespace StoreMan.Pages
         /// <summary>
         /// 查询物料信息导入指示单信息(择要经营) 数据
         /// </summary>
-        private void getBhlyImp()
+        private void getCsImp()
         {
 
             string supplierCode = txt_supplierCode.Text.Trim();  //供应商
@@ -170,20 +169,20 @@ namespace StoreMan.Pages
             MainWindow.LoadingData((obj, args) =>
             {
                 //数据库查询
-                lstBhlyImp.Clear();
-                lstBhlyImpInfo.Clear();
+                lstCsImp.Clear();
+                lstCsImpInfo.Clear();
 
-                lstBhlyImp = bhlyImpBll.GetCsImp(where.ToString(), FirstLoadLst.LoginUser);
+                lstCsImp = csImpBll.GetCsImp(where.ToString(), FirstLoadLst.LoginUser);
 
                 //非UI线程更新UI线程
                 this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new ThreadStart(() =>
                 {
-                    dataGrid1.ItemsSource = lstBhlyImp;
-                    if (lstBhlyImp.Count > 0)
+                    dataGrid1.ItemsSource = lstCsImp;
+                    if (lstCsImp.Count > 0)
                     {
-                        getBhlyImpInfo(lstBhlyImp[0]);
+                        getCsImpInfo(lstCsImp[0]);
                     }
-                    dataGrid2.ItemsSource = lstBhlyImpInfo;
+                    dataGrid2.ItemsSource = lstCsImpInfo;
                     dataGrid1.SelectedIndex = 0;
                 }));
             }, "正在查询,请稍候...");
@@ -195,17 +194,17 @@ namespace StoreMan.Pages
         /// <summary>
         /// 查询物料信息导入指示单信息
         /// </summary>
-        /// <param name="bhlyInfo">指示单</param>
-        private void getBhlyImpInfo(ModCSImp bhlyInfo)
+        /// <param name="csInfo">指示单</param>
+        private void getCsImpInfo(ModCSImp csInfo)
         {
             /// 查询待处理物料信息
-            lstBhlyImpInfo = bhlyImpBll.GetCsImpInfoCheck(bhlyInfo.ID, "0").OrderByDescending(o => o.isState).ToList();
+            lstCsImpInfo = csImpBll.GetCsImpInfoCheck(csInfo.ID, "0").OrderByDescending(o => o.isState).ToList();
 
-            foreach (var item in lstBhlyImpInfo)
+            foreach (var item in lstCsImpInfo)
             {
                 // The operation mode name is mapped to the code the service expects. Any other
                 // name leaves operateMode unchanged.
-                switch (bhlyInfo.ModeOperation)
+                switch (csInfo.ModeOperation)
                 {
                     case "经销":
                         item.operateMode = "0";
@@ -225,18 +224,18 @@ namespace StoreMan.Pages
                     default:
                         break;
                 }
-                item.supplierCode = bhlyInfo.SupplierCode;
-                item.counterCode = bhlyInfo.CounterCode;
+                item.supplierCode = csInfo.SupplierCode;
+                item.counterCode = csInfo.CounterCode;
                 item.CHECKCREATER = FirstLoadLst.LoginUserName;
-                item.procurementPersonnelNumber = bhlyInfo.ProcurementPersonnelNumber;
-                item.entryNumber = bhlyInfo.EntryNumber;
+                item.procurementPersonnelNumber = csInfo.ProcurementPersonnelNumber;
+                item.entryNumber = csInfo.EntryNumber;
                 item.type = "1";
                 item.lineNumber = item.ID;
                 // The season code is looked up by season name. The result is null when no name
                 // matches.
                 item.seasonCode = FirstLoadLst.listJj.Where(t => t.name == item.season).Select(t => t.code).FirstOrDefault();
-                item.manageCateGory = bhlyInfo.ManageCateGory;
-                item.offerNumber = bhlyInfo.OfferNumber;
+                item.manageCateGory = csInfo.ManageCateGory;
+                item.offerNumber = csInfo.OfferNumber;
                 item.countryOfOrigin = item.placeOfOrigin;
                 item.season = item.seasonName;
             }
@@ -250,13 +249,13 @@ namespace StoreMan.Pages
                 // event. The check on -1 stops that from indexing an empty AddedItems.
                 if (dataGrid1.SelectedIndex != -1)
                 {
-                    var modCsImpInfo = e.AddedItems[0] as ModCSImp;
+                    var modCsImp = e.AddedItems[0] as ModCSImp;
                     MainWindow.LoadingData((obj, args) =>
                     {
-                        getBhlyImpInfo(modCsImpInfo);
+                        getCsImpInfo(modCsImp);
                         this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new ThreadStart(() =>
                         {
-                            dataGrid2.ItemsSource = lstBhlyImpInfo;
+                            dataGrid2.ItemsSource = lstCsImpInfo;
                         }));
                     }, "正在查询,请稍候...");
                 }
@@ -279,7 +278,7 @@ namespace StoreMan.Pages
             {
                 // Only items whose isState is "Y" are submitted. An empty list stops here with a
                 // prompt, before any service call or background work starts.
-                List<MainProData> mainProDate = lstBhlyImpInfo.Where(o => o.isState == "Y").Cast<MainProData>().ToList();
+                List<MainProData> mainProDate = lstCsImpInfo.Where(o => o.isState == "Y").Cast<MainProData>().ToList();
                 var selectedImp = dataGrid1.SelectedItem as ModCSImp;
                 if (mainProDate.Count < 1 || selectedImp == null)
                 {
@@ -318,22 +317,21 @@ namespace StoreMan.Pages
 
                     };
                     //页面上分次循环提交数据
-                    List<MainProData_Return> real_retrunData = new List<MainProData_Return>();
 
                     try
                     {
                         //循环次数
-                        double proCount = Math.Ceiling((mainProDate.Count * 1.0) / FirstLoadLst.proCount);
-                        for (int i = 0; i < proCount; i++)
+                        double batchCount = Math.Ceiling((mainProDate.Count * 1.0) / FirstLoadLst.proCount);
+                        for (int i = 0; i < batchCount; i++)
                         {
                             // Each batch has its own try block. A batch that throws is skipped,
                             // and the later batches are still sent.
                             try
                             {
                                 //每次获取的集合
-                                List<MainProData> lstBhlyImpInfoSed = mainProDate.Skip(FirstLoadLst.proCount * i).Take(FirstLoadLst.proCount).ToList();
+                                List<MainProData> batch = mainProDate.Skip(FirstLoadLst.proCount * i).Take(FirstLoadLst.proCount).ToList();
 
-                                foreach (var item in lstBhlyImpInfoSed)
+                                foreach (var item in batch)
                                 {
                                     // The processing type goes out as a code, not a name. A name
                                     // with no match in the dictionary is sent unchanged, and if
@@ -345,9 +343,9 @@ namespace StoreMan.Pages
                                     }
                                 }
 
-                                requestHeader.count = lstBhlyImpInfoSed.Count.ToString();
+                                requestHeader.count = batch.Count.ToString();
                                 MainProDataToMQ postItem = new MainProDataToMQ();
-                                postItem.data = lstBhlyImpInfoSed;
+                                postItem.data = batch;
                                 requestHeader.count = postItem.data.Count.ToString();
                                 postItem.header = requestHeader;
 
@@ -355,7 +353,7 @@ namespace StoreMan.Pages
                                 // Rejected batches leave their items in the list.
                                 if (wsBll.SubmitProduct(postItem))
                                 {
-                                    UpdateSupInfo(lstBhlyImpInfoSed, selectedImp);
+                                    UpdateSupInfo(batch, selectedImp);
                                 }
                             }
                             catch (Exception)
@@ -371,10 +369,10 @@ namespace StoreMan.Pages
                     this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new ThreadStart(() =>
                     {
                         // Success is judged afterwards from the page's own list. An item drops out
-                        // of lstBhlyImpInfo only when UpdateSupInfo has removed it as part of an
+                        // of lstCsImpInfo only when UpdateSupInfo has removed it as part of an
                         // accepted batch, so any "Y" item still present means at least one batch
                         // failed.
-                        if (lstBhlyImpInfo.Where(o => o.isState == "Y").ToList().Count < 1)
+                        if (lstCsImpInfo.Where(o => o.isState == "Y").ToList().Count < 1)
                         {
                             dataGrid2.Items.Refresh();
                         }
@@ -395,7 +393,7 @@ namespace StoreMan.Pages
         /// 更新表信息
         /// </summary>
         /// <param name="item"></param>
-        private void UpdateSupInfo(List<MainProData> item, ModCSImp modBHLYImp)
+        private void UpdateSupInfo(List<MainProData> item, ModCSImp modCsImp)
         {
             // This runs on the background thread of PostDate, so reading the comment box and
             // touching the grids must be marshalled to the UI thread.
@@ -403,19 +401,19 @@ namespace StoreMan.Pages
             {
                 // The update targets the record PostDate captured before the first batch, the
                 // record the items came from.
-                if (csImpBLL.UpdateCsImpInfo(item, modBHLYImp.ID,Yijian.Text.Trim()) > 0)
+                if (csImpBLL.UpdateCsImpInfo(item, modCsImp.ID,Yijian.Text.Trim()) > 0)
                 {
                     // After a successful update, the record and the items of this batch are
                     // removed from the page lists instead of re-querying. Removing the items here
                     // is what the success check in PostDate depends on.
-                    this.lstBhlyImp.RemoveAll(t => t.ID == modBHLYImp.ID);
-                    this.lstBhlyImpInfo.RemoveAll(t => item.Contains(t));
+                    this.lstCsImp.RemoveAll(t => t.ID == modCsImp.ID);
+                    this.lstCsImpInfo.RemoveAll(t => item.Contains(t));
 
-                    this.dataGrid1.ItemsSource = this.lstBhlyImp;
+                    this.dataGrid1.ItemsSource = this.lstCsImp;
                     this.dataGrid1.Items.Refresh();
 
 
-                    this.dataGrid2.ItemsSource = this.lstBhlyImpInfo;
+                    this.dataGrid2.ItemsSource = this.lstCsImpInfo;
                     this.dataGrid2.Items.Refresh();
 
 
@@ -459,19 +457,19 @@ namespace StoreMan.Pages
             // the page only when the update reports at least one affected row.
             if (dataGrid1.SelectedItems.Count > 0)
             {
-                var modBHLYImp = dataGrid1.SelectedItem as ModCSImp;
-                var tet = csImpBLL.CheckUpdateCsImpInfo(FirstLoadLst.LoginUserName, modBHLYImp.ID,Yijian.Text.Trim());
-                if (tet > 0)
+                var modCsImp = dataGrid1.SelectedItem as ModCSImp;
+                var updatedCount = csImpBLL.CheckUpdateCsImpInfo(FirstLoadLst.LoginUserName, modCsImp.ID,Yijian.Text.Trim());
+                if (updatedCount > 0)
                 {
                     //删除以驳回条数
-                    this.lstBhlyImp.RemoveAll(t => t.ID == modBHLYImp.ID);
-                    this.lstBhlyImpInfo.RemoveAll(t => t.CsImpID == modBHLYImp.ID);
+                    this.lstCsImp.RemoveAll(t => t.ID == modCsImp.ID);
+                    this.lstCsImpInfo.RemoveAll(t => t.CsImpID == modCsImp.ID);
 
-                    this.dataGrid1.ItemsSource = this.lstBhlyImp;
+                    this.dataGrid1.ItemsSource = this.lstCsImp;
                     this.dataGrid1.Items.Refresh();
 
 
-                    this.dataGrid2.ItemsSource = this.lstBhlyImpInfo;
+                    this.dataGrid2.ItemsSource = this.lstCsImpInfo;
                     this.dataGrid2.Items.Refresh();
                 }
                 else

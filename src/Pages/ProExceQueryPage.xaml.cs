@@ -33,7 +33,7 @@ namespace StoreMan.Pages
         //单个文件Ln明细
         List<ModBHLYImpInfo> lstBhlyImpInfo = new List<ModBHLYImpInfo>();
         bool isSus = false;//判断是否查询
-        ExcelHelper nh = new ExcelHelper();
+        ExcelHelper excelHelper = new ExcelHelper();
 
         public ProExceQueryPage()
         {
@@ -220,13 +220,13 @@ namespace StoreMan.Pages
         /// 查询同一次创建的所有批次
         /// </summary>
         /// <param name="bhlyCode"></param>
-        /// <param name="checkID"></param>
-        private void getBhlyImpInfo(string bhlyCode, string checkID)
+        /// <param name="checkState"></param>
+        private void getBhlyImpInfo(string bhlyCode, string checkState)
         {
             try
             {
                 lstBhlyImpInfo.Clear();
-                lstBhlyImpInfo = bhlyImpBll.CheckGetBhlyImpInfo(bhlyCode, checkID).OrderByDescending(o => o.isState).ToList();
+                lstBhlyImpInfo = bhlyImpBll.CheckGetBhlyImpInfo(bhlyCode, checkState).OrderByDescending(o => o.isState).ToList();
                 foreach (ModBHLYImpInfo mdh in lstBhlyImpInfo)
                 {
                     if (mdh.isState.Equals("0"))
@@ -313,7 +313,7 @@ namespace StoreMan.Pages
                 FilePath = filedialog.FileName;
                 //复制到Excel
                 ModBHLYImp localImp=dataGrid1.SelectedItem as ModBHLYImp;
-                if (nh.ExportEasyTo_List(FilePath, lstImpInfo,localImp))
+                if (excelHelper.ExportEasyTo_List(FilePath, lstImpInfo,localImp))
                 {
                     new MessageWindow("数据导出成功!", "提示", true).ShowDialog();
                 }
@@ -336,27 +336,27 @@ namespace StoreMan.Pages
 
         private void btn_searchDate_Click(object sender, RoutedEventArgs e)
         {
-            List<ModBHLYImpInfo> lstB = new List<ModBHLYImpInfo>();
+            List<ModBHLYImpInfo> lstImpInfo = new List<ModBHLYImpInfo>();
             ModState mds = cbo_state.SelectedItem as ModState;
             switch (mds.stateCode)
             {
                 case "-1":
-                    lstB = lstBhlyImpInfo;
+                    lstImpInfo = lstBhlyImpInfo;
                     break;
                 case "Y":
-                    lstB = lstBhlyImpInfo.Where(o => o.isState == "0").ToList();
+                    lstImpInfo = lstBhlyImpInfo.Where(o => o.isState == "0").ToList();
                     break;
                 case "N":
-                    lstB = lstBhlyImpInfo.Where(o => o.isState != "0" && o.isState != "MQ" && o.isState != "Y").ToList();
+                    lstImpInfo = lstBhlyImpInfo.Where(o => o.isState != "0" && o.isState != "MQ" && o.isState != "Y").ToList();
                     break;
                 case "MQ":
-                    lstB = lstBhlyImpInfo.Where(o => o.isState == "MQ" || o.isState == "Y").ToList();
+                    lstImpInfo = lstBhlyImpInfo.Where(o => o.isState == "MQ" || o.isState == "Y").ToList();
                     break;
                 default:
                     break;
             }
 
-            dataGrid2.ItemsSource = lstB;
+            dataGrid2.ItemsSource = lstImpInfo;
             dataGrid2.Items.Refresh();
         }
 
@@ -364,10 +364,10 @@ namespace StoreMan.Pages
         {
             if (dataGrid1.SelectedItems.Count > 0)
             {
-                ModBHLYImp modhll = dataGrid1.SelectedItem as ModBHLYImp;
-                CheckWindow cwl = new CheckWindow(modhll.OPINION);
-                cwl.ShowInTaskbar = false;
-                cwl.ShowDialog();
+                ModBHLYImp modBhlyImp = dataGrid1.SelectedItem as ModBHLYImp;
+                CheckWindow window = new CheckWindow(modBhlyImp.OPINION);
+                window.ShowInTaskbar = false;
+                window.ShowDialog();
             }
         }
     }

@@ -46,9 +46,9 @@ namespace StoreMan.Pages
         /// Holds the query logic. Both the supervisor query and the per-user query go through this
         /// instance.
         /// </summary>
-        CsImpBLL bhlyImpBll = new CsImpBLL();
-        List<ModCSImp> lstBhlyImp = new List<ModCSImp>();
-        List<ModCSImpInfo> lstBhlyImpInfo = new List<ModCSImpInfo>();
+        CsImpBLL csImpBll = new CsImpBLL();
+        List<ModCSImp> lstCsImp = new List<ModCSImp>();
+        List<ModCSImpInfo> lstCsImpInfo = new List<ModCSImpInfo>();
         /// <summary>
         /// Stays false until the search button is pressed. Page changes from the pager before the
         /// first search therefore load nothing.
@@ -70,21 +70,21 @@ namespace StoreMan.Pages
                 control = new PageUserControl(pageIndex, MaxPage, d);
                 this.PageGrid.Children.Add(control);
 
-                List<ModState> li = new List<ModState>();
-                li.Add(new ModState() { stateCode = "-1", stateName = "<--全部-->" });
-                li.Add(new ModState() { stateCode = "MQ", stateName = "等待处理" });
-                li.Add(new ModState() { stateCode = "Y", stateName = "创建成功" });
-                li.Add(new ModState() { stateCode = "N", stateName = "创建失败" });
+                List<ModState> lstState = new List<ModState>();
+                lstState.Add(new ModState() { stateCode = "-1", stateName = "<--全部-->" });
+                lstState.Add(new ModState() { stateCode = "MQ", stateName = "等待处理" });
+                lstState.Add(new ModState() { stateCode = "Y", stateName = "创建成功" });
+                lstState.Add(new ModState() { stateCode = "N", stateName = "创建失败" });
 
-                this.cbo_state.ItemsSource = li;
+                this.cbo_state.ItemsSource = lstState;
                 this.cbo_state.SelectedIndex = 0;
-                List<ModeExamine> liyupe = new List<ModeExamine>();
-                liyupe.Add(new ModeExamine() { ExaminestateCode = "-1", ExaminestateName = "<--全部-->" });
-                liyupe.Add(new ModeExamine() { ExaminestateCode = "0", ExaminestateName = "<--待审核-->" });
-                liyupe.Add(new ModeExamine() { ExaminestateCode = "1", ExaminestateName = "<--审核通过-->" });
-                liyupe.Add(new ModeExamine() { ExaminestateCode = "2", ExaminestateName = "<--审核不通过-->" });
+                List<ModeExamine> lstExamines = new List<ModeExamine>();
+                lstExamines.Add(new ModeExamine() { ExaminestateCode = "-1", ExaminestateName = "<--全部-->" });
+                lstExamines.Add(new ModeExamine() { ExaminestateCode = "0", ExaminestateName = "<--待审核-->" });
+                lstExamines.Add(new ModeExamine() { ExaminestateCode = "1", ExaminestateName = "<--审核通过-->" });
+                lstExamines.Add(new ModeExamine() { ExaminestateCode = "2", ExaminestateName = "<--审核不通过-->" });
 
-                this.cmbSH.ItemsSource = liyupe;
+                this.cmbSH.ItemsSource = lstExamines;
                 this.cmbSH.SelectedIndex = 0;
             }
             catch (Exception ex)
@@ -108,7 +108,7 @@ namespace StoreMan.Pages
         {
             isSus = true;
             this.control.NowPage = 1;
-            getBhlyImp(1);
+            getCsImp(1);
         }
 
         /// <summary>
@@ -118,14 +118,14 @@ namespace StoreMan.Pages
         public void ChengPage(int i)
         {
             this.pageIndex = i;
-            getBhlyImp(i);
+            getCsImp(i);
         }
         /// <summary>
         /// Builds extra SQL conditions, each starting with " and ", from the supplier and counter
         /// boxes and the review combo. It then loads one page on a worker and updates the grids on
         /// the UI thread. Empty text boxes add no condition.
         /// </summary>
-        private void getBhlyImp(int pageIn)
+        private void getCsImp(int pageIn)
         {
             try
             {
@@ -134,18 +134,18 @@ namespace StoreMan.Pages
                 // Reset before the query. The BLL call fills the real page count through the ref
                 // argument.
                 this.MaxPage = 1;
-                string ouCode = txt_supplierCode.Text.Trim();
-                string jszt_tt = txt_counterCode.Text.Trim();
+                string supplierCode = txt_supplierCode.Text.Trim();
+                string counterCode = txt_counterCode.Text.Trim();
                 StringBuilder where = new StringBuilder();
                 // Single quotes are doubled so a value like O'K becomes O''K inside the quoted SQL
                 // literal.
-                if (!ouCode.Equals(""))
+                if (!supplierCode.Equals(""))
                 {
-                    where.AppendFormat(" and SUPPLIERCODE='{0}'", ouCode.Replace("'", "''"));
+                    where.AppendFormat(" and SUPPLIERCODE='{0}'", supplierCode.Replace("'", "''"));
                 }
-                if (!jszt_tt.Equals(""))
+                if (!counterCode.Equals(""))
                 {
-                    where.AppendFormat("  and COUNTERCODE='{0}'", jszt_tt.Replace("'", "''"));
+                    where.AppendFormat("  and COUNTERCODE='{0}'", counterCode.Replace("'", "''"));
                 }
                 // SelectedValue is a review code such as "0", "1" or "2". "-1" means any review
                 // state and adds no condition.
@@ -158,17 +158,17 @@ namespace StoreMan.Pages
                 // itself runs inside the loading callback.
                 MainWindow.LoadingData((obj, args) =>
                 {
-                    this.lstBhlyImp.Clear();
-                    this.lstBhlyImpInfo.Clear();
+                    this.lstCsImp.Clear();
+                    this.lstCsImpInfo.Clear();
                     // Supervisor logins query by the role's counters and categories. Every other
                     // login queries by the logged-in user.
                     if (FirstLoadLst.LoginSystem == "主管版")
                     {
-                        this.lstBhlyImp = this.bhlyImpBll.ZhuGuanSelect(where.ToString(), FirstLoadLst.roleUacCounters, FirstLoadLst.GetroleUacMagecategorysAll(), pageIn, this.pageSize, ref this.MaxPage);
+                        this.lstCsImp = this.csImpBll.ZhuGuanSelect(where.ToString(), FirstLoadLst.roleUacCounters, FirstLoadLst.GetroleUacMagecategorysAll(), pageIn, this.pageSize, ref this.MaxPage);
                     }
                     else
                     {
-                        this.lstBhlyImp = this.bhlyImpBll.GetCsImp(where.ToString(),FirstLoadLst.LoginUser, pageIn, this.pageSize, ref this.MaxPage);
+                        this.lstCsImp = this.csImpBll.GetCsImp(where.ToString(),FirstLoadLst.LoginUser, pageIn, this.pageSize, ref this.MaxPage);
                     }
                     // Grid and pager updates must run on the dispatcher, because the query
                     // callback is not on the UI thread.
@@ -177,19 +177,19 @@ namespace StoreMan.Pages
                     {
                         // Review code "0" shows as pending and "1" as passed. Any other value,
                         // including "2", shows as not passed.
-                        foreach (ModCSImp curModBhlyImp in lstBhlyImp)
+                        foreach (ModCSImp curModCsImp in lstCsImp)
                         {
-                            if (curModBhlyImp.ISCHECKED.Equals("0"))
+                            if (curModCsImp.ISCHECKED.Equals("0"))
                             {
-                                curModBhlyImp.CheckName = "待审核";
+                                curModCsImp.CheckName = "待审核";
                             }
-                            else if (curModBhlyImp.ISCHECKED.Equals("1"))
+                            else if (curModCsImp.ISCHECKED.Equals("1"))
                             {
-                                curModBhlyImp.CheckName = "审核通过";
+                                curModCsImp.CheckName = "审核通过";
                             }
                             else
                             {
-                                curModBhlyImp.CheckName = "审核不通过";
+                                curModCsImp.CheckName = "审核不通过";
                             }
                         }
 
@@ -198,13 +198,13 @@ namespace StoreMan.Pages
                         // Clearing ItemsSource first forces the grid to rebind even when the same
                         // list instance is assigned again.
                         this.dataGrid1.ItemsSource = null;
-                        this.dataGrid1.ItemsSource = lstBhlyImp;
+                        this.dataGrid1.ItemsSource = lstCsImp;
                         this.dataGrid1.Items.Refresh();
                         // Detail rows for the first batch are loaded up front. An empty page skips
                         // this, so the previous detail list is left as it was.
-                        if (lstBhlyImp.Count > 0)
+                        if (lstCsImp.Count > 0)
                         {
-                            getBhlyImpInfo(lstBhlyImp[0].ID, status);
+                            getCsImpInfo(lstCsImp[0].ID, status);
                         }
                         this.dataGrid1.SelectedIndex = 0;
                     }));
@@ -220,10 +220,10 @@ namespace StoreMan.Pages
         /// Loads the detail items of one batch, sorted by isState descending. It then sets the
         /// display text: "0" shows as success, "MQ" or "Y" as waiting, and anything else as failed.
         /// </summary>
-        private void getBhlyImpInfo(string bhlyCode, string CheckState)
+        private void getCsImpInfo(string csCode, string CheckState)
         {
-            lstBhlyImpInfo = this.bhlyImpBll.GetCsImpInfoCheck(bhlyCode, CheckState).OrderByDescending(o => o.isState).ToList();
-            foreach (ModCSImpInfo curModCsImpInfo in lstBhlyImpInfo)
+            lstCsImpInfo = this.csImpBll.GetCsImpInfoCheck(csCode, CheckState).OrderByDescending(o => o.isState).ToList();
+            foreach (ModCSImpInfo curModCsImpInfo in lstCsImpInfo)
             {
                 if (curModCsImpInfo.isState.Equals("0"))
                 {
@@ -249,13 +249,13 @@ namespace StoreMan.Pages
                 if (this.dataGrid1.SelectedIndex == -1) return;                
                 // The review filter is read on the UI thread before the worker starts.
                 string CheckState = this.cmbSH.SelectedValue.ToString();
-                ModCSImp modBhlyImpInfo = e.AddedItems[0] as ModCSImp;
+                ModCSImp modCsImp = e.AddedItems[0] as ModCSImp;
                 MainWindow.LoadingData((obj, args) =>
                 {
-                    getBhlyImpInfo(modBhlyImpInfo.ID, CheckState);
+                    getCsImpInfo(modCsImp.ID, CheckState);
                     this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new ThreadStart(()=>{
                        this.dataGrid2.ItemsSource = null;
-                       this.dataGrid2.ItemsSource = lstBhlyImpInfo;
+                       this.dataGrid2.ItemsSource = lstCsImpInfo;
                     }));
                 },"正在查询,请稍候...");
             }
@@ -276,21 +276,21 @@ namespace StoreMan.Pages
         private void btn_searchDate_state_Click(object sender, RoutedEventArgs e)
         {
             List<ModCSImpInfo> li = new List<ModCSImpInfo>();
-            ModState stateCode = this.cbo_state.SelectedItem as ModState;
-            switch (stateCode.stateCode)
+            ModState selectMod = this.cbo_state.SelectedItem as ModState;
+            switch (selectMod.stateCode)
             {
                 case "Y":
-                    li = this.lstBhlyImpInfo.Where(o => o.isState == "0").ToList();
+                    li = this.lstCsImpInfo.Where(o => o.isState == "0").ToList();
                     break;
                 case "N":
-                    li = this.lstBhlyImpInfo.Where(o => (o.isState != "0" && o.isState != "MQ" && o.isState != "Y")).ToList();
+                    li = this.lstCsImpInfo.Where(o => (o.isState != "0" && o.isState != "MQ" && o.isState != "Y")).ToList();
                     break;
                 case "MQ":
-                    li = this.lstBhlyImpInfo.Where(o => o.isState == "MQ" || o.isState == "Y").ToList();
+                    li = this.lstCsImpInfo.Where(o => o.isState == "MQ" || o.isState == "Y").ToList();
                     break;
                 case "-1":
                     // "All" shows the loaded list itself, not a copy.
-                    li = this.lstBhlyImpInfo;
+                    li = this.lstCsImpInfo;
                     break;
             }
             this.dataGrid2.ItemsSource = li;
@@ -303,20 +303,20 @@ namespace StoreMan.Pages
         private void btn_expDate_Click(object sender, RoutedEventArgs e)
         {       
             List<ModCSImpInfo> li = new List<ModCSImpInfo>();
-            ModState stateCode = this.cbo_state.SelectedItem as ModState;
-            switch (stateCode.stateCode)
+            ModState selectMod = this.cbo_state.SelectedItem as ModState;
+            switch (selectMod.stateCode)
             {
                 case "-1":
-                    li = this.lstBhlyImpInfo;
+                    li = this.lstCsImpInfo;
                     break;
                 case "Y":
-                    li = this.lstBhlyImpInfo.Where(o => o.isState == "0").ToList();
+                    li = this.lstCsImpInfo.Where(o => o.isState == "0").ToList();
                     break;
                 case "N":
-                    li = this.lstBhlyImpInfo.Where(o => (o.isState != "0" && o.isState !="MQ" && o.isState != "Y")).ToList();
+                    li = this.lstCsImpInfo.Where(o => (o.isState != "0" && o.isState !="MQ" && o.isState != "Y")).ToList();
                     break;
                 case "MQ":
-                    li = this.lstBhlyImpInfo.Where(o => o.isState == "MQ" || o.isState == "Y").ToList();
+                    li = this.lstCsImpInfo.Where(o => o.isState == "MQ" || o.isState == "Y").ToList();
                     break;
             }
             if (li.Count < 1)
@@ -336,9 +336,9 @@ namespace StoreMan.Pages
             {
                 // The selected batch is passed along with the detail rows. It is null if no batch
                 // row is selected.
-                ModCSImp modCsImpInfo = this.dataGrid1.SelectedItem as ModCSImp;
+                ModCSImp modCsImp = this.dataGrid1.SelectedItem as ModCSImp;
                 filePath = sfd.FileName;
-               if(excelHelper.ExportEasyTo_List(filePath,li,modCsImpInfo))
+               if(excelHelper.ExportEasyTo_List(filePath,li,modCsImp))
                {
                    new MessageWindow("数据导出成功!","提示", true).ShowDialog();
                }else
@@ -355,9 +355,9 @@ namespace StoreMan.Pages
         {
             if (dataGrid1.SelectedItems.Count > 0)
             {
-                ModCSImp dataSection = dataGrid1.SelectedItem as ModCSImp;
-                CheckWindow rp = new CheckWindow(dataSection.OPINION) { ShowInTaskbar = false};
-                rp.ShowDialog();               
+                ModCSImp modCsImp = dataGrid1.SelectedItem as ModCSImp;
+                CheckWindow window = new CheckWindow(modCsImp.OPINION) { ShowInTaskbar = false};
+                window.ShowDialog();               
             }            
         }
     }
