@@ -20,7 +20,7 @@ namespace StoreMan.Pages
     /// </summary>
     public partial class StockImportPage : Page
     {
-        private ExcelHelper nh = new ExcelHelper();              //上传公用类
+        private ExcelHelper excelHelper = new ExcelHelper();              //上传公用类
         private List<ModInventory> lstModInv = new List<ModInventory>();
         private List<ModInventoryInfo> lstModInvInfo = new List<ModInventoryInfo>();
         InventoryBLL inventoryBll = new InventoryBLL();
@@ -114,8 +114,8 @@ namespace StoreMan.Pages
             {
                 lstColumnDtType.Add(NpoiDataType.String);
             }
-            string fileName = this.txt_upFileName.Text.ToString();
-            string files = this.txt_upFile.Text.ToString();
+            string fileName = this.txt_upFileName.Text;
+            string filePath = this.txt_upFile.Text;
             MainWindow.LoadingData((obj, args) =>
             {
                 try
@@ -124,7 +124,7 @@ namespace StoreMan.Pages
 
                     // modInv comes back null when the file cannot be read; the message tells the
                     // user to close the workbook, since an open file is the expected cause.
-                    dt = nh.ReadExcelStock(files, 4, fileName, lstColumnDtType, ref modInv);
+                    dt = excelHelper.ReadExcelStock(filePath, 4, fileName, lstColumnDtType, ref modInv);
 
                     if (modInv == null)
                     {
@@ -259,7 +259,7 @@ namespace StoreMan.Pages
             {
                 return;
             }
-            List<string> lstP = new List<string>();
+            List<string> lstSupplierIntProdCode = new List<string>();
             foreach (DataRow item in dtInventoryInfo.Rows)
             {
                 ModInventoryInfo modInv = new ModInventoryInfo();
@@ -284,9 +284,9 @@ namespace StoreMan.Pages
                 modInv.isState = "0";   // 校验通过：0      数量格式不正确：1  商品编码为空：2    
                 // Duplicates are keyed on the supplier's internal product code; the first
                 // occurrence passes and later ones get state 5.
-                if (!lstP.Contains(modInv.supplierIntProdCode))
+                if (!lstSupplierIntProdCode.Contains(modInv.supplierIntProdCode))
                 {
-                    lstP.Add(modInv.supplierIntProdCode);
+                    lstSupplierIntProdCode.Add(modInv.supplierIntProdCode);
                 }
                 else
                 {
@@ -390,7 +390,7 @@ namespace StoreMan.Pages
                     {
                         // This runs inside the LoadingData callback; the header and all rows are
                         // exported, whatever their state. The message is shown on the UI thread.
-                        bool resExport = nh.ExportEasyToSTOCK(fName, lstModInv[0], lstModInvInfo);
+                        bool resExport = excelHelper.ExportEasyToSTOCK(fName, lstModInv[0], lstModInvInfo);
                         this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new ThreadStart(delegate
                         {
                         if (resExport)
@@ -430,7 +430,7 @@ namespace StoreMan.Pages
                         DataTable dtExPort = ToDataHelper.StockToDataTable(lstExPort);
                         ModInventory exMod = lstModInv[0];
                         
-                        bool resExport = nh.ExportEasySTOCK(dtExPort, fName, exMod);
+                        bool resExport = excelHelper.ExportEasySTOCK(dtExPort, fName, exMod);
                         this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new ThreadStart(delegate
                         {
                         if (resExport)
@@ -502,8 +502,8 @@ namespace StoreMan.Pages
                 {
                     // Batch count is rounded up so a partial last batch is still sent; e.g. 250
                     // rows with proCount 100 gives ceil(2.5) = 3 batches of 100, 100 and 50.
-                    double resCount = Math.Ceiling((lstStok.Count * 1.0) / FirstLoadLst.proCount);
-                    for (int i = 0; i < resCount; i++)
+                    double batchCount = Math.Ceiling((lstStok.Count * 1.0) / FirstLoadLst.proCount);
+                    for (int i = 0; i < batchCount; i++)
                     {
                         try
                         {                           
