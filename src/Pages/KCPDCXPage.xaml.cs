@@ -26,7 +26,7 @@ namespace StoreMan.Pages
         public int pageSize = FirstLoadLst.pageSize;
         public int MaxPage = 0;
         private PageUserControl.ProcessDelegate d = null;
-        private bool isCheck = false;
+        private bool hasSearched = false;
         private StockTypeUpdateBLL stockTUBll = new StockTypeUpdateBLL();
 
         public KCPDCXPage()
@@ -98,7 +98,7 @@ namespace StoreMan.Pages
         #region "查询事件"
         private void btn_searchData_Click(object sender, RoutedEventArgs e)
         {
-            isCheck = true;
+            hasSearched = true;
             // Resetting the pager to page 1 keeps its display in step with a fresh search.
             control.NowPage = 1;
             getData(1);
@@ -115,7 +115,7 @@ namespace StoreMan.Pages
             {
                 // The pager calls getData as soon as it is built; this flag keeps that call and
                 // any later paging from querying until the user has pressed search once.
-                if (!isCheck)
+                if (!hasSearched)
                 {
                     return;
                 }

@@ -22,7 +22,7 @@ namespace StoreMan.Pages
         GetWSDate getWs = new GetWSDate();
         List<ModChannel> lstChannel = new List<ModChannel>();
         List<ModEdErpSupplier_SID> lstErpSupplier_Sid = new List<ModEdErpSupplier_SID>();
-        bool isCheck = false;
+        bool hasSearched = false;
         StockTypeUpdateBLL stockTUBll = new StockTypeUpdateBLL();
         List<ModGetInventory_Date> lst_Inv_Dt = new List<ModGetInventory_Date>();
         public KWGLCXPage()
@@ -74,7 +74,7 @@ namespace StoreMan.Pages
 
         private void btn_searchData_Click(object sender, RoutedEventArgs e)
         {
-            isCheck = true;
+            hasSearched = true;
             // Move the pager back to page 1 before a new search, so it matches the page being
             // queried.
             control.NowPage = 1;
@@ -87,7 +87,7 @@ namespace StoreMan.Pages
             {
                 // Paging events are ignored until the search button has been clicked once, so the
                 // pager does not query with empty filters.
-                if (!isCheck)
+                if (!hasSearched)
                 {
                     return;
                 }

@@ -30,7 +30,7 @@ namespace StoreMan.Pages
         List<ModInventoryInfo> LstInvInfo = new List<ModInventoryInfo>();
 
         // 查询条件时，是否点击过查询，否则翻页直接查询
-        bool isSus = false;//默认为没有查询过
+        bool hasSearched = false;//默认为没有查询过
 
         #region DataGrid实现行号显示
         private void DataGrid_LoadingRow(object sender, DataGridRowEventArgs e)
@@ -69,7 +69,7 @@ namespace StoreMan.Pages
         private void btn_SearchList_Click(object sender, RoutedEventArgs e)
         {
             // Set before loading so that later page changes from the pager are allowed to query.
-            isSus = true;
+            hasSearched = true;
             // A new search asks for page 1, so the pager is moved back to page 1 with it.
             control.NowPage = 1;
             GetInventory(1);
@@ -126,7 +126,7 @@ namespace StoreMan.Pages
         {
             try
             {
-                if (!isSus)
+                if (!hasSearched)
                 {
                     return;
                 }
