@@ -28,7 +28,7 @@ namespace StoreMan.Pages
         private List<ModEdErpSupplier_SID> lstErpSupplier_Sid = new List<ModEdErpSupplier_SID>();
         private List<ModBrand_Relust> lstStoreBrand = new List<ModBrand_Relust>();
         private string storeSid = "";
-        private StoreModel.ModGetInventory_KCPD_Result lst_searchDate = new ModGetInventory_KCPD_Result();
+        private ModGetInventory_KCPD_Result searchResult = new ModGetInventory_KCPD_Result();
 
 
         private StockTypeUpdateBLL stockTpUBll = new StockTypeUpdateBLL();
@@ -153,7 +153,7 @@ namespace StoreMan.Pages
                 }
                 MainWindow.LoadingData((obj, args) =>
                 {
-                    lst_searchDate = getWs.getProduct_KWGL(modInv_Input);
+                    searchResult = getWs.getProduct_KWGL(modInv_Input);
                     // Invoke rather than BeginInvoke: the loader thread waits until the grid is
                     // bound before it finishes.
                     this.Dispatcher.Invoke(DispatcherPriority.Normal,
@@ -162,8 +162,8 @@ namespace StoreMan.Pages
                                  // The grid binds directly to the returned list, so quantities
                                  // typed into cells change these objects, and Save reads them
                                  // back.
-                                 this.control.MaxPage = lst_searchDate.data.pages;
-                                 dataGrid1.ItemsSource = lst_searchDate.data.list;
+                                 this.control.MaxPage = searchResult.data.pages;
+                                 dataGrid1.ItemsSource = searchResult.data.list;
                                  this.dataGrid1.SelectedIndex = 0;
                                  this.dataGrid1.Items.Refresh();
                              }));
@@ -195,15 +195,15 @@ namespace StoreMan.Pages
         {
             try
             {
-                // lst_searchDate starts as an empty result, so its data may be null before the
+                // searchResult starts as an empty result, so its data may be null before the
                 // first search; that NullReferenceException is swallowed by the catch and Save
                 // then does nothing.
-                if (lst_searchDate.data.list != null)
+                if (searchResult.data.list != null)
                 {
                     List<ModGetInventory_Date> lst_Inv = new List<ModGetInventory_Date>();
                     // Only rows with a counted quantity above zero are saved, so a count of zero
                     // is never written; if none qualify, the user is told and nothing is sent.
-                    lst_Inv = lst_searchDate.data.list.Where(o => o.inventoryNum > 0).ToList();
+                    lst_Inv = searchResult.data.list.Where(o => o.inventoryNum > 0).ToList();
                     if (lst_Inv.Count < 1)
                     {
                         new MessageWindow("没有可保存的数据!", "提示").ShowDialog();

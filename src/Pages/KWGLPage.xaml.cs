@@ -21,7 +21,7 @@ namespace StoreMan.Pages
         GetWSDate getWs = new GetWSDate();
         List<ModChannel> lstChannel = new List<ModChannel>();
         List<ModEdErpSupplier_SID> lstErpSupplier_Sid = new List<ModEdErpSupplier_SID>();
-        ModGetInventory_KCPD_Result lst_searchDate = new ModGetInventory_KCPD_Result();
+        ModGetInventory_KCPD_Result searchResult = new ModGetInventory_KCPD_Result();
 
         public KWGLPage()
         {
@@ -75,13 +75,13 @@ namespace StoreMan.Pages
         {
             try
             {
-                ModGetInventory_Date m_Date = dataGrid1.SelectedItem as ModGetInventory_Date;
-                if (m_Date != null)
+                ModGetInventory_Date selectedRow = dataGrid1.SelectedItem as ModGetInventory_Date;
+                if (selectedRow != null)
                 {
                     // The window gets this page through kwglPage so it can reach the page after an
                     // adjustment. lstChannel is passed in with its "all" placeholder at index 0.
                     KCXXWindow editWindow = 
-                        new KCXXWindow(m_Date,lstChannel)
+                        new KCXXWindow(selectedRow,lstChannel)
                         { ShowInTaskbar = false, kwglPage = this, Owner = MainWindow.GetThis() };
                     editWindow.ShowDialog();
                 }
@@ -162,10 +162,10 @@ namespace StoreMan.Pages
 
                 MainWindow.LoadingData((obj, args) =>
                 {
-                    lst_searchDate = getWs.getProduct_KWGL(modInv_Input);
+                    searchResult = getWs.getProduct_KWGL(modInv_Input);
                     this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new System.Threading.ThreadStart(() =>
                     {
-                        dataGrid1.ItemsSource = lst_searchDate.data.list;
+                        dataGrid1.ItemsSource = searchResult.data.list;
                         dataGrid1.SelectedIndex = 0;
                         dataGrid1.Items.Refresh();
                     }));
@@ -208,12 +208,12 @@ namespace StoreMan.Pages
                 
                 MainWindow.LoadingData((obj, args) =>
                 {
-                    lst_searchDate = getWs.getProduct_KWGL(modInv_Input);
+                    searchResult = getWs.getProduct_KWGL(modInv_Input);
                     this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new System.Threading.ThreadStart(() =>
                     {
                         // data.pages from the response becomes the pager's maximum page.
-                        control.MaxPage = lst_searchDate.data.pages;
-                        dataGrid1.ItemsSource = lst_searchDate.data.list;
+                        control.MaxPage = searchResult.data.pages;
+                        dataGrid1.ItemsSource = searchResult.data.list;
                         dataGrid1.SelectedIndex = 0;
                         dataGrid1.Items.Refresh();
                     }));
