@@ -106,11 +106,11 @@ namespace StoreMan.Pages
                     return;
                 }
 
-                DateTime d = new DateTime();
-                DateTime.TryParse(dtp_endTime.Text.Trim(), out d);
+                DateTime date = new DateTime();
+                DateTime.TryParse(dtp_endTime.Text.Trim(), out date);
                 // Add one day to the end date so records created on that day are included. If the
-                // text does not parse, d stays DateTime.MinValue and is sent as 0001-01-02.
-                d = d.AddDays(1);
+                // text does not parse, date stays DateTime.MinValue and is sent as 0001-01-02.
+                date = date.AddDays(1);
 
                 // MaxPage is passed by ref to the query. It starts at 1 and is replaced with the
                 // page count the query reports.
@@ -121,12 +121,12 @@ namespace StoreMan.Pages
                 modInv_Input.supplierCode = cbo_supplier.SelectedValue.ToString();
                 modInv_Input.productCode = txt_productCode.Text.Trim();
                 modInv_Input.channelSid = cbo_channel.SelectedValue.ToString();
-                modInv_Input.createEndDate = d.ToString("yyyy-MM-dd");
+                modInv_Input.createEndDate = date.ToString("yyyy-MM-dd");
                 
-                // This reuses d for the begin date, so it must come after createEndDate has been
+                // This reuses date for the begin date, so it must come after createEndDate has been
                 // formatted from the end date.
-                DateTime.TryParse(dtp_beginTime.Text.Trim(), out d);
-                modInv_Input.createDate = d.ToString("yyyy-MM-dd");
+                DateTime.TryParse(dtp_beginTime.Text.Trim(), out date);
+                modInv_Input.createDate = date.ToString("yyyy-MM-dd");
                 MainWindow.LoadingData((obj, args) =>
                 {
                     lst_Inv_Dt = stockTUBll.GetStockTypeUpdate_KCPD(modInv_Input,"0", pageIn, pageSize,ref MaxPage);
