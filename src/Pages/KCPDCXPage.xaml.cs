@@ -81,7 +81,7 @@ namespace StoreMan.Pages
                 }
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }

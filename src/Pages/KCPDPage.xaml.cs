@@ -53,7 +53,7 @@ namespace StoreMan.Pages
                 control = new PageUserControl(this.pageIndex, MaxPage, d);
                 this.PageGrid.Children.Add(control);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }
@@ -99,7 +99,7 @@ namespace StoreMan.Pages
 
                     }, "正在查询数据,请稍候...");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
             finally
@@ -231,7 +231,7 @@ namespace StoreMan.Pages
                         }, "正在保存,请稍候...");
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }

@@ -5,7 +5,6 @@ using StoreModel;
 using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
 using StoreMan.Common;
-using StoreMan.Common;
 
 
 namespace StoreMan.Pages
