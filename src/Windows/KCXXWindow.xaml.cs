@@ -106,12 +106,12 @@ namespace StoreMan.Windows
             InitializeComponent();
             modInv = modInv_inp;
             lst_Channel = lstChannel;
-            this.setDate();
+            this.setData();
         }
         /// <summary>
         /// 窗口数值
         /// </summary>
-        private void setDate()
+        private void setData()
         {
             try
             {
@@ -340,7 +340,7 @@ namespace StoreMan.Windows
             try
             {
                 ModUnit modUnit = new ModUnit();
-                int oldNewNumber = 0;
+                int sourceStock = 0;
                 if (isType)
                 {
                     // SelectedValue is the area code, through SelectedValuePath="code".
@@ -355,20 +355,20 @@ namespace StoreMan.Windows
 
                     // Text that does not parse leaves the value at 0. An empty quantity therefore
                     // becomes a move of 0, which this tab accepts.
-                    int.TryParse(this.txt_invNumber_1.Text.Trim(), out oldNewNumber);
-                    int num = 0; int.TryParse(this.txt_newNumber_1.Text.Trim(), out num);
+                    int.TryParse(this.txt_invNumber_1.Text.Trim(), out sourceStock);
+                    int moveNumber = 0; int.TryParse(this.txt_newNumber_1.Text.Trim(), out moveNumber);
 
                     // The new amount plus everything already listed from the same source must fit
                     // in that source's stock. For example, with 10 in stock and 6 already listed,
                     // adding 5 gives 11, so it is rejected; adding 4 gives exactly 10, so it is
                     // accepted.
-                    if (oldNewNumber >= (lst_Kw_Fz1.Where(o => o.stockTypeSid == old_orgDt1).Sum(o => o.proSum) + num))
+                    if (sourceStock >= (lst_Kw_Fz1.Where(o => o.stockTypeSid == old_orgDt1).Sum(o => o.proSum) + moveNumber))
                     {
                         lst_Kw_Fz1.Add(new ModInv_KW_Update_FZ
                         {
                             stockTypeSid = old_orgDt1,
                             stockTypeName = this.cbo_orgDt_1.Text,
-                            proSum = num,
+                            proSum = moveNumber,
                             newStockType = this.cbo_library_1.SelectedValue.ToString(),
                             newStockTypeName = this.cbo_library_1.Text,
                             channelSid = modInv.channelSid,
@@ -388,19 +388,19 @@ namespace StoreMan.Windows
                     modUnit = this.cbo_library_2.SelectedItem as ModUnit;
                     // The target channel is taken from cbo_channel, and the source channel from
                     // modInv.
-                    string new_orgDt1 = modUnit.code; string new_orgDt2 = this.cbo_channel.SelectedValue.ToString();
+                    string new_orgDt1 = modUnit.code; string new_channel = this.cbo_channel.SelectedValue.ToString();
                     // The same area is allowed when the channel differs. Only a move to the same
                     // channel and the same area is rejected.
-                    if (old_orgDt2.Equals(new_orgDt1) && modInv.channelSid.Equals(new_orgDt2))
+                    if (old_orgDt2.Equals(new_orgDt1) && modInv.channelSid.Equals(new_channel))
                     {
                         new MessageWindow("同渠道同库位不能转移库存!", "提示").ShowDialog(); return;
                     }
                     
-                    int.TryParse(this.txt_invNumber_2.Text.Trim(), out oldNewNumber);
-                    int num = 0; int.TryParse(this.txt_newNumber_2.Text.Trim(), out num);
+                    int.TryParse(this.txt_invNumber_2.Text.Trim(), out sourceStock);
+                    int moveNumber = 0; int.TryParse(this.txt_newNumber_2.Text.Trim(), out moveNumber);
 
                     // Unlike the first tab, zero or an unparsable amount is rejected here.
-                    if (num < 1)
+                    if (moveNumber < 1)
                     {
                         new MessageWindow("输入数量应大于0!", "提示").ShowDialog();
                         return;
@@ -409,11 +409,11 @@ namespace StoreMan.Windows
                     {
                         // Same cumulative rule as the first tab, summed over the pending moves in
                         // lst_Kw_Fz2 from this source.
-                        if (oldNewNumber >= (lst_Kw_Fz2.Where(o => o.stockTypeSid == old_orgDt2).Sum(o => o.proSum) + num))
+                        if (sourceStock >= (lst_Kw_Fz2.Where(o => o.stockTypeSid == old_orgDt2).Sum(o => o.proSum) + moveNumber))
                         {
                             // channelSid here is the target channel, so dataGrid2's channel column
                             // shows where the stock goes.
-                            lst_Kw_Fz2.Add(new ModInv_KW_Update_FZ { stockTypeSid = old_orgDt2, stockTypeName = this.cbo_orgDt_2.Text, proSum = num, newStockType = new_orgDt1, newStockTypeName = this.cbo_library_2.Text, channelSid = this.cbo_channel.SelectedValue.ToString(), channelName = this.cbo_channel.Text, shoppeProSid = modInv.productCode });
+                            lst_Kw_Fz2.Add(new ModInv_KW_Update_FZ { stockTypeSid = old_orgDt2, stockTypeName = this.cbo_orgDt_2.Text, proSum = moveNumber, newStockType = new_orgDt1, newStockTypeName = this.cbo_library_2.Text, channelSid = this.cbo_channel.SelectedValue.ToString(), channelName = this.cbo_channel.Text, shoppeProSid = modInv.productCode });
                         }
                         else
                         {
