@@ -229,9 +229,9 @@ namespace StoreMan.Windows
         /// <summary>
         /// 对源库位数量的可用性检测
         /// <param name="orgCode">源库位</param>
-        /// <param name="isType">是否第一个界面操作</param>
+        /// <param name="isFirstGrid">是否第一个界面操作</param>
         /// </summary>
-        private void setOrgDt(string orgCode,bool isType)
+        private void setOrgDt(string orgCode,bool isFirstGrid)
         {
             // Allowed targets for the same-channel tab: qualified to defective, defective to
             // qualified, and returns to either one. Locked stock (1004) gets no target. The
@@ -240,7 +240,7 @@ namespace StoreMan.Windows
             List<ModUnit> lsit_Unit = new List<ModUnit>();
             if (orgCode.Equals("1001"))
             {
-                if (isType)
+                if (isFirstGrid)
                 {
                     this.txt_invNumber_1.Text = modInv.saleStock;
                     lsit_Unit.Add(this.lst_OrgDt_All.Where(o => o.code == "1002").First());
@@ -253,7 +253,7 @@ namespace StoreMan.Windows
             }
             else if (orgCode.Equals("1002"))
             {
-                if (isType)
+                if (isFirstGrid)
                 {
                     this.txt_invNumber_1.Text = modInv.edefectiveStock;
                     lsit_Unit.Add(this.lst_OrgDt_All.Where(o => o.code == "1001").First());
@@ -264,7 +264,7 @@ namespace StoreMan.Windows
             }
             else if (orgCode.Equals("1003"))
             {
-                if (isType)
+                if (isFirstGrid)
                 {
                     this.txt_invNumber_1.Text = modInv.returnStock;
                     lsit_Unit.AddRange(this.lst_OrgDt_All.Where(o => o.code == "1001" || o.code =="1002").ToList());
@@ -275,7 +275,7 @@ namespace StoreMan.Windows
             }
             else if (orgCode.Equals("1004"))
             {
-                if (isType)
+                if (isFirstGrid)
                     this.txt_invNumber_1.Text = modInv.lockedStock;
                 else
                     this.txt_invNumber_2.Text = modInv.lockedStock;
@@ -284,7 +284,7 @@ namespace StoreMan.Windows
 
             // The combo gets a new list each time. Index 0 preselects the first allowed target, or
             // nothing when the list is empty.
-            if (isType)
+            if (isFirstGrid)
             {
                 this.cbo_library_1.ItemsSource = lsit_Unit;
                 this.cbo_library_1.SelectedIndex = 0;
@@ -333,15 +333,15 @@ namespace StoreMan.Windows
         }
         /// <summary>
         /// 添加数据
-        /// <param name="isType">判断选择哪个列表进行操作:true为按钮转入第一个Grid,false按钮转入第二个Grid</param>                
+        /// <param name="isFirstGrid">判断选择哪个列表进行操作:true为按钮转入第一个Grid,false按钮转入第二个Grid</param>                
         /// </summary>
-        private void addData(bool isType)
+        private void addData(bool isFirstGrid)
         {
             try
             {
                 ModUnit modUnit = new ModUnit();
                 int sourceStock = 0;
-                if (isType)
+                if (isFirstGrid)
                 {
                     // SelectedValue is the area code, through SelectedValuePath="code".
                     string old_orgDt1 = this.cbo_orgDt_1.SelectedValue.ToString();
@@ -439,14 +439,14 @@ namespace StoreMan.Windows
 
         /// <summary>
         /// 删除数据
-        /// <param name="isType">判断选择哪个列表进行操作:true为按钮转入第一个Grid,false按钮转入第二个Grid</param>                
+        /// <param name="isFirstGrid">判断选择哪个列表进行操作:true为按钮转入第一个Grid,false按钮转入第二个Grid</param>                
         /// </summary>
-        private void detData(bool isType)
+        private void detData(bool isFirstGrid)
         {
             try
             {
                 ModInv_KW_Update_FZ mod_inv_fz = new ModInv_KW_Update_FZ();
-                if (isType)
+                if (isFirstGrid)
                 {
                     // The loop runs over a copy so that rows can be removed from the live list
                     // while iterating.
@@ -481,14 +481,14 @@ namespace StoreMan.Windows
         }
         /// <summary>
         /// 多选框单选
-        /// <param name="isType">判断选择哪个列表进行操作:true为按钮转入第一个Grid,false按钮转入第二个Grid</param>                
+        /// <param name="isFirstGrid">判断选择哪个列表进行操作:true为按钮转入第一个Grid,false按钮转入第二个Grid</param>                
         /// </summary>
-        private void checkData(bool isType)
+        private void checkData(bool isFirstGrid)
         {
             try
             {
                 bool ischecked = false; ModInv_KW_Update_FZ mod_inv_fz = new ModInv_KW_Update_FZ();
-                if (isType)
+                if (isFirstGrid)
                 {
                     // The header box sets every row to its own state, and an indeterminate value
                     // counts as unchecked.
@@ -531,14 +531,14 @@ namespace StoreMan.Windows
 
         /// <summary>
         /// 多选框对象选择
-        /// <param name="isType">判断选择哪个列表进行操作:true为按钮转入第一个Grid,false按钮转入第二个Grid</param>                
+        /// <param name="isFirstGrid">判断选择哪个列表进行操作:true为按钮转入第一个Grid,false按钮转入第二个Grid</param>                
         /// </summary>
-        private void redioCheckData(bool isType)
+        private void redioCheckData(bool isFirstGrid)
         {
             try
             {
                 ModInv_KW_Update_FZ mod_inv_fz = new ModInv_KW_Update_FZ();
-                if (isType)
+                if (isFirstGrid)
                 {
                     mod_inv_fz = this.dataGrid1.SelectedItem as ModInv_KW_Update_FZ;
                     // This flips the flag of the grid's selected row. The cell CheckBox binding
@@ -641,9 +641,9 @@ namespace StoreMan.Windows
         }
         /// <summary>
         /// 保存按钮操作
-        /// <param name="isType">判断选择哪个按钮进行操作:true为btn_save1按钮,false按钮btn_save2按钮</param>                
+        /// <param name="isFirstGrid">判断选择哪个按钮进行操作:true为btn_save1按钮,false按钮btn_save2按钮</param>                
         /// </summary>
-        private void saveData(bool isType)
+        private void saveData(bool isFirstGrid)
         {            
             try
             {
@@ -658,7 +658,7 @@ namespace StoreMan.Windows
                     {
                         ModInv_KW_Update_FZ mod_inv_fz = new ModInv_KW_Update_FZ();
 
-                        if (isType)
+                        if (isFirstGrid)
                         {
                             if (lst_Kw_Fz1.Count > 0)
                             {
@@ -708,7 +708,7 @@ namespace StoreMan.Windows
 
                         // The local record is written before the service call, so it exists even
                         // when the submission then fails.
-                        if (isType)
+                        if (isFirstGrid)
                         {
                             stockTpUBll.InsStockTypeUpdate(this.modInv, lst_Kw_Fz1, FirstLoadLst.LoginUser);
                         }
