@@ -445,17 +445,15 @@ namespace StoreMan.Windows
         {
             try
             {
-                ModInv_KW_Update_FZ mod_inv_fz = new ModInv_KW_Update_FZ();
                 if (isFirstGrid)
                 {
                     // The loop runs over a copy so that rows can be removed from the live list
                     // while iterating.
                     foreach (ModInv_KW_Update_FZ item in lst_Kw_Fz1.ToList())
                     {
-                        mod_inv_fz = item;
-                        if (mod_inv_fz.isChecked)
+                        if (item.isChecked)
                         {
-                            lst_Kw_Fz1.Remove(mod_inv_fz);
+                            lst_Kw_Fz1.Remove(item);
                         }
                     }
                 }
@@ -463,10 +461,9 @@ namespace StoreMan.Windows
                 {
                     foreach (ModInv_KW_Update_FZ item in lst_Kw_Fz2.ToList())
                     {
-                        mod_inv_fz = item;
-                        if (mod_inv_fz.isChecked)
+                        if (item.isChecked)
                         {
-                            lst_Kw_Fz2.Remove(mod_inv_fz);
+                            lst_Kw_Fz2.Remove(item);
                         }
                     }
                 }
@@ -487,7 +484,7 @@ namespace StoreMan.Windows
         {
             try
             {
-                bool ischecked = false; ModInv_KW_Update_FZ mod_inv_fz = new ModInv_KW_Update_FZ();
+                bool ischecked = false;
                 if (isFirstGrid)
                 {
                     // The header box sets every row to its own state, and an indeterminate value
@@ -499,8 +496,7 @@ namespace StoreMan.Windows
 
                     foreach (ModInv_KW_Update_FZ item in lst_Kw_Fz1)
                     {
-                        mod_inv_fz = item;
-                        mod_inv_fz.isChecked = ischecked;
+                        item.isChecked = ischecked;
                     }
                 }
                 else
@@ -512,8 +508,7 @@ namespace StoreMan.Windows
 
                     foreach (ModInv_KW_Update_FZ item in lst_Kw_Fz2)
                     {
-                        mod_inv_fz = item;
-                        mod_inv_fz.isChecked = ischecked;
+                        item.isChecked = ischecked;
                     }
                 }
                 this.dataGrid1.ItemsSource = lst_Kw_Fz1; this.dataGrid1.SelectedIndex = 0;
@@ -537,7 +532,7 @@ namespace StoreMan.Windows
         {
             try
             {
-                ModInv_KW_Update_FZ mod_inv_fz = new ModInv_KW_Update_FZ();
+                ModInv_KW_Update_FZ mod_inv_fz;
                 if (isFirstGrid)
                 {
                     mod_inv_fz = this.dataGrid1.SelectedItem as ModInv_KW_Update_FZ;
@@ -656,24 +651,20 @@ namespace StoreMan.Windows
                 {
                     try
                     {
-                        ModInv_KW_Update_FZ mod_inv_fz = new ModInv_KW_Update_FZ();
-
                         if (isFirstGrid)
                         {
                             if (lst_Kw_Fz1.Count > 0)
                             {
                                 foreach (ModInv_KW_Update_FZ item in lst_Kw_Fz1)
                                 {
-                                    mod_inv_fz = item;
-
                                     lst_upDate.Add(new ModInv_KW_Update
                                     {
                                         fromSystem = "PIS",
-                                        stockTypeSid = mod_inv_fz.stockTypeSid,
-                                        shoppeProSid = mod_inv_fz.shoppeProSid,
-                                        channelSid = mod_inv_fz.channelSid,
-                                        newStockType = mod_inv_fz.newStockType,
-                                        proSum = mod_inv_fz.proSum.ToString()
+                                        stockTypeSid = item.stockTypeSid,
+                                        shoppeProSid = item.shoppeProSid,
+                                        channelSid = item.channelSid,
+                                        newStockType = item.newStockType,
+                                        proSum = item.proSum.ToString()
                                     });
                                 }
                             }
@@ -684,16 +675,14 @@ namespace StoreMan.Windows
                             {
                                 foreach (ModInv_KW_Update_FZ item in lst_Kw_Fz2)
                                 {
-                                    mod_inv_fz = item;
-
                                     lst_upDate.Add(new ModInv_KW_Update
                                     {
                                         fromSystem = "PIS",
-                                        stockTypeSid = mod_inv_fz.stockTypeSid,
-                                        shoppeProSid = mod_inv_fz.shoppeProSid,
-                                        channelSid = mod_inv_fz.channelSid,
-                                        newStockType = mod_inv_fz.newStockType,
-                                        proSum = mod_inv_fz.proSum.ToString()
+                                        stockTypeSid = item.stockTypeSid,
+                                        shoppeProSid = item.shoppeProSid,
+                                        channelSid = item.channelSid,
+                                        newStockType = item.newStockType,
+                                        proSum = item.proSum.ToString()
                                     });
                                 }
                             }
