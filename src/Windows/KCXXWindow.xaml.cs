@@ -106,12 +106,12 @@ namespace StoreMan.Windows
             InitializeComponent();
             modInv = modInv_inp;
             lst_Channel = lstChannel;
-            this.setDate();
+            this.setData();
         }
         /// <summary>
         /// 窗口数值
         /// </summary>
-        private void setDate()
+        private void setData()
         {
             try
             {
@@ -229,9 +229,9 @@ namespace StoreMan.Windows
         /// <summary>
         /// 对源库位数量的可用性检测
         /// <param name="orgCode">源库位</param>
-        /// <param name="isType">是否第一个界面操作</param>
+        /// <param name="isFirstGrid">是否第一个界面操作</param>
         /// </summary>
-        private void setOrgDt(string orgCode,bool isType)
+        private void setOrgDt(string orgCode,bool isFirstGrid)
         {
             // Allowed targets for the same-channel tab: qualified to defective, defective to
             // qualified, and returns to either one. Locked stock (1004) gets no target. The
@@ -240,7 +240,7 @@ namespace StoreMan.Windows
             List<ModUnit> lsit_Unit = new List<ModUnit>();
             if (orgCode.Equals("1001"))
             {
-                if (isType)
+                if (isFirstGrid)
                 {
                     this.txt_invNumber_1.Text = modInv.saleStock;
                     lsit_Unit.Add(this.lst_OrgDt_All.Where(o => o.code == "1002").First());
@@ -253,7 +253,7 @@ namespace StoreMan.Windows
             }
             else if (orgCode.Equals("1002"))
             {
-                if (isType)
+                if (isFirstGrid)
                 {
                     this.txt_invNumber_1.Text = modInv.edefectiveStock;
                     lsit_Unit.Add(this.lst_OrgDt_All.Where(o => o.code == "1001").First());
@@ -264,7 +264,7 @@ namespace StoreMan.Windows
             }
             else if (orgCode.Equals("1003"))
             {
-                if (isType)
+                if (isFirstGrid)
                 {
                     this.txt_invNumber_1.Text = modInv.returnStock;
                     lsit_Unit.AddRange(this.lst_OrgDt_All.Where(o => o.code == "1001" || o.code =="1002").ToList());
@@ -275,7 +275,7 @@ namespace StoreMan.Windows
             }
             else if (orgCode.Equals("1004"))
             {
-                if (isType)
+                if (isFirstGrid)
                     this.txt_invNumber_1.Text = modInv.lockedStock;
                 else
                     this.txt_invNumber_2.Text = modInv.lockedStock;
@@ -284,7 +284,7 @@ namespace StoreMan.Windows
 
             // The combo gets a new list each time. Index 0 preselects the first allowed target, or
             // nothing when the list is empty.
-            if (isType)
+            if (isFirstGrid)
             {
                 this.cbo_library_1.ItemsSource = lsit_Unit;
                 this.cbo_library_1.SelectedIndex = 0;
@@ -333,15 +333,15 @@ namespace StoreMan.Windows
         }
         /// <summary>
         /// 添加数据
-        /// <param name="isType">判断选择哪个列表进行操作:true为按钮转入第一个Grid,false按钮转入第二个Grid</param>                
+        /// <param name="isFirstGrid">判断选择哪个列表进行操作:true为按钮转入第一个Grid,false按钮转入第二个Grid</param>                
         /// </summary>
-        private void addData(bool isType)
+        private void addData(bool isFirstGrid)
         {
             try
             {
                 ModUnit modUnit = new ModUnit();
-                int oldNewNumber = 0;
-                if (isType)
+                int sourceStock = 0;
+                if (isFirstGrid)
                 {
                     // SelectedValue is the area code, through SelectedValuePath="code".
                     string old_orgDt1 = this.cbo_orgDt_1.SelectedValue.ToString();
@@ -355,20 +355,20 @@ namespace StoreMan.Windows
 
                     // Text that does not parse leaves the value at 0. An empty quantity therefore
                     // becomes a move of 0, which this tab accepts.
-                    int.TryParse(this.txt_invNumber_1.Text.Trim(), out oldNewNumber);
-                    int num = 0; int.TryParse(this.txt_newNumber_1.Text.Trim(), out num);
+                    int.TryParse(this.txt_invNumber_1.Text.Trim(), out sourceStock);
+                    int moveNumber = 0; int.TryParse(this.txt_newNumber_1.Text.Trim(), out moveNumber);
 
                     // The new amount plus everything already listed from the same source must fit
                     // in that source's stock. For example, with 10 in stock and 6 already listed,
                     // adding 5 gives 11, so it is rejected; adding 4 gives exactly 10, so it is
                     // accepted.
-                    if (oldNewNumber >= (lst_Kw_Fz1.Where(o => o.stockTypeSid == old_orgDt1).Sum(o => o.proSum) + num))
+                    if (sourceStock >= (lst_Kw_Fz1.Where(o => o.stockTypeSid == old_orgDt1).Sum(o => o.proSum) + moveNumber))
                     {
                         lst_Kw_Fz1.Add(new ModInv_KW_Update_FZ
                         {
                             stockTypeSid = old_orgDt1,
                             stockTypeName = this.cbo_orgDt_1.Text,
-                            proSum = num,
+                            proSum = moveNumber,
                             newStockType = this.cbo_library_1.SelectedValue.ToString(),
                             newStockTypeName = this.cbo_library_1.Text,
                             channelSid = modInv.channelSid,
@@ -388,19 +388,19 @@ namespace StoreMan.Windows
                     modUnit = this.cbo_library_2.SelectedItem as ModUnit;
                     // The target channel is taken from cbo_channel, and the source channel from
                     // modInv.
-                    string new_orgDt1 = modUnit.code; string new_orgDt2 = this.cbo_channel.SelectedValue.ToString();
+                    string new_orgDt1 = modUnit.code; string new_channel = this.cbo_channel.SelectedValue.ToString();
                     // The same area is allowed when the channel differs. Only a move to the same
                     // channel and the same area is rejected.
-                    if (old_orgDt2.Equals(new_orgDt1) && modInv.channelSid.Equals(new_orgDt2))
+                    if (old_orgDt2.Equals(new_orgDt1) && modInv.channelSid.Equals(new_channel))
                     {
                         new MessageWindow("同渠道同库位不能转移库存!", "提示").ShowDialog(); return;
                     }
                     
-                    int.TryParse(this.txt_invNumber_2.Text.Trim(), out oldNewNumber);
-                    int num = 0; int.TryParse(this.txt_newNumber_2.Text.Trim(), out num);
+                    int.TryParse(this.txt_invNumber_2.Text.Trim(), out sourceStock);
+                    int moveNumber = 0; int.TryParse(this.txt_newNumber_2.Text.Trim(), out moveNumber);
 
                     // Unlike the first tab, zero or an unparsable amount is rejected here.
-                    if (num < 1)
+                    if (moveNumber < 1)
                     {
                         new MessageWindow("输入数量应大于0!", "提示").ShowDialog();
                         return;
@@ -409,11 +409,11 @@ namespace StoreMan.Windows
                     {
                         // Same cumulative rule as the first tab, summed over the pending moves in
                         // lst_Kw_Fz2 from this source.
-                        if (oldNewNumber >= (lst_Kw_Fz2.Where(o => o.stockTypeSid == old_orgDt2).Sum(o => o.proSum) + num))
+                        if (sourceStock >= (lst_Kw_Fz2.Where(o => o.stockTypeSid == old_orgDt2).Sum(o => o.proSum) + moveNumber))
                         {
                             // channelSid here is the target channel, so dataGrid2's channel column
                             // shows where the stock goes.
-                            lst_Kw_Fz2.Add(new ModInv_KW_Update_FZ { stockTypeSid = old_orgDt2, stockTypeName = this.cbo_orgDt_2.Text, proSum = num, newStockType = new_orgDt1, newStockTypeName = this.cbo_library_2.Text, channelSid = this.cbo_channel.SelectedValue.ToString(), channelName = this.cbo_channel.Text, shoppeProSid = modInv.productCode });
+                            lst_Kw_Fz2.Add(new ModInv_KW_Update_FZ { stockTypeSid = old_orgDt2, stockTypeName = this.cbo_orgDt_2.Text, proSum = moveNumber, newStockType = new_orgDt1, newStockTypeName = this.cbo_library_2.Text, channelSid = this.cbo_channel.SelectedValue.ToString(), channelName = this.cbo_channel.Text, shoppeProSid = modInv.productCode });
                         }
                         else
                         {
@@ -439,23 +439,21 @@ namespace StoreMan.Windows
 
         /// <summary>
         /// 删除数据
-        /// <param name="isType">判断选择哪个列表进行操作:true为按钮转入第一个Grid,false按钮转入第二个Grid</param>                
+        /// <param name="isFirstGrid">判断选择哪个列表进行操作:true为按钮转入第一个Grid,false按钮转入第二个Grid</param>                
         /// </summary>
-        private void detData(bool isType)
+        private void detData(bool isFirstGrid)
         {
             try
             {
-                ModInv_KW_Update_FZ mod_inv_fz = new ModInv_KW_Update_FZ();
-                if (isType)
+                if (isFirstGrid)
                 {
                     // The loop runs over a copy so that rows can be removed from the live list
                     // while iterating.
                     foreach (ModInv_KW_Update_FZ item in lst_Kw_Fz1.ToList())
                     {
-                        mod_inv_fz = item;
-                        if (mod_inv_fz.isChecked)
+                        if (item.isChecked)
                         {
-                            lst_Kw_Fz1.Remove(mod_inv_fz);
+                            lst_Kw_Fz1.Remove(item);
                         }
                     }
                 }
@@ -463,10 +461,9 @@ namespace StoreMan.Windows
                 {
                     foreach (ModInv_KW_Update_FZ item in lst_Kw_Fz2.ToList())
                     {
-                        mod_inv_fz = item;
-                        if (mod_inv_fz.isChecked)
+                        if (item.isChecked)
                         {
-                            lst_Kw_Fz2.Remove(mod_inv_fz);
+                            lst_Kw_Fz2.Remove(item);
                         }
                     }
                 }
@@ -481,14 +478,14 @@ namespace StoreMan.Windows
         }
         /// <summary>
         /// 多选框单选
-        /// <param name="isType">判断选择哪个列表进行操作:true为按钮转入第一个Grid,false按钮转入第二个Grid</param>                
+        /// <param name="isFirstGrid">判断选择哪个列表进行操作:true为按钮转入第一个Grid,false按钮转入第二个Grid</param>                
         /// </summary>
-        private void checkData(bool isType)
+        private void checkData(bool isFirstGrid)
         {
             try
             {
-                bool ischecked = false; ModInv_KW_Update_FZ mod_inv_fz = new ModInv_KW_Update_FZ();
-                if (isType)
+                bool ischecked = false;
+                if (isFirstGrid)
                 {
                     // The header box sets every row to its own state, and an indeterminate value
                     // counts as unchecked.
@@ -499,8 +496,7 @@ namespace StoreMan.Windows
 
                     foreach (ModInv_KW_Update_FZ item in lst_Kw_Fz1)
                     {
-                        mod_inv_fz = item;
-                        mod_inv_fz.isChecked = ischecked;
+                        item.isChecked = ischecked;
                     }
                 }
                 else
@@ -512,8 +508,7 @@ namespace StoreMan.Windows
 
                     foreach (ModInv_KW_Update_FZ item in lst_Kw_Fz2)
                     {
-                        mod_inv_fz = item;
-                        mod_inv_fz.isChecked = ischecked;
+                        item.isChecked = ischecked;
                     }
                 }
                 this.dataGrid1.ItemsSource = lst_Kw_Fz1; this.dataGrid1.SelectedIndex = 0;
@@ -531,14 +526,14 @@ namespace StoreMan.Windows
 
         /// <summary>
         /// 多选框对象选择
-        /// <param name="isType">判断选择哪个列表进行操作:true为按钮转入第一个Grid,false按钮转入第二个Grid</param>                
+        /// <param name="isFirstGrid">判断选择哪个列表进行操作:true为按钮转入第一个Grid,false按钮转入第二个Grid</param>                
         /// </summary>
-        private void redioCheckData(bool isType)
+        private void redioCheckData(bool isFirstGrid)
         {
             try
             {
-                ModInv_KW_Update_FZ mod_inv_fz = new ModInv_KW_Update_FZ();
-                if (isType)
+                ModInv_KW_Update_FZ mod_inv_fz;
+                if (isFirstGrid)
                 {
                     mod_inv_fz = this.dataGrid1.SelectedItem as ModInv_KW_Update_FZ;
                     // This flips the flag of the grid's selected row. The cell CheckBox binding
@@ -641,9 +636,9 @@ namespace StoreMan.Windows
         }
         /// <summary>
         /// 保存按钮操作
-        /// <param name="isType">判断选择哪个按钮进行操作:true为btn_save1按钮,false按钮btn_save2按钮</param>                
+        /// <param name="isFirstGrid">判断选择哪个按钮进行操作:true为btn_save1按钮,false按钮btn_save2按钮</param>                
         /// </summary>
-        private void saveData(bool isType)
+        private void saveData(bool isFirstGrid)
         {            
             try
             {
@@ -656,24 +651,20 @@ namespace StoreMan.Windows
                 {
                     try
                     {
-                        ModInv_KW_Update_FZ mod_inv_fz = new ModInv_KW_Update_FZ();
-
-                        if (isType)
+                        if (isFirstGrid)
                         {
                             if (lst_Kw_Fz1.Count > 0)
                             {
                                 foreach (ModInv_KW_Update_FZ item in lst_Kw_Fz1)
                                 {
-                                    mod_inv_fz = item;
-
                                     lst_upDate.Add(new ModInv_KW_Update
                                     {
                                         fromSystem = "PIS",
-                                        stockTypeSid = mod_inv_fz.stockTypeSid,
-                                        shoppeProSid = mod_inv_fz.shoppeProSid,
-                                        channelSid = mod_inv_fz.channelSid,
-                                        newStockType = mod_inv_fz.newStockType,
-                                        proSum = mod_inv_fz.proSum.ToString()
+                                        stockTypeSid = item.stockTypeSid,
+                                        shoppeProSid = item.shoppeProSid,
+                                        channelSid = item.channelSid,
+                                        newStockType = item.newStockType,
+                                        proSum = item.proSum.ToString()
                                     });
                                 }
                             }
@@ -684,16 +675,14 @@ namespace StoreMan.Windows
                             {
                                 foreach (ModInv_KW_Update_FZ item in lst_Kw_Fz2)
                                 {
-                                    mod_inv_fz = item;
-
                                     lst_upDate.Add(new ModInv_KW_Update
                                     {
                                         fromSystem = "PIS",
-                                        stockTypeSid = mod_inv_fz.stockTypeSid,
-                                        shoppeProSid = mod_inv_fz.shoppeProSid,
-                                        channelSid = mod_inv_fz.channelSid,
-                                        newStockType = mod_inv_fz.newStockType,
-                                        proSum = mod_inv_fz.proSum.ToString()
+                                        stockTypeSid = item.stockTypeSid,
+                                        shoppeProSid = item.shoppeProSid,
+                                        channelSid = item.channelSid,
+                                        newStockType = item.newStockType,
+                                        proSum = item.proSum.ToString()
                                     });
                                 }
                             }
@@ -708,7 +697,7 @@ namespace StoreMan.Windows
 
                         // The local record is written before the service call, so it exists even
                         // when the submission then fails.
-                        if (isType)
+                        if (isFirstGrid)
                         {
                             stockTpUBll.InsStockTypeUpdate(this.modInv, lst_Kw_Fz1, FirstLoadLst.LoginUser);
                         }
