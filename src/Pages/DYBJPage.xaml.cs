@@ -183,12 +183,12 @@ namespace StoreMan.Pages
                             {
                                 // The start date is validated before the end date is checked for
                                 // emptiness, so this first call may see a null or blank edate.
-                                var IsTrue = CheckValue.VerificationStartTime(priceImp.bdate, priceImp.edate, true);
-                                if (!string.IsNullOrEmpty(IsTrue))
+                                var dateError = CheckValue.VerificationStartTime(priceImp.bdate, priceImp.edate, true);
+                                if (!string.IsNullOrEmpty(dateError))
                                 {
                                     Dispatcher.BeginInvoke(DispatcherPriority.Normal, (ThreadStart)(() =>
                                     {
-                                        new MessageWindow("数据导入失败!\r\n" + IsTrue + "!", "提示").ShowDialog();
+                                        new MessageWindow("数据导入失败!\r\n" + dateError + "!", "提示").ShowDialog();
 
                                     }));
                                     return;
@@ -206,12 +206,12 @@ namespace StoreMan.Pages
 
                                 // The second call, with false, runs only after edate is known to
                                 // be non-blank.
-                                IsTrue = CheckValue.VerificationStartTime(priceImp.bdate, priceImp.edate, false);
-                                if (!string.IsNullOrEmpty(IsTrue))
+                                dateError = CheckValue.VerificationStartTime(priceImp.bdate, priceImp.edate, false);
+                                if (!string.IsNullOrEmpty(dateError))
                                 {
                                     Dispatcher.BeginInvoke(DispatcherPriority.Normal, (ThreadStart)(() =>
                                     {
-                                        new MessageWindow("数据导入失败!\r\n" + IsTrue + "!", "提示").ShowDialog();
+                                        new MessageWindow("数据导入失败!\r\n" + dateError + "!", "提示").ShowDialog();
 
                                     }));
                                     return;

@@ -143,12 +143,12 @@ namespace StoreMan.Pages
                 {
                     // The true flag checks the start date; the end date is checked later with
                     // false, after its own empty check.
-                    string IsTrue = CheckValue.VerificationStartTime(priceImp.bdate, priceImp.edate, true);
-                    if (!string.IsNullOrEmpty(IsTrue))
+                    string dateError = CheckValue.VerificationStartTime(priceImp.bdate, priceImp.edate, true);
+                    if (!string.IsNullOrEmpty(dateError))
                     {
                         Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new ThreadStart(delegate
                         {
-                            new MessageWindow("数据导入失败!\r\n" + IsTrue + "!", "提示").ShowDialog();
+                            new MessageWindow("数据导入失败!\r\n" + dateError + "!", "提示").ShowDialog();
                         }));
                     }
                     else
@@ -162,12 +162,12 @@ namespace StoreMan.Pages
                         }
                         else
                         {
-                            IsTrue = CheckValue.VerificationStartTime(priceImp.bdate, priceImp.edate, false);
-                            if (!string.IsNullOrEmpty(IsTrue))
+                            dateError = CheckValue.VerificationStartTime(priceImp.bdate, priceImp.edate, false);
+                            if (!string.IsNullOrEmpty(dateError))
                             {
                                 Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new ThreadStart(delegate
                                 {
-                                    new MessageWindow("数据导入失败!\r\n" + IsTrue + "!", "提示").ShowDialog();
+                                    new MessageWindow("数据导入失败!\r\n" + dateError + "!", "提示").ShowDialog();
                                 }));
                             }
                             else
