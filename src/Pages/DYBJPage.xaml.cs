@@ -26,7 +26,7 @@ namespace StoreMan.Pages
         private List<pushPriceImp> LstpusPriceImp = new List<pushPriceImp>();
         private PushPriceImpBLL pushPriceBll = new PushPriceImpBLL();
 
-        ExcelHelper nh = new ExcelHelper();
+        ExcelHelper excelHelper = new ExcelHelper();
         GetWSDate getWsDt = new GetWSDate();
 
         //价格数据
@@ -119,7 +119,7 @@ namespace StoreMan.Pages
 
                 // The sheet header is written into priceImp through ref, and the detail rows come
                 // back in dt. A null priceImp means the template could not be read.
-                dt = nh.ReadPriceExcel(upFile, 7, upFileName, lstColumnDtType, ref priceImp);
+                dt = excelHelper.ReadPriceExcel(upFile, 7, upFileName, lstColumnDtType, ref priceImp);
 
                 if (priceImp == null)
                 {

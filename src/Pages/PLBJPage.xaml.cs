@@ -20,7 +20,7 @@ namespace StoreMan.Pages
     {
         List<pushBatchPriceImp> LstpusPriceImp = new List<pushBatchPriceImp>();
         private PushBatchPriceImpBLL pushBatchPriceBll = new PushBatchPriceImpBLL();
-        ExcelHelper nh = new ExcelHelper();
+        ExcelHelper excelHelper = new ExcelHelper();
         private WebServiceBLL websBll = new WebServiceBLL();
         public PLBJPage()
         {
@@ -108,7 +108,7 @@ namespace StoreMan.Pages
                 DataTable dt = new DataTable();
                 // The reader fills priceImp through ref with the sheet header; null means the file
                 // could not be read, for example while it is open in Excel.
-                dt = nh.ReadBatchPriceExcel(upFile, 8, upFileName, lstColumnDtType, ref priceImp);
+                dt = excelHelper.ReadBatchPriceExcel(upFile, 8, upFileName, lstColumnDtType, ref priceImp);
                 //导入的数据有误时
                 if (priceImp == null)
                 {
