@@ -666,32 +666,32 @@ namespace StoreMan.Pages
 
         private void btn_searchDate_Click(object sender, RoutedEventArgs e)
         {
-            List<pushPriceImp> LstpusPriceImp1 = new List<pushPriceImp>();
+            List<pushPriceImp> shownRows = new List<pushPriceImp>();
             ModState model = cbo_state.SelectedItem as ModState;
             switch (model.stateCode)
             {
                 case "-1":
                     // "All" rebinds the live list itself, while the other filters bind snapshot
                     // copies.
-                    LstpusPriceImp1 = LstpusPriceImp;
+                    shownRows = LstpusPriceImp;
                     break;
                 case "Y":
                     // "Passed" includes rows already submitted ("MQ"). "Failed" is every other
                     // state, including pending "0".
-                    LstpusPriceImp1 = LstpusPriceImp.Where(o => o.isState == "1" || o.isState == "MQ").ToList();
+                    shownRows = LstpusPriceImp.Where(o => o.isState == "1" || o.isState == "MQ").ToList();
                     break;
                 case "N":
-                    LstpusPriceImp1 = LstpusPriceImp.Where(o => o.isState != "1" && o.isState != "MQ").ToList();
+                    shownRows = LstpusPriceImp.Where(o => o.isState != "1" && o.isState != "MQ").ToList();
                     break;
                 case "0":
-                    LstpusPriceImp1 = LstpusPriceImp.Where(o => o.isState == "0").ToList();
+                    shownRows = LstpusPriceImp.Where(o => o.isState == "0").ToList();
                     break;
 
                 default:
                     break;
             }
 
-            dataGrid1.ItemsSource = LstpusPriceImp1;
+            dataGrid1.ItemsSource = shownRows;
             dataGrid1.Items.Refresh();
         }
     }
