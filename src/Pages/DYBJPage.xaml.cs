@@ -257,9 +257,9 @@ namespace StoreMan.Pages
         #endregion
 
         #region 获取价格校验后数据
-        private void GetListSupplierInfo(DataTable dt, pushPriceImp priceImp1)
+        private void GetListSupplierInfo(DataTable dt, pushPriceImp sheetHeader)
         {
-            if (priceImp1 == null)
+            if (sheetHeader == null)
                 return;
 
             // One timestamp is shared by every row of the same import.
@@ -277,15 +277,15 @@ namespace StoreMan.Pages
 
                 // The header fields are trimmed without a null check, so every header field read
                 // from the sheet must be non-null here.
-                lpri.changecode = priceImp1.changecode.Trim();
-                lpri.applicationNumber = priceImp1.applicationNumber.Trim();
-                lpri.procurementPersonnelNumber = priceImp1.procurementPersonnelNumber.Trim();
-                lpri.storecode = priceImp1.storecode.Trim();
-                lpri.bdate = priceImp1.bdate.Trim();
-                lpri.edate = priceImp1.edate.Trim();
+                lpri.changecode = sheetHeader.changecode.Trim();
+                lpri.applicationNumber = sheetHeader.applicationNumber.Trim();
+                lpri.procurementPersonnelNumber = sheetHeader.procurementPersonnelNumber.Trim();
+                lpri.storecode = sheetHeader.storecode.Trim();
+                lpri.bdate = sheetHeader.bdate.Trim();
+                lpri.edate = sheetHeader.edate.Trim();
 
-                lpri.salepricereason = priceImp1.salepricereason.Trim();
-                lpri.action_persion = priceImp1.action_persion.Trim();
+                lpri.salepricereason = sheetHeader.salepricereason.Trim();
+                lpri.action_persion = sheetHeader.action_persion.Trim();
                 lpri.sitecode = "";
                 lpri.isState = "0";
                 lpri.stateName = "待发送";
