@@ -526,8 +526,6 @@ namespace StoreMan.Pages
         /// <returns></returns>
         private bool postDate()
         {
-            bool flag = false;
-
             List<pushPriceList> pplist = new List<pushPriceList>();
 
             try
@@ -619,7 +617,7 @@ namespace StoreMan.Pages
             }
             catch (Exception ex)
             {
-                return flag;
+                return false;
             }
             return true;
         }
