@@ -536,9 +536,6 @@ namespace StoreMan.Pages
                 if (priceData.Count < 1)
                     return true;
 
-                var url = ConfigurationManager.AppSettings["PostChangePrice"];
-
-
                 foreach (var item in priceData)
                 {
                     pushPriceList pp = new pushPriceList();

@@ -308,7 +308,6 @@ namespace StoreMan.Pages
             try
             {
                 List<pushBatchPriceList> LstpushBatchPriceInfo = new List<pushBatchPriceList>();
-                string websUrl = System.Configuration.ConfigurationManager.AppSettings["PostBatchPrice"];
                 foreach (pushBatchPriceImp item in LstpusPriceImp)
                 {
                     // Rows an earlier send already delivered are not sent again.

@@ -153,7 +153,6 @@ namespace StoreMan.Windows.PriceInfo
                 {
                     return true;
                 }
-                string postURL = System.Configuration.ConfigurationManager.AppSettings["PostChangePrice"];
                 foreach (pushPriceImp item in lstpushpriceList)
                 {
                     pushPriceList pus = new pushPriceList();
