@@ -13,20 +13,20 @@ namespace StoreMan.Windows.PriceInfo
     /// </summary>
     public partial class PriceApprovalInfoWindow : Window
     {
-        private PriceApprovaModellKeys LstpusPriceImp;
+        private PriceApprovaModellKeys priceRequest;
 
         private StoreMan.Pages.PriceInfo.PriceSearch prichSearchPage;
 
         public bool SaveSucess = false;
 
-        public PriceApprovalInfoWindow(PriceApprovaModellKeys LstpusPriceImp,StoreMan.Pages.PriceInfo.PriceSearch prichSearchPage)
+        public PriceApprovalInfoWindow(PriceApprovaModellKeys priceRequest,StoreMan.Pages.PriceInfo.PriceSearch prichSearchPage)
         {
             InitializeComponent();
             this.prichSearchPage = prichSearchPage;
-            this.LstpusPriceImp = LstpusPriceImp;
+            this.priceRequest = priceRequest;
             // Maps each row's state code to display text: "Y" is success, "MQ" is waiting, and
             // every other code, including unknown ones, is shown as failure.
-            foreach (var item in LstpusPriceImp.PriceInfo)
+            foreach (var item in priceRequest.PriceInfo)
             {
                 if (item.isState.Equals("Y"))
                 {
@@ -44,12 +44,12 @@ namespace StoreMan.Windows.PriceInfo
 
             // A batch already approved or rejected cannot be approved again, so both buttons are
             // hidden; voided batches and still-pending ones also hide the status column.
-            if (LstpusPriceImp.Approval_State== "通过" || LstpusPriceImp.Approval_State== "未通过")
+            if (priceRequest.Approval_State== "通过" || priceRequest.Approval_State== "未通过")
             {
                 this.BtnApprovalSuccess.Visibility = Visibility.Hidden;
                 this.BtnApprovalFalse.Visibility = Visibility.Hidden;
             }
-            else if (LstpusPriceImp.Approval_State== "作废")
+            else if (priceRequest.Approval_State== "作废")
             {
                 this.BtnApprovalSuccess.Visibility = Visibility.Hidden;
                 this.BtnApprovalFalse.Visibility = Visibility.Hidden;
@@ -68,7 +68,7 @@ namespace StoreMan.Windows.PriceInfo
 
             // DataContext is set last so the grid binds to rows whose updateName has already been
             // filled.
-            this.DataContext = LstpusPriceImp;
+            this.DataContext = priceRequest;
         }
 
         private void MainWindowButton_Click(object sender, RoutedEventArgs e)
@@ -111,10 +111,10 @@ namespace StoreMan.Windows.PriceInfo
             Button btn = sender as Button;
             // The reject window is built by default and replaced only when the sender is the
             // approve button, so any other sender is treated as a rejection.
-            PriceApprovalWindow priceApproval = new PriceApprovalWindow(LstpusPriceImp, false, prichSearchPage);
+            PriceApprovalWindow priceApproval = new PriceApprovalWindow(priceRequest, false, prichSearchPage);
             if (btn != null && btn.Name == "BtnApprovalSuccess")
             {
-                priceApproval = new PriceApprovalWindow(LstpusPriceImp, true,prichSearchPage);
+                priceApproval = new PriceApprovalWindow(priceRequest, true,prichSearchPage);
             }
             // This window closes only when the approval dialog returns true; a cancelled dialog
             // leaves it open.

@@ -22,18 +22,18 @@ namespace StoreMan.Windows.PriceInfo
         /// Change record under review; its fields are overwritten in place before saving, so the
         /// caller's object reflects the decision.
         /// </summary>
-        PriceApprovaModellKeys LstpusPriceImp;
+        PriceApprovaModellKeys priceRequest;
         PriceSearch prichSearchPage;
         /// <summary>
         /// approvalSate only preselects the combo: true picks "通过" (index 1), false picks "未通过"
         /// (index 0).
         /// </summary>
-        public PriceApprovalWindow(PriceApprovaModellKeys lstpusPriceImp, Boolean approvalSate, PriceSearch prichSearchPage)
+        public PriceApprovalWindow(PriceApprovaModellKeys priceRequest, Boolean approvalSate, PriceSearch prichSearchPage)
         {
             InitializeComponent();
             this.prichSearchPage = prichSearchPage;
-            LstpusPriceImp = lstpusPriceImp;
-            txt_ChangeCode.Text = lstpusPriceImp.changecode;
+            this.priceRequest = priceRequest;
+            txt_ChangeCode.Text = priceRequest.changecode;
             // Item order matters: the constructor selects by index, and ButtonSure_Click matches
             // on these exact strings.
             cmb_ApprovalState.Items.Add("未通过");
@@ -81,33 +81,33 @@ namespace StoreMan.Windows.PriceInfo
 
                 if (cmb_ApprovalState.SelectedItem.ToString() == "通过")
                 {
-                    LstpusPriceImp.Approval_State = "通过";
+                    priceRequest.Approval_State = "通过";
                 }
                 else if (cmb_ApprovalState.SelectedItem.ToString() == "未通过")
                 {
-                    LstpusPriceImp.Approval_State = "未通过";
+                    priceRequest.Approval_State = "未通过";
                 }
                 else if (cmb_ApprovalState.SelectedItem.ToString() == "作废")
                 {
-                    LstpusPriceImp.Approval_State = "作废";
+                    priceRequest.Approval_State = "作废";
                 }
 
                 // A date that already holds a "." is taken as converted; otherwise it is
                 // reformatted, e.g. "2015-03-01 09:05:00" becomes "20150301.090500".
-                if (!LstpusPriceImp.action_date.Contains("."))
+                if (!priceRequest.action_date.Contains("."))
                 {
-                    LstpusPriceImp.action_date = DateTime.Parse(LstpusPriceImp.action_date).ToString("yyyyMMdd.HHmmss");
+                    priceRequest.action_date = DateTime.Parse(priceRequest.action_date).ToString("yyyyMMdd.HHmmss");
                 }
-                LstpusPriceImp.Approval_Person = FirstLoadLst.LoginUser;
-                LstpusPriceImp.Approval_Comment = txt_Remarks.Text.ToString().Trim();
+                priceRequest.Approval_Person = FirstLoadLst.LoginUser;
+                priceRequest.Approval_Comment = txt_Remarks.Text.ToString().Trim();
                 // Only an approved change is pushed out first; the approval is saved only when
                 // postDate returns true, i.e. every batch was accepted.
-                if (LstpusPriceImp.Approval_State == "通过")
+                if (priceRequest.Approval_State == "通过")
                 {
                     if (postDate())
                     {
                         PriceApprovalBll Pab = new PriceApprovalBll();
-                        Pab.SavePriceApprovalInfo(LstpusPriceImp);
+                        Pab.SavePriceApprovalInfo(priceRequest);
                         prichSearchPage.RefishPriceInfo();
                         new MessageWindow("提交成功！", "提交审核", true).ShowDialog();
                         this.DialogResult = true;
@@ -120,7 +120,7 @@ namespace StoreMan.Windows.PriceInfo
                 else
                 {
                     PriceApprovalBll Pab = new PriceApprovalBll();
-                    Pab.SavePriceApprovalInfo(LstpusPriceImp);
+                    Pab.SavePriceApprovalInfo(priceRequest);
                     prichSearchPage.RefishPriceInfo();
                     new MessageWindow("提交成功！", "提交审核", true).ShowDialog();
                     this.DialogResult = true;
@@ -145,7 +145,7 @@ namespace StoreMan.Windows.PriceInfo
             {
                 List<pushPriceImp> lstpushpriceList = new List<pushPriceImp>();
 
-                foreach (PriceApprovaModell item in LstpusPriceImp.PriceInfo)
+                foreach (PriceApprovaModell item in priceRequest.PriceInfo)
                 {
                     lstpushpriceList.Add(item);
                 }
