@@ -106,8 +106,8 @@ namespace StoreMan.Windows.PriceInfo
                 {
                     if (postDate())
                     {
-                        PriceApprovalBll Pab = new PriceApprovalBll();
-                        Pab.SavePriceApprovalInfo(priceRequest);
+                        PriceApprovalBll approvalBll = new PriceApprovalBll();
+                        approvalBll.SavePriceApprovalInfo(priceRequest);
                         prichSearchPage.RefishPriceInfo();
                         new MessageWindow("提交成功！", "提交审核", true).ShowDialog();
                         this.DialogResult = true;
@@ -119,8 +119,8 @@ namespace StoreMan.Windows.PriceInfo
                 }
                 else
                 {
-                    PriceApprovalBll Pab = new PriceApprovalBll();
-                    Pab.SavePriceApprovalInfo(priceRequest);
+                    PriceApprovalBll approvalBll = new PriceApprovalBll();
+                    approvalBll.SavePriceApprovalInfo(priceRequest);
                     prichSearchPage.RefishPriceInfo();
                     new MessageWindow("提交成功！", "提交审核", true).ShowDialog();
                     this.DialogResult = true;
@@ -192,27 +192,27 @@ namespace StoreMan.Windows.PriceInfo
                 // Batch count rounds up: 25 lines with proCount 10 gives 2.5, so 3 batches of 10,
                 // 10 and 5.
                 double pageCount = (lstpushpriceList.Count * 1.0) / FirstLoadLst.proCount;
-                int pageSize = (int)Math.Ceiling(pageCount);
+                int batchCount = (int)Math.Ceiling(pageCount);
                 postFlag = true;
-                for (int j = 0; j < pageSize; j++)
+                for (int j = 0; j < batchCount; j++)
                 {
                     try
                     {
-                        List<pushPriceList> subPushPRiceList = pushpriceList.Skip(FirstLoadLst.proCount * j).Take(FirstLoadLst.proCount).ToList<pushPriceList>();
+                        List<pushPriceList> batch = pushpriceList.Skip(FirstLoadLst.proCount * j).Take(FirstLoadLst.proCount).ToList<pushPriceList>();
                         // The same header object is reused for all batches; count is rewritten per
                         // batch before submitting.
-                        header.count = subPushPRiceList.Count.ToString();
+                        header.count = batch.Count.ToString();
                         pushPriceToMDERP ppDto = new pushPriceToMDERP();
-                        ppDto.data = subPushPRiceList;
+                        ppDto.data = batch;
                         header.count = ppDto.data.Count.ToString();
                         ppDto.header = header;
-                        WebServiceBLL pds = new WebServiceBLL();
+                        WebServiceBLL webService = new WebServiceBLL();
                         // Lines are marked sent only for batches the service accepted; a rejected
                         // or throwing batch makes the whole push fail, so the approval is not saved.
-                        if (pds.SubmitPrice(ppDto))
+                        if (webService.SubmitPrice(ppDto))
                         {
-                            PushPriceImpBLL _PushPriceImpBLL = new PushPriceImpBLL();
-                            _PushPriceImpBLL.UpdatePriceImp(subPushPRiceList);
+                            PushPriceImpBLL pushPriceBll = new PushPriceImpBLL();
+                            pushPriceBll.UpdatePriceImp(batch);
                         }
                         else
                         {
