@@ -82,7 +82,7 @@ namespace StoreMan.Pages.PriceInfo
                 // The key includes the approval fields, so items with the same changecode but a
                 // different state, comment or time become separate rows. storename is not part of
                 // the key; every row shows the logged-in store's name.
-                var stu = from u in priListTemp
+                var groups = from u in priListTemp
                           group u by new
                           {
                               u.changecode,
@@ -96,7 +96,7 @@ namespace StoreMan.Pages.PriceInfo
                               u.Approval_Time,
                           } into temp
                           select temp;
-                foreach (var u in stu)
+                foreach (var u in groups)
                 {
 
                     PriceApprovaModellKeys priceModel = new PriceApprovaModellKeys()
@@ -196,18 +196,18 @@ namespace StoreMan.Pages.PriceInfo
         /// <param name="e"></param>
         private void Hyperlink_Click(object sender, RoutedEventArgs e)
         {
-            System.Windows.Documents.Hyperlink hy = sender as System.Windows.Documents.Hyperlink;
-            if (hy != null)
+            System.Windows.Documents.Hyperlink hyperlink = sender as System.Windows.Documents.Hyperlink;
+            if (hyperlink != null)
             {
 
                 // The hyperlink inherits the row's DataContext, which is the grouped
                 // PriceApprovaModellKeys for that request.
-                PriceApprovaModellKeys priceApprovaModel = hy.DataContext as PriceApprovaModellKeys;
-                PriceApprovalInfoWindow getPriceImpData = new PriceApprovalInfoWindow(priceApprovaModel, this);
-                getPriceImpData.ShowDialog();
+                PriceApprovaModellKeys priceApprovaModel = hyperlink.DataContext as PriceApprovaModellKeys;
+                PriceApprovalInfoWindow infoWindow = new PriceApprovalInfoWindow(priceApprovaModel, this);
+                infoWindow.ShowDialog();
                 // The list is reloaded from the database only when the detail window reports a
                 // successful save.
-                if (getPriceImpData.SaveSucess == true)
+                if (infoWindow.SaveSucess == true)
                 {
                     #region  Do待办任务操作，所有的待办任务信息都是来自数据库，所以此处重新刷新数据库上数据
                     Btn_SearchAppricoveInfo_Click(null, null);
