@@ -110,8 +110,8 @@ namespace StoreMan.Pages
                 lstColumnDtType.Add(NpoiDataType.String);
             }
 
-            string upFile = txt_upFile.Text.ToString();
-            string upFileName = txt_upFileName.Text.ToString();
+            string upFile = txt_upFile.Text;
+            string upFileName = txt_upFileName.Text;
 
             MainWindow.LoadingData((obj, args) =>
             {

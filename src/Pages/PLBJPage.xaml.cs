@@ -99,8 +99,8 @@ namespace StoreMan.Pages
             }
             // The path and file name are read here on the UI thread, before the background
             // delegate starts.
-            string upFile = txt_upFile.Text.ToString();//此处已经在最外层获取值
-            string upFileName = txt_upFileName.Text.ToString();
+            string upFile = txt_upFile.Text;//此处已经在最外层获取值
+            string upFileName = txt_upFileName.Text;
 
             MainWindow.LoadingData(delegate
             {

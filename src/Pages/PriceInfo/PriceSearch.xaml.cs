@@ -165,8 +165,8 @@ namespace StoreMan.Pages.PriceInfo
             string storeCode = FirstLoadLst.StoreCode;
             // These values are read before LoadingData so the callback only uses captured strings,
             // not the controls.
-            string applicationNumber = Text_ApplicationNumber.Text.ToString();
-            string chageCode = Text_ChangeCodeNo.Text.ToString();
+            string applicationNumber = Text_ApplicationNumber.Text;
+            string chageCode = Text_ChangeCodeNo.Text;
             MainWindow.LoadingData((obj, args) =>
             {
                 PriceApprovalBll priceapprovalBll = new PriceApprovalBll();

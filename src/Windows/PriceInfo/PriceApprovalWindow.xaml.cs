@@ -73,7 +73,7 @@ namespace StoreMan.Windows.PriceInfo
                 ErrorMsg.Text = "";
                 // A comment is required for every outcome, not only rejection, despite the message
                 // wording.
-                if (txt_Remarks.Text.ToString().Trim() == "")
+                if (txt_Remarks.Text.Trim() == "")
                 {
                     ErrorMsg.Text = "请填写审核失败意见";
                     return;
@@ -99,7 +99,7 @@ namespace StoreMan.Windows.PriceInfo
                     priceRequest.action_date = DateTime.Parse(priceRequest.action_date).ToString("yyyyMMdd.HHmmss");
                 }
                 priceRequest.Approval_Person = FirstLoadLst.LoginUser;
-                priceRequest.Approval_Comment = txt_Remarks.Text.ToString().Trim();
+                priceRequest.Approval_Comment = txt_Remarks.Text.Trim();
                 // Only an approved change is pushed out first; the approval is saved only when
                 // postDate returns true, i.e. every batch was accepted.
                 if (priceRequest.Approval_State == "通过")
