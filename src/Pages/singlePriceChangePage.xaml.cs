@@ -78,7 +78,7 @@ namespace StoreMan.Pages
                 modPro_inp.pageSize = pageSize;
                 // LoadingData runs the handler; the grid work is marshalled back to the UI thread
                 // through the Dispatcher.
-                EventHandler<EventArgs> funaction = (object obj, EventArgs args) =>
+                EventHandler<EventArgs> searchProducts = (object obj, EventArgs args) =>
                 {
                     string url = ConfigurationManager.AppSettings["GetSpecialCounterProducts"];
                     listProduct = websBll.GetlistProduct(url, modPro_inp);
@@ -89,7 +89,7 @@ namespace StoreMan.Pages
                         dataGrid1.ItemsSource = listProduct;
                     }));
                 };
-                MainWindow.LoadingData(funaction, "正在查询,请稍候...");
+                MainWindow.LoadingData(searchProducts, "正在查询,请稍候...");
 
             }
             catch (Exception ex)
@@ -165,7 +165,7 @@ namespace StoreMan.Pages
             if (saveFileDialog1.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 string fName = saveFileDialog1.FileName;
-                EventHandler<EventArgs> funaction = (obj, args) =>
+                EventHandler<EventArgs> exportProducts = (obj, args) =>
                 {
                     // Runs inside LoadingData and shows the result dialog through the Dispatcher; it
                     // exports whatever listProduct holds when it runs.
@@ -184,7 +184,7 @@ namespace StoreMan.Pages
                     }
                     }));
                 };
-                MainWindow.LoadingData(funaction, "正在导出,请稍候...");
+                MainWindow.LoadingData(exportProducts, "正在导出,请稍候...");
             }
         }
     }
