@@ -154,17 +154,17 @@ namespace StoreMan.Pages
         {
             // With nothing listed, export does nothing and opens no dialog.
             if (listProduct.Count < 1) return;
-            System.Windows.Forms.SaveFileDialog saveFileDialog1 = new System.Windows.Forms.SaveFileDialog();
-            saveFileDialog1.Filter = "EXCEL文件|*.xlsx";
+            System.Windows.Forms.SaveFileDialog saveFileDialog = new System.Windows.Forms.SaveFileDialog();
+            saveFileDialog.Filter = "EXCEL文件|*.xlsx";
             // The filter has only one entry, so index 2 falls back to the first entry.
-            saveFileDialog1.FilterIndex = 2;
-            saveFileDialog1.RestoreDirectory = true;
+            saveFileDialog.FilterIndex = 2;
+            saveFileDialog.RestoreDirectory = true;
             // The hh pattern is the 12-hour clock, so the same hh:mm:ss in the morning and
             // afternoon gives the same file name.
-            saveFileDialog1.FileName = "商品导出" + System.DateTime.Now.ToString("yyyyMMddhhmmss");
-            if (saveFileDialog1.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            saveFileDialog.FileName = "商品导出" + System.DateTime.Now.ToString("yyyyMMddhhmmss");
+            if (saveFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                string fName = saveFileDialog1.FileName;
+                string fName = saveFileDialog.FileName;
                 EventHandler<EventArgs> exportProducts = (obj, args) =>
                 {
                     // Runs inside LoadingData and shows the result dialog through the Dispatcher; it
