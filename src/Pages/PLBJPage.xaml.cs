@@ -42,7 +42,7 @@ namespace StoreMan.Pages
         private void btn_selectFile_Click(object sender, RoutedEventArgs e)
         {
             System.Windows.Forms.OpenFileDialog dialog = new System.Windows.Forms.OpenFileDialog();
-            dialog.Filter = "所有文件|*.*|EXCEL文件|*.xlsx|EXCEL文件|*.xls"; ;
+            dialog.Filter = "所有文件|*.*|EXCEL文件|*.xlsx|EXCEL文件|*.xls";
             if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 txt_upFile.Text = dialog.FileName;
