@@ -26,7 +26,7 @@ namespace StoreMan.Pages
         private List<pushPriceImp> LstpusPriceImp = new List<pushPriceImp>();
         private PushPriceImpBLL pushPriceBll = new PushPriceImpBLL();
 
-        ExcelHelper nh = new ExcelHelper();
+        ExcelHelper excelHelper = new ExcelHelper();
         GetWSDate getWsDt = new GetWSDate();
 
         //价格数据
@@ -110,8 +110,8 @@ namespace StoreMan.Pages
                 lstColumnDtType.Add(NpoiDataType.String);
             }
 
-            string upFile = txt_upFile.Text.ToString();
-            string upFileName = txt_upFileName.Text.ToString();
+            string upFile = txt_upFile.Text;
+            string upFileName = txt_upFileName.Text;
 
             MainWindow.LoadingData((obj, args) =>
             {
@@ -119,7 +119,7 @@ namespace StoreMan.Pages
 
                 // The sheet header is written into priceImp through ref, and the detail rows come
                 // back in dt. A null priceImp means the template could not be read.
-                dt = nh.ReadPriceExcel(upFile, 7, upFileName, lstColumnDtType, ref priceImp);
+                dt = excelHelper.ReadPriceExcel(upFile, 7, upFileName, lstColumnDtType, ref priceImp);
 
                 if (priceImp == null)
                 {
@@ -183,12 +183,12 @@ namespace StoreMan.Pages
                             {
                                 // The start date is validated before the end date is checked for
                                 // emptiness, so this first call may see a null or blank edate.
-                                var IsTrue = CheckValue.VerificationStartTime(priceImp.bdate, priceImp.edate, true);
-                                if (!string.IsNullOrEmpty(IsTrue))
+                                var dateError = CheckValue.VerificationStartTime(priceImp.bdate, priceImp.edate, true);
+                                if (!string.IsNullOrEmpty(dateError))
                                 {
                                     Dispatcher.BeginInvoke(DispatcherPriority.Normal, (ThreadStart)(() =>
                                     {
-                                        new MessageWindow("数据导入失败!\r\n" + IsTrue + "!", "提示").ShowDialog();
+                                        new MessageWindow("数据导入失败!\r\n" + dateError + "!", "提示").ShowDialog();
 
                                     }));
                                     return;
@@ -206,12 +206,12 @@ namespace StoreMan.Pages
 
                                 // The second call, with false, runs only after edate is known to
                                 // be non-blank.
-                                IsTrue = CheckValue.VerificationStartTime(priceImp.bdate, priceImp.edate, false);
-                                if (!string.IsNullOrEmpty(IsTrue))
+                                dateError = CheckValue.VerificationStartTime(priceImp.bdate, priceImp.edate, false);
+                                if (!string.IsNullOrEmpty(dateError))
                                 {
                                     Dispatcher.BeginInvoke(DispatcherPriority.Normal, (ThreadStart)(() =>
                                     {
-                                        new MessageWindow("数据导入失败!\r\n" + IsTrue + "!", "提示").ShowDialog();
+                                        new MessageWindow("数据导入失败!\r\n" + dateError + "!", "提示").ShowDialog();
 
                                     }));
                                     return;
@@ -257,9 +257,9 @@ namespace StoreMan.Pages
         #endregion
 
         #region 获取价格校验后数据
-        private void GetListSupplierInfo(DataTable dt, pushPriceImp priceImp1)
+        private void GetListSupplierInfo(DataTable dt, pushPriceImp sheetHeader)
         {
-            if (priceImp1 == null)
+            if (sheetHeader == null)
                 return;
 
             // One timestamp is shared by every row of the same import.
@@ -277,15 +277,15 @@ namespace StoreMan.Pages
 
                 // The header fields are trimmed without a null check, so every header field read
                 // from the sheet must be non-null here.
-                lpri.changecode = priceImp1.changecode.Trim();
-                lpri.applicationNumber = priceImp1.applicationNumber.Trim();
-                lpri.procurementPersonnelNumber = priceImp1.procurementPersonnelNumber.Trim();
-                lpri.storecode = priceImp1.storecode.Trim();
-                lpri.bdate = priceImp1.bdate.Trim();
-                lpri.edate = priceImp1.edate.Trim();
+                lpri.changecode = sheetHeader.changecode.Trim();
+                lpri.applicationNumber = sheetHeader.applicationNumber.Trim();
+                lpri.procurementPersonnelNumber = sheetHeader.procurementPersonnelNumber.Trim();
+                lpri.storecode = sheetHeader.storecode.Trim();
+                lpri.bdate = sheetHeader.bdate.Trim();
+                lpri.edate = sheetHeader.edate.Trim();
 
-                lpri.salepricereason = priceImp1.salepricereason.Trim();
-                lpri.action_persion = priceImp1.action_persion.Trim();
+                lpri.salepricereason = sheetHeader.salepricereason.Trim();
+                lpri.action_persion = sheetHeader.action_persion.Trim();
                 lpri.sitecode = "";
                 lpri.isState = "0";
                 lpri.stateName = "待发送";
@@ -526,8 +526,6 @@ namespace StoreMan.Pages
         /// <returns></returns>
         private bool postDate()
         {
-            bool flag = false;
-
             List<pushPriceList> pplist = new List<pushPriceList>();
 
             try
@@ -537,9 +535,6 @@ namespace StoreMan.Pages
                 // Having nothing in state "1" counts as success, and nothing is sent.
                 if (priceData.Count < 1)
                     return true;
-
-                var url = ConfigurationManager.AppSettings["PostChangePrice"];
-
 
                 foreach (var item in priceData)
                 {
@@ -619,7 +614,7 @@ namespace StoreMan.Pages
             }
             catch (Exception ex)
             {
-                return flag;
+                return false;
             }
             return true;
         }
@@ -666,32 +661,32 @@ namespace StoreMan.Pages
 
         private void btn_searchDate_Click(object sender, RoutedEventArgs e)
         {
-            List<pushPriceImp> LstpusPriceImp1 = new List<pushPriceImp>();
+            List<pushPriceImp> shownRows = new List<pushPriceImp>();
             ModState model = cbo_state.SelectedItem as ModState;
             switch (model.stateCode)
             {
                 case "-1":
                     // "All" rebinds the live list itself, while the other filters bind snapshot
                     // copies.
-                    LstpusPriceImp1 = LstpusPriceImp;
+                    shownRows = LstpusPriceImp;
                     break;
                 case "Y":
                     // "Passed" includes rows already submitted ("MQ"). "Failed" is every other
                     // state, including pending "0".
-                    LstpusPriceImp1 = LstpusPriceImp.Where(o => o.isState == "1" || o.isState == "MQ").ToList();
+                    shownRows = LstpusPriceImp.Where(o => o.isState == "1" || o.isState == "MQ").ToList();
                     break;
                 case "N":
-                    LstpusPriceImp1 = LstpusPriceImp.Where(o => o.isState != "1" && o.isState != "MQ").ToList();
+                    shownRows = LstpusPriceImp.Where(o => o.isState != "1" && o.isState != "MQ").ToList();
                     break;
                 case "0":
-                    LstpusPriceImp1 = LstpusPriceImp.Where(o => o.isState == "0").ToList();
+                    shownRows = LstpusPriceImp.Where(o => o.isState == "0").ToList();
                     break;
 
                 default:
                     break;
             }
 
-            dataGrid1.ItemsSource = LstpusPriceImp1;
+            dataGrid1.ItemsSource = shownRows;
             dataGrid1.Items.Refresh();
         }
     }

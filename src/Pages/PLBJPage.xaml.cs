@@ -20,7 +20,7 @@ namespace StoreMan.Pages
     {
         List<pushBatchPriceImp> LstpusPriceImp = new List<pushBatchPriceImp>();
         private PushBatchPriceImpBLL pushBatchPriceBll = new PushBatchPriceImpBLL();
-        ExcelHelper nh = new ExcelHelper();
+        ExcelHelper excelHelper = new ExcelHelper();
         private WebServiceBLL websBll = new WebServiceBLL();
         public PLBJPage()
         {
@@ -42,7 +42,7 @@ namespace StoreMan.Pages
         private void btn_selectFile_Click(object sender, RoutedEventArgs e)
         {
             System.Windows.Forms.OpenFileDialog dialog = new System.Windows.Forms.OpenFileDialog();
-            dialog.Filter = "所有文件|*.*|EXCEL文件|*.xlsx|EXCEL文件|*.xls"; ;
+            dialog.Filter = "所有文件|*.*|EXCEL文件|*.xlsx|EXCEL文件|*.xls";
             if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 txt_upFile.Text = dialog.FileName;
@@ -99,8 +99,8 @@ namespace StoreMan.Pages
             }
             // The path and file name are read here on the UI thread, before the background
             // delegate starts.
-            string upFile = txt_upFile.Text.ToString();//此处已经在最外层获取值
-            string upFileName = txt_upFileName.Text.ToString();
+            string upFile = txt_upFile.Text;//此处已经在最外层获取值
+            string upFileName = txt_upFileName.Text;
 
             MainWindow.LoadingData(delegate
             {
@@ -108,7 +108,7 @@ namespace StoreMan.Pages
                 DataTable dt = new DataTable();
                 // The reader fills priceImp through ref with the sheet header; null means the file
                 // could not be read, for example while it is open in Excel.
-                dt = nh.ReadBatchPriceExcel(upFile, 8, upFileName, lstColumnDtType, ref priceImp);
+                dt = excelHelper.ReadBatchPriceExcel(upFile, 8, upFileName, lstColumnDtType, ref priceImp);
                 //导入的数据有误时
                 if (priceImp == null)
                 {
@@ -143,12 +143,12 @@ namespace StoreMan.Pages
                 {
                     // The true flag checks the start date; the end date is checked later with
                     // false, after its own empty check.
-                    string IsTrue = CheckValue.VerificationStartTime(priceImp.bdate, priceImp.edate, true);
-                    if (!string.IsNullOrEmpty(IsTrue))
+                    string dateError = CheckValue.VerificationStartTime(priceImp.bdate, priceImp.edate, true);
+                    if (!string.IsNullOrEmpty(dateError))
                     {
                         Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new ThreadStart(delegate
                         {
-                            new MessageWindow("数据导入失败!\r\n" + IsTrue + "!", "提示").ShowDialog();
+                            new MessageWindow("数据导入失败!\r\n" + dateError + "!", "提示").ShowDialog();
                         }));
                     }
                     else
@@ -162,12 +162,12 @@ namespace StoreMan.Pages
                         }
                         else
                         {
-                            IsTrue = CheckValue.VerificationStartTime(priceImp.bdate, priceImp.edate, false);
-                            if (!string.IsNullOrEmpty(IsTrue))
+                            dateError = CheckValue.VerificationStartTime(priceImp.bdate, priceImp.edate, false);
+                            if (!string.IsNullOrEmpty(dateError))
                             {
                                 Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new ThreadStart(delegate
                                 {
-                                    new MessageWindow("数据导入失败!\r\n" + IsTrue + "!", "提示").ShowDialog();
+                                    new MessageWindow("数据导入失败!\r\n" + dateError + "!", "提示").ShowDialog();
                                 }));
                             }
                             else
@@ -308,7 +308,6 @@ namespace StoreMan.Pages
             try
             {
                 List<pushBatchPriceList> LstpushBatchPriceInfo = new List<pushBatchPriceList>();
-                string websUrl = System.Configuration.ConfigurationManager.AppSettings["PostBatchPrice"];
                 foreach (pushBatchPriceImp item in LstpusPriceImp)
                 {
                     // Rows an earlier send already delivered are not sent again.

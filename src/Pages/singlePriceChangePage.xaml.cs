@@ -78,7 +78,7 @@ namespace StoreMan.Pages
                 modPro_inp.pageSize = pageSize;
                 // LoadingData runs the handler; the grid work is marshalled back to the UI thread
                 // through the Dispatcher.
-                EventHandler<EventArgs> funaction = (object obj, EventArgs args) =>
+                EventHandler<EventArgs> searchProducts = (object obj, EventArgs args) =>
                 {
                     string url = ConfigurationManager.AppSettings["GetSpecialCounterProducts"];
                     listProduct = websBll.GetlistProduct(url, modPro_inp);
@@ -89,7 +89,7 @@ namespace StoreMan.Pages
                         dataGrid1.ItemsSource = listProduct;
                     }));
                 };
-                MainWindow.LoadingData(funaction, "正在查询,请稍候...");
+                MainWindow.LoadingData(searchProducts, "正在查询,请稍候...");
 
             }
             catch (Exception ex)
@@ -154,18 +154,18 @@ namespace StoreMan.Pages
         {
             // With nothing listed, export does nothing and opens no dialog.
             if (listProduct.Count < 1) return;
-            System.Windows.Forms.SaveFileDialog saveFileDialog1 = new System.Windows.Forms.SaveFileDialog();
-            saveFileDialog1.Filter = "EXCEL文件|*.xlsx";
+            System.Windows.Forms.SaveFileDialog saveFileDialog = new System.Windows.Forms.SaveFileDialog();
+            saveFileDialog.Filter = "EXCEL文件|*.xlsx";
             // The filter has only one entry, so index 2 falls back to the first entry.
-            saveFileDialog1.FilterIndex = 2;
-            saveFileDialog1.RestoreDirectory = true;
+            saveFileDialog.FilterIndex = 2;
+            saveFileDialog.RestoreDirectory = true;
             // The hh pattern is the 12-hour clock, so the same hh:mm:ss in the morning and
             // afternoon gives the same file name.
-            saveFileDialog1.FileName = "商品导出" + System.DateTime.Now.ToString("yyyyMMddhhmmss");
-            if (saveFileDialog1.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            saveFileDialog.FileName = "商品导出" + System.DateTime.Now.ToString("yyyyMMddhhmmss");
+            if (saveFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                string fName = saveFileDialog1.FileName;
-                EventHandler<EventArgs> funaction = (obj, args) =>
+                string fName = saveFileDialog.FileName;
+                EventHandler<EventArgs> exportProducts = (obj, args) =>
                 {
                     // Runs inside LoadingData and shows the result dialog through the Dispatcher; it
                     // exports whatever listProduct holds when it runs.
@@ -184,7 +184,7 @@ namespace StoreMan.Pages
                     }
                     }));
                 };
-                MainWindow.LoadingData(funaction, "正在导出,请稍候...");
+                MainWindow.LoadingData(exportProducts, "正在导出,请稍候...");
             }
         }
     }
