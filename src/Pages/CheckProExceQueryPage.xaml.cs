@@ -26,7 +26,7 @@ namespace StoreMan.Pages {
         private BhlyImpBLL bhlyImpBll = new BhlyImpBLL();
         List<ModBHLYImp> lstBhlyImp = new List<ModBHLYImp>();
         List<ModBHLYImpInfo> lstBhlyImpInfo = new List<ModBHLYImpInfo>();
-        bool isSus = false;
+        bool hasSearched = false;
 
         GetWSDate getWsDt = new GetWSDate();
         List<ModUnit> lstUnitl_JGLX = new List<ModUnit>();
@@ -52,7 +52,7 @@ namespace StoreMan.Pages {
 
         //查询
         private void ButtonBTn_Click(object sender, RoutedEventArgs e) {
-            isSus = true;
+            hasSearched = true;
             control.NowPage = 1;
             getBhlyImp(1);
         }
@@ -64,7 +64,7 @@ namespace StoreMan.Pages {
         // 获取主营导入单数据
         private void getBhlyImp(int pageInd) {
             try {
-                if (!isSus) {
+                if (!hasSearched) {
                     return;
                 }
                 MaxPage = 1;

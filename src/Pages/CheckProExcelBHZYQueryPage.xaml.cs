@@ -59,10 +59,10 @@ namespace StoreMan.Pages
          
         BhzyImpBLL bhzyImpBll = new BhzyImpBLL();
         List<ModBHZYImpInfo> lstBhzyImpInfo = new List<ModBHZYImpInfo>();
-        bool isSus = false;
+        bool hasSearched = false;
         private void btn_searchDate_Click(object sender, RoutedEventArgs e)
         {
-            isSus = true;
+            hasSearched = true;
             control.NowPage = 1;
             getBhzyImp(1);
         }
@@ -76,7 +76,7 @@ namespace StoreMan.Pages
         {
             try
             {
-                if (!isSus) return;
+                if (!hasSearched) return;
                 string supplierCode = txt_supplierCode.Text.Trim();
                 string counterCode = txt_counterCode.Text.Trim();
                 StringBuilder where = new StringBuilder();

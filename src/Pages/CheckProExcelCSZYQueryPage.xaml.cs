@@ -33,7 +33,7 @@ namespace StoreMan.Pages
         List<ModCSImp> lstCsImp = new List<ModCSImp>();
         List<ModCSImpInfo> lstCsImpInfo = new List<ModCSImpInfo>();
 
-        bool isSus = false;
+        bool hasSearched = false;
         List<ModUnit> lstUnitl_JGLX = new List<ModUnit>();
 
         /// <summary>
@@ -69,7 +69,7 @@ namespace StoreMan.Pages
         /// <param name="e"></param>
         private void btn_searchDate_Click(object sender, RoutedEventArgs e)
         {
-            isSus = true;
+            hasSearched = true;
             control.NowPage = 1;
             getCsImp(1);
         }
@@ -93,7 +93,7 @@ namespace StoreMan.Pages
             {
                 // Paging events from the pager do nothing until the search button has been pressed
                 // once.
-                if (!isSus)
+                if (!hasSearched)
                 {
                     return;
                 }

@@ -32,7 +32,7 @@ namespace StoreMan.Pages
         List<ModBHLYImp> lstBhlyImp = new List<ModBHLYImp>();
         //单个文件Ln明细
         List<ModBHLYImpInfo> lstBhlyImpInfo = new List<ModBHLYImpInfo>();
-        bool isSus = false;//判断是否查询
+        bool hasSearched = false;//判断是否查询
         ExcelHelper excelHelper = new ExcelHelper();
 
         public ProExceQueryPage()
@@ -81,7 +81,7 @@ namespace StoreMan.Pages
         /// </summary>
         private void ButtonBTn_Click(object sender, RoutedEventArgs e)
         {
-            isSus = true;
+            hasSearched = true;
             control.NowPage = 1;
             getBhlyImp(1);
         }
@@ -103,7 +103,7 @@ namespace StoreMan.Pages
         {
             try
             {
-                if (!isSus) return;//判断查询成功后再查询
+                if (!hasSearched) return;//判断查询成功后再查询
                 MaxPage = 1;
                 string supplierCode = txt_supplierCode.Text.Trim();
                 string counterCode = txt_counterCode.Text.Trim();

@@ -29,7 +29,7 @@ namespace StoreMan.Pages
         BhzyImpBLL bhzyImpBll = new BhzyImpBLL();
         List<ModBHZYImp> lstBhzyImp = new List<ModBHZYImp>();
         List<ModBHZYImpInfo> lstBhzyImpInfo = new List<ModBHZYImpInfo>();
-        private bool isSus = false;
+        private bool hasSearched = false;
         public ProExcelBHZYQueryPage()
         {
             InitializeComponent();
@@ -77,9 +77,9 @@ namespace StoreMan.Pages
                 string supplierCode = txt_supplierCode.Text.Trim();
                 string counterCode = txt_counterCode.Text.Trim();
                 StringBuilder where = new StringBuilder();
-                // Paging calls this method through ChengPage before any search; isSus stays false
+                // Paging calls this method through ChengPage before any search; hasSearched stays false
                 // until the search button is pressed, so page clicks do nothing until then.
-                if (isSus == false)
+                if (hasSearched == false)
                 {
                     return;
                 }
@@ -155,7 +155,7 @@ namespace StoreMan.Pages
             }
         }
         /// <summary>
-        /// Unpaged variant: no isSus check, no review-status condition and no page count; the
+        /// Unpaged variant: no hasSearched check, no review-status condition and no page count; the
         /// detail grid is bound directly to the result.
         /// </summary>
         private void getBhzyImp()
@@ -219,7 +219,7 @@ namespace StoreMan.Pages
 
         private void btn_searchDate_Click(object sender, RoutedEventArgs e)
         {
-            isSus = true;
+            hasSearched = true;
             this.control.NowPage = 1;
             this.getBhzyImp(1);
         }
@@ -356,7 +356,7 @@ namespace StoreMan.Pages
 
         /// <summary>
         /// Pager callback: it stores the page and reloads, which does nothing until a search has
-        /// set isSus.
+        /// set hasSearched.
         /// </summary>
         public void ChengPage(int i)
         {

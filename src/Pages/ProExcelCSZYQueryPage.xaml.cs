@@ -53,7 +53,7 @@ namespace StoreMan.Pages
         /// Stays false until the search button is pressed. Page changes from the pager before the
         /// first search therefore load nothing.
         /// </summary>
-        bool isSus = false;
+        bool hasSearched = false;
         ExcelHelper excelHelper = new ExcelHelper();
         /// <summary>
         /// Fills the two combo boxes with fixed code/name pairs. "-1" is the "all" entry in both,
@@ -106,7 +106,7 @@ namespace StoreMan.Pages
         /// </summary>
         private void btn_searchDate_Click(object sender, RoutedEventArgs e)
         {
-            isSus = true;
+            hasSearched = true;
             this.control.NowPage = 1;
             getCsImp(1);
         }
@@ -130,7 +130,7 @@ namespace StoreMan.Pages
             try
             {
                 // Without a prior search click, a page change from the pager does nothing.
-                if (!isSus) { return; }
+                if (!hasSearched) { return; }
                 // Reset before the query. The BLL call fills the real page count through the ref
                 // argument.
                 this.MaxPage = 1;

@@ -45,7 +45,7 @@ namespace StoreMan.Pages
         /// <summary>
         /// Stays false until the first search. Nothing in this page reads it after that.
         /// </summary>
-        bool isSus = false;
+        bool hasSearched = false;
         public SetAddUerPage()
         {
             InitializeComponent();
@@ -82,7 +82,7 @@ namespace StoreMan.Pages
         /// </summary>
         private void btn_searchDate_Click(object sender, RoutedEventArgs e)
         {
-            isSus = true;
+            hasSearched = true;
             this.control.NowPage = 1;
             GetUser(1);
         }

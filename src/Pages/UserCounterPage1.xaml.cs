@@ -43,7 +43,7 @@ namespace StoreMan.Pages
         /// <summary>
         /// Set by the query button; nothing in this file reads it.
         /// </summary>
-        bool isSus = false;
+        bool hasSearched = false;
 
         List<User> listUser = new List<User>();
 
@@ -99,7 +99,7 @@ namespace StoreMan.Pages
         #region  /****** 按钮事件 ******/
         private void select_user_Click(object sender, RoutedEventArgs e)
         {
-            isSus = true;
+            hasSearched = true;
             control.NowPage = 1;
             // A new search resets the pager to page 1 before loading, so the page number matches
             // the fresh result.

@@ -29,7 +29,7 @@ namespace StoreMan.Pages
         /// Passed to the menu dialog; the constructor documents 1 as add and 2 as edit.
         /// </summary>
         private string isTypes = "0";
-        private bool isSus = false;
+        private bool hasSearched = false;
 
         /// <summary>
         /// 默认一个参数构造
@@ -82,7 +82,7 @@ namespace StoreMan.Pages
         private void btn_searchDate_Click(object sender, RoutedEventArgs e)
         {
             // Set to true here but not read anywhere on this page.
-            isSus = true;
+            hasSearched = true;
             // A new search always restarts at page 1 so the pager and the query agree.
             control.NowPage = 1;
             GetUser(1);

@@ -96,13 +96,13 @@ namespace StoreMan.Pages
             // at 1.
             e.Row.Header = " " + (e.Row.GetIndex() + 1);
         }
-        bool isSus = false;
+        bool hasSearched = false;
         /// <summary>
         /// 查询
         /// </summary>
         private void btn_searchDate_Click(object sender, RoutedEventArgs e)
         {
-            isSus = true;
+            hasSearched = true;
             // A new search must restart at page 1, otherwise the pager would keep an old page
             // number that may exceed the new page count.
             control.NowPage = 1;
