@@ -95,7 +95,7 @@ namespace StoreMan
         }
 
 
-        public static bool IsIsValidByte(string str)
+        public static bool IsValidDiscountRate(string str)
         {
             if (string.IsNullOrEmpty(str))
                 return false;

@@ -790,7 +790,7 @@ namespace StoreMan.Pages
                                                                                         UpdateSupInfo(item, k);
                                                                                     }
                                                                                     else
-                                                                                        if (!CheckHelper.IsIsValidByte(item.discountLimit.Trim()))
+                                                                                        if (!CheckHelper.IsValidDiscountRate(item.discountLimit.Trim()))
                                                                                         {
                                                                                             item.isState = "9";
                                                                                             item.stateName = "折扣底线数据格式错误";

@@ -726,7 +726,7 @@ namespace StoreMan.Pages
                                             UpdateSupInfo(item, x);
                                             continue;
                                         }
-                                        else if (!CheckHelper.IsIsValidByte(item.discountLimit.Trim()))
+                                        else if (!CheckHelper.IsValidDiscountRate(item.discountLimit.Trim()))
                                         {
                                             item.isState = "9";
                                             item.stateName = "折扣底线数据格式错误";
