@@ -17,36 +17,36 @@ namespace StoreMan.Pages
 
             // Builds 30 sample rows: for each i from 0 to 9 it adds DKi, UKi and FKi with the same
             // fixed values.
-            List<KKK> list = new List<KKK>();
+            List<SampleRow> list = new List<SampleRow>();
             for (int i = 0; i < 10; i++)
             {
-                KKK KKK1 = new KKK();
-                KKK1.Name = "DK" + i;
-                KKK1.Zxj = "99";
-                KKK1.Zf = "100";
-                KKK1.Dxqsg = "1";
-                list.Add(KKK1);
+                SampleRow dkRow = new SampleRow();
+                dkRow.Name = "DK" + i;
+                dkRow.Zxj = "99";
+                dkRow.Zf = "100";
+                dkRow.Dxqsg = "1";
+                list.Add(dkRow);
 
-                KKK KKK2 = new KKK();
-                KKK2.Name = "UK" + i;
-                KKK2.Zxj = "99";
-                KKK2.Zf = "100";
-                KKK2.Dxqsg = "1";
-                list.Add(KKK2);
+                SampleRow ukRow = new SampleRow();
+                ukRow.Name = "UK" + i;
+                ukRow.Zxj = "99";
+                ukRow.Zf = "100";
+                ukRow.Dxqsg = "1";
+                list.Add(ukRow);
 
-                KKK KKK3 = new KKK();
-                KKK3.Name = "FK" + i;
-                KKK3.Zxj = "99";
-                KKK3.Zf = "100";
-                KKK3.Dxqsg = "1";
-                list.Add(KKK3);
+                SampleRow fkRow = new SampleRow();
+                fkRow.Name = "FK" + i;
+                fkRow.Zxj = "99";
+                fkRow.Zf = "100";
+                fkRow.Dxqsg = "1";
+                list.Add(fkRow);
             }
-            // The grid generates its columns from KKK's public properties, including Zd, which is
+            // The grid generates its columns from SampleRow's public properties, including Zd, which is
             // never set and stays empty.
             dataGrid1.ItemsSource = list;
         }
     }
-    class KKK
+    class SampleRow
     {
         public string Name { set; get; }
         public string Zxj { set; get; }
